@@ -1,0 +1,310 @@
+namespace Dayu
+{
+    using System;
+
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            bool carriage_return = true;
+            bool text_name_expected = true;
+            bool edit_table = true;
+            bool substitutes_follow = false;
+            bool identicalTime = false;
+            bool no_removing = false;
+            bool no_searching = false;
+            bool produce_binary = false;
+            bool edited = true;
+            bool no_reading = false;
+            bool quiet_mode = false;
+            bool skipping = false;
+            bool whichTable = false;
+
+            Guide guide = new Guide();
+            int read_line_count = 0, right = 0;
+            string cs1_name = "MS932~Shift_JIS.bin";
+            string setupFile = "MS932~Shift_JIS.bin";
+            string txt_name = "";
+            string find_str = "";
+            string out_name = "Dayu.txt";
+            string write_the_cs2 = "";
+            string cr = "⑳";
+            string lf = "廿";
+
+            // Settings are read from twenty.txt first, so any command-line switch handled below
+            // overrides the value that came from the file.
+            AcquireFromText getTableArgs =
+             new AcquireFromText("twenty.txt", cs1_name, setupFile, txt_name,
+             out_name, cr, lf, write_the_cs2, produce_binary, carriage_return,
+             no_searching, edit_table, skipping, no_reading,
+             identicalTime, whichTable, no_removing);
+
+            getTableArgs.acquiring();
+            setupFile = getTableArgs.priority();
+            cs1_name = getTableArgs.binaryName();
+            carriage_return = getTableArgs.carriageReturn();
+            txt_name = getTableArgs.textName();
+            edit_table = getTableArgs.editTable();
+            identicalTime = getTableArgs.identicalTime();
+            out_name = getTableArgs.newName();
+            no_reading = getTableArgs.noReading();
+            no_removing = getTableArgs.noRemoving();
+            no_searching = getTableArgs.noSearching();
+            cr = getTableArgs.normalCharacter();
+            produce_binary = getTableArgs.produceBinary();
+            skipping = getTableArgs.skipping();
+            lf = getTableArgs.substituteCharacter();
+            write_the_cs2 = getTableArgs.substitutesList();
+            whichTable = getTableArgs.whichTable();
+
+            // Switches are applied left to right, so a later switch overrides an earlier one (for
+            // example "-LF -CRLF" ends with CRLF).
+            foreach (string a in args)
+            {
+                switch (a)
+                {
+                // Quiet mode is only ever passed on to SearchTable.
+                case "-q":
+                    quiet_mode = true;
+                    break;
+                case "-CRLF":
+                    carriage_return = true;
+                    break;
+                case "-t-":
+                    identicalTime = false;
+                    break;
+                // "-L-" restores CRLF, while "-L" and "-LF" select LF.
+                case "-L-":
+                    carriage_return = true;
+                    break;
+                case "-y":
+                    no_removing = true;
+                    break;
+                case "-d":
+                    no_searching = true;
+                    break;
+                case "-w-":
+                    whichTable = false;
+                    break;
+                case "-t":
+                    identicalTime = true;
+                    break;
+                case "-L":
+                    carriage_return = false;
+                    break;
+                case "-LF":
+                    carriage_return = false;
+                    break;
+                case "-f":
+                    substitutes_follow = true;
+                    break;
+                case "-e-":
+                    edit_table = false;
+                    break;
+                // "-r-" sets no_reading to true. It only matters after a successful table edit,
+                // where it ends the run before any conversion.
+                case "-r-":
+                    no_reading = true;
+                    break;
+                case "-i-":
+                    skipping = false;
+                    break;
+                case "-d-":
+                    no_searching = false;
+                    break;
+                case "-i":
+                    skipping = true;
+                    break;
+                case "-b":
+                    produce_binary = true;
+                    break;
+                // Both version switches end the process with the value versionGuide returns, so
+                // the break after Exit is never reached.
+                case "-VC":
+                    read_line_count = guide.versionGuide(1.02, true);
+                    Environment.Exit(read_line_count);
+                    break;
+                case "-V":
+                    read_line_count = guide.versionGuide(1.02, false);
+                    Environment.Exit(read_line_count);
+                    break;
+                case "-w":
+                    whichTable = true;
+                    break;
+                default:
+                    // Arguments shorter than two characters are compared whole, so they fall
+                    // through to the file-name handling.
+                    find_str = a.Length >= 2 ? a.Substring(0, 2) : a;
+                    switch (find_str)
+                    {
+                    case "-a":
+                        // Only the single character right after the two-letter prefix is used.
+                        // Anything after it is ignored, and a bare prefix gives no character to
+                        // take.
+                        lf = a.Substring(2, 1);
+                        substitutes_follow = false;
+                        break;
+                    case "-s":
+                        lf = a.Substring(2, 1);
+                        substitutes_follow = false;
+                        break;
+                    case "-k":
+                        cr = a.Substring(2, 1);
+                        substitutes_follow = false;
+                        break;
+                    case "-m":
+                        cr = a.Substring(2, 1);
+                        substitutes_follow = false;
+                        break;
+                    default:
+                        // After "-f", the next plain argument is the substitutes list. Otherwise
+                        // the first plain argument is the input file, and every later one replaces
+                        // the output name, so the last one wins.
+                        if (substitutes_follow)
+                        {
+                            write_the_cs2 = a;
+                            substitutes_follow = false;
+                        }
+                        else if (text_name_expected)
+                        {
+                            txt_name = a;
+                            text_name_expected = false;
+                        }
+                        else
+                        {
+                            out_name = a;
+                        }
+
+                        break;
+                    }
+
+                    break;
+                }
+            }
+
+            SearchTable search_table =
+             new SearchTable(cs1_name, no_searching, quiet_mode, whichTable);
+
+            // The table is edited before any conversion. A failed edit exits with 1; a successful
+            // edit with no_reading set exits with 0 and converts nothing.
+            if (edit_table)
+            {
+                Editing edit = new Editing();
+                // With no substitutes list, the single cr/lf pair is edited; otherwise the whole
+                // list is handed to editManyRecords.
+                if (write_the_cs2.Length == 0)
+                {
+                    edited =
+                     edit.editRecord(search_table, cr, lf, cs1_name,
+                      no_removing);
+                }
+                else
+                {
+                    edited =
+                     edit.editManyRecords(search_table, write_the_cs2,
+                      cs1_name, no_removing);
+                }
+
+                if (edited)
+                {
+                    if (no_reading)
+                    {
+                        Environment.Exit(0);
+                    }
+                }
+                else
+                {
+                    Environment.Exit(1);
+                }
+            }
+
+            // An empty input name means the text is read from standard input.
+            right = txt_name.Length;
+            if (right == 0)
+            {
+                StandardInput standard_input = new StandardInput(search_table);
+
+                if (skipping)
+                {
+                    read_line_count =
+                     standard_input.standard_input_output_skipping();
+                }
+                else
+                {
+                    read_line_count = standard_input.standard_input_output();
+                }
+            }
+            else
+            {
+                Regulate text = new Regulate(search_table, txt_name);
+
+                // With identicalTime set, a binary copy of the input is produced and renamed
+                // before conversion, according to no_removing.
+                if (identicalTime)
+                {
+                    text.produceBinaryFile(txt_name, false);
+                    text.renameBinaryFile(txt_name, no_removing);
+                }
+
+                if (carriage_return)
+                {
+                    // Binary output is first written to binary.tmp and then renamed to out_name.
+                    if (produce_binary)
+                    {
+                        if (skipping)
+                        {
+                            read_line_count =
+                             text.skippingControlCharactersToProduceSJIS
+                             ("binary.tmp");
+                        }
+                        else
+                        {
+                            read_line_count =
+                             text.readingToProduceSJIS("binary.tmp");
+                        }
+
+                        text.renameBinaryFile(out_name, no_removing);
+                    }
+                    else if (skipping)
+                    {
+                        read_line_count =
+                         text.skippingControlCharactersToProduceSJIS(out_name);
+                    }
+                    else
+                    {
+                        read_line_count =
+                         text.readingToProduceSJIS(out_name);
+                    }
+                }
+                else if (produce_binary)
+                {
+                    if (skipping)
+                    {
+                        read_line_count =
+                         text.skippingControlCharactersToProduceSJIS_LF
+                         ("binary.tmp");
+                    }
+                    else
+                    {
+                        read_line_count =
+                         text.readingToProduceSJIS_LF("binary.tmp");
+                    }
+
+                    text.renameBinaryFile(out_name, no_removing);
+                }
+                else if (skipping)
+                {
+                    read_line_count =
+                     text.skippingControlCharactersToProduceSJIS_LF(out_name);
+                }
+                else
+                {
+                    read_line_count = text.readingToProduceSJIS_LF(out_name);
+                }
+            }
+
+            // The process exit code is the value returned by the conversion that ran.
+            Environment.Exit(read_line_count);
+        }
+    }
+}

@@ -1,0 +1,148 @@
+using System;
+
+namespace Caltetia {
+
+  class Program {
+
+    /// <summary>
+    /// Options may appear in any order; the first argument that is not an option is the input file
+    /// and any later one replaces the output name, which is draft.txt by default.
+    /// </summary>
+    static void Main(string[] args) {
+      bool crlf = false;
+      bool file_name = true;
+      bool no_removing = false;
+      bool no_binary_arrangement = true;
+      Guide guide = new Guide();
+      int buffer_size = 524288;
+      int return_code = 0;
+      int backward = 1;
+      int k = -1;
+      int l = 1;
+      Numbered numbered;
+      string fileName = "";
+      string result = "draft.txt";
+      RemoveFromLine removeFromLine;
+      
+      foreach (string s in args) {
+
+        switch (s) {
+        case "-r": 
+          crlf = true;
+          continue;
+
+        case "-CRLF": 
+          crlf = true;
+          continue;
+
+        case "-y": 
+          no_removing = true;
+          continue;
+
+        case "--help": 
+          return_code = guide.versionGuide(1.02, true);
+          Environment.Exit(return_code);
+          continue;
+          
+        case "-m": 
+          // -m sets l to 2, so each output line ending replaces two input line feeds, and it
+          // switches on CRLF output.
+          crlf = true;
+          l = 2;
+          continue;
+
+        case "-VC": 
+          return_code = guide.versionGuide(1.02, true);
+          Environment.Exit(return_code);
+          continue;
+          
+        case "-V": 
+          return_code = guide.versionGuide(1.02, false);
+          Environment.Exit(return_code);
+          continue;
+        }
+        
+        // Only a token that starts with "-x" counts; "-x" with no digits means 1. l = 2n-1, so -x2
+        // merges three line feeds into one.
+        k = s.IndexOf( "-x" );
+        if (k == 0) {
+          numbered = new Numbered(s);
+          backward = numbered.number();
+          // A token like "-xy" fails this check, resets backward and falls through to the other
+          // checks and then to the file name.
+          if ( "-x".CompareTo( numbered.parameter() ) == 0 ) {
+            if (backward == -1) backward = 1;
+            crlf = true;
+            l = backward * 2 - 1;
+            continue;
+          }
+          else {
+            backward = 1;
+	  }
+        }
+
+        k = s.IndexOf( "-w" );
+        if (k == 0) {
+          numbered = new Numbered(s);
+          backward = numbered.number();
+          if ( "-w".CompareTo( numbered.parameter() ) == 0 ) {
+            if (backward == -1) backward = 1;
+            continue;
+          }
+          else {
+            backward = 1;
+	  }
+        }
+
+        k = s.IndexOf( "-u" );
+        if (k == 0) {
+          numbered = new Numbered(s);
+          // l is set before the prefix is checked, so an unrelated token starting with "-u" resets
+          // l to 1.
+          l = numbered.number();
+          if ( "-u".CompareTo( numbered.parameter() ) == 0 ) {
+            if (l == -1) l = 1;
+            continue;
+          }
+          else {
+            l = 1;
+          }
+        }
+
+        if ( file_name ) {
+          fileName = s;
+          file_name = false;
+        }
+        else {
+          result = s;
+        }
+      }
+
+      // Without an input file nothing is read and the exit code is 1.
+      if (fileName.Length == 0) {
+        Console.Error.WriteLine("fileName.Length == 0 error");
+        Environment.Exit(1);
+      }
+
+      // backward becomes the line-feed count per output line ending and l the number of bytes
+      // dropped before each one.
+      removeFromLine = new RemoveFromLine(fileName, buffer_size, backward, l);
+      if ( crlf ) {
+        no_binary_arrangement = removeFromLine.insertCRLF();
+      }
+      else {
+        no_binary_arrangement = removeFromLine.insertLF();
+      }
+
+      // The output file is written only when the temporary file was produced.
+      if ( no_binary_arrangement ) {
+        return_code = removeFromLine.renameBinaryFile(result, no_removing);
+      }
+      else {
+        return_code = 1;
+      }
+
+      Environment.Exit(return_code);
+    }
+  }
+}
