@@ -6,6 +6,7 @@ using Torvotec;
 namespace Torvotec {
     class Program {
         static void Main(string[] args) {
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             bool IDadding = false;
             bool lessThanGreaterThan = false;
             bool carriage = true;

@@ -54,6 +54,10 @@ namespace Torvotec {
 
 		private const string XML_TAG = "</torvotec>";
 
+		private bool ringHoldsTag() {
+			return UTF_8.GetString(ring.ToArray()) == XML_TAG;
+		}
+
 		private bool ringBeginsWithBell() {
 			bool b = false;
 			ring_peek = ring.Peek();
@@ -246,10 +250,9 @@ namespace Torvotec {
 		}
 
 		/// <summary>
-		/// Reads the input into intermediate.tmp through a 7-byte window, XML_TAG_SIZE. When a
-		/// '&gt;' arrives and the oldest byte in the window is '&lt;', the window holds a 7-byte
-		/// tag. That tag is replaced by a line feed followed by XML_TAG, so each closing tag starts
-		/// a new line.
+		/// Reads the input into intermediate.tmp through a window as long as XML_TAG. When a
+		/// '&gt;' arrives and the window holds exactly XML_TAG, a line feed is written before it,
+		/// so each closing tag starts a new line.
 		/// </summary>
 		public bool insertLF() {
 			bool perfect = false;
@@ -261,7 +264,7 @@ namespace Torvotec {
 				Stream outputStream = File.OpenWrite(INTERMEDIATE_FILE);
 				Stream inputStream = File.OpenRead(fileName);
 
-				ring_count = XML_TAG_SIZE;
+				ring_count = XML_TAG.Length;
 				prepareRing();
 
 				inputStream.Read(buffer, 0, bufferSize);
@@ -275,21 +278,16 @@ namespace Torvotec {
 					ring.Enqueue(b);
 
 					if (b == GREATER_THAN) {
-						ring_peek = ring.Peek();
-						if (ring_peek == LESS_THAN) {
+						if (ringHoldsTag()) {
 							perfect = true;
 						}
 					}
 
 					if (perfect) {
 						combo[n++] = (byte) '\n';
-						combo[n++] = LESS_THAN;
-						combo[n++] = (byte) '/';
-						combo[n++] = (byte) 'h';
-						combo[n++] = (byte) 'e';
-						combo[n++] = (byte) 't';
-						combo[n++] = (byte) 'n';
-						combo[n++] = GREATER_THAN;
+						foreach (byte t in UTF_8.GetBytes(XML_TAG)) {
+							combo[n++] = t;
+						}
 						// Emptying the window drops the matched tag bytes, so none of them are
 						// copied again.
 						prepareRing();
@@ -328,9 +326,9 @@ namespace Torvotec {
 		} // insertLF
 
 		/// <summary>
-		/// Same scan as insertLF, but the window itself is written after the line feed. The window
-		/// must read "&lt;/torvotec&gt;": positions n-6 to n-2 are checked for "/torvotec". Any other
-		/// 7-byte tag ends the run with an exception.
+		/// Same scan as insertLF, but every closing tag as long as XML_TAG is taken, and the window
+		/// itself is written after the line feed. The window must read "&lt;/torvotec&gt;": any
+		/// other closing tag of that length ends the run with an exception.
 		/// </summary>
 		public bool insert_LF_strictly() {
 			bool perfect_1 = false;
@@ -343,7 +341,7 @@ namespace Torvotec {
 				Stream outputStream = File.OpenWrite(INTERMEDIATE_FILE);
 				Stream inputStream = File.OpenRead(fileName);
 
-				ring_count = XML_TAG_SIZE;
+				ring_count = XML_TAG.Length;
 				prepareRing();
 
 				inputStream.Read(buffer, 0, bufferSize);
@@ -356,7 +354,7 @@ namespace Torvotec {
 
 					if (b == GREATER_THAN) {
 						ring_peek = ring.Peek();
-						if (ring_peek == LESS_THAN) {
+						if (ring_peek == LESS_THAN && ring.ToArray()[1] == (byte) '/') {
 							perfect_1 = true;
 						}
 					}
@@ -366,11 +364,7 @@ namespace Torvotec {
 						do {
 							combo[n++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						if (combo[n-6] == '/' &&
-							combo[n-5] == 'h' &&
-							combo[n-4] == 'e' &&
-							combo[n-3] == 't' &&
-							combo[n-2] == 'n') {
+						if (UTF_8.GetString(combo, n - XML_TAG.Length, XML_TAG.Length) == XML_TAG) {
 							perfect_2 = true;
 							}
 						if (perfect_2) {
@@ -378,7 +372,7 @@ namespace Torvotec {
 							perfect_1 = false;
 							perfect_2 = false;
 						} else {
-							string msg = "perfect = false error: XML_TAG_SIZE = 7";
+							string msg = "perfect = false error: XML_TAG = " + XML_TAG;
 							Console.Error.WriteLine(msg);
 							Error.handler(msg);
 							throw new Exception(msg);
