@@ -7,7 +7,8 @@ namespace Sortk {
 	/// the selected fields in pieces_list.
 	/// </summary>
 	class Dividing {
-		private const char QUOTE = '"';
+		// The quote character; SegmentedSummary sets the one chosen with -w.
+		internal char QUOTE = '"';
 		private const char SET = '1';
 		private const int FIELD_COUNT = 3000;
 		private const int ERROR_CODE = 1;

@@ -87,6 +87,7 @@ namespace Sortk {
 		}
 
 		private static void Main(String[] args) {
+			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 			bool adding_ID = false;
 			bool shift_jis = false;
 			bool escaping_brackets = false;
@@ -314,7 +315,8 @@ namespace Sortk {
 
 				position = argument.IndexOf("-k");
 				if (position == 0) {
-					numbered = new Numbered(argument);
+					// Without a last field, as in -k2, the keys run to bit_count.
+					numbered = new Numbered(argument, bit_count);
 					last_number = numbered.number();
 					if (numbered.trimmed_sequence()) {
 						first_number = numbered.subnumber();
@@ -385,6 +387,7 @@ namespace Sortk {
 						}
 						// -j sets a single key, so last_key always equals first_key.
 						last_key = first_key;
+						key_range = true;
 						continue;
 					}
 					first_key = 1;

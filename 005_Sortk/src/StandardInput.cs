@@ -126,6 +126,7 @@ namespace Sortk
     public StandardInput(Encoding e, string p, char j, char qu, char s, int c, int u, bool v)
     {
       encoded = e;
+      Console.InputEncoding = encoded;
       pattern = p;
       joint = j;
       quote = qu;
