@@ -81,6 +81,7 @@ namespace Syvolor
 
 		static void Main( string[] args )
 		{
+			System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
 			char DELIMITER=' ';
 			Guide guide=new Guide();
 			// These starting values are replaced by whatever the settings file returns, even when
