@@ -319,6 +319,8 @@ namespace Sortk {
 					numbered = new Numbered(argument, bit_count);
 					last_number = numbered.number();
 					if (numbered.trimmed_sequence()) {
+						// Trimming puts bit_count in place of a missing last field.
+						last_number = numbered.number();
 						first_number = numbered.subnumber();
 						if ("-k".CompareTo(numbered.parameter()) == 0) {
 							if (first_number == -1) {
