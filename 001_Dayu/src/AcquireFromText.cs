@@ -193,8 +193,7 @@ namespace Dayu
         }
 
       /// <summary>
-      /// Cuts the line at the first tab, newline, '|' or single quote. The last character is never
-      /// examined and never kept, so "abc" gives "ab" and a one-character line gives "".
+      /// Cuts the line at the first tab, newline, '|' or single quote.
       /// </summary>
       private string removeComments(string p)
         {
@@ -202,7 +201,7 @@ namespace Dayu
          string adjustedParagraph = EMPTY;
          char aCharacter;
 
-         for(int k = 0; k < pLengthMinusOne; ++k)
+         for(int k = 0; k <= pLengthMinusOne; ++k)
            {
             aCharacter = p[k];
 

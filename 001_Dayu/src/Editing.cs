@@ -6,7 +6,7 @@ namespace Dayu
 
    internal class Editing
      {
-      const string C_MS932_SJIS_BIN = @"C:\sortkCS \MS932~Shift_JIS.bin";
+      const string C_MS932_SJIS_BIN = @"C:\sortkCS\MS932~Shift_JIS.bin";
       const string EMPTY = "";
       const string SETTING_TEXT = "twenty.txt";
       const string TEMPORARY_BINARY = "binary.tmp";

@@ -6,6 +6,7 @@ namespace Dayu
     {
         static void Main(string[] args)
         {
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             bool carriage_return = true;
             bool text_name_expected = true;
             bool edit_table = true;
