@@ -232,6 +232,26 @@ public class DayuTests
     }
 
     [Fact]
+    public void TableIsSearchedInEachDirectoryOfPath()
+    {
+        // Path (not PATH) is split on ';' and each field joined to the table name by '\'.
+        using var w = Setup(@"tables\" + Table);
+        Environment.SetEnvironmentVariable("Path", "nowhere;tables");
+        try
+        {
+            var r = w.Run("dayu", "-w", "-e-", "in.txt");
+            Assert.Equal(@"tables\MS932~Shift_JIS.bin is primarily accessible to Dayu." + "\n", r.Text());
+            Assert.Equal(S(Text), w.Bytes("Dayu.txt"));
+            Environment.SetEnvironmentVariable("Path", "nowhere");
+            Assert.Equal(1, w.Run("dayu", "-e-", "in.txt").Code);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("Path", null);
+        }
+    }
+
+    [Fact]
     public void SettingsComeFromTwentyTxtAndSwitchesOverrideThem()
     {
         using var w = Setup();
