@@ -84,6 +84,23 @@ public class SortkTests
     }
 
     [Fact]
+    public void Decimals_are_read_with_a_dot_in_a_comma_culture()
+    {
+        using var w = new Work();
+        w.Write("in.csv", "x,9.5\ny,10.25\nz,9.25\nw,10\n");
+        var r = w.Run("sortk", ["-k2,2", "-g", "in.csv"], null, "de_DE.UTF-8");
+        Assert.Equal(("z,9.25\nx,9.5\nw,10\ny,10.25\n", 0), (Lines(r), r.Code));
+    }
+
+    [Fact]
+    public void A_head_beyond_3072_fields_fits_a_wider_a()
+    {
+        using var w = new Work();
+        var r = Sort(w, "in.csv", "a,a,2,x\na,z,1,y\n", "-a3200", "-h1011" + new string('0', 3096));
+        Assert.Equal(("a,z,1,y\na,a,2,x\n", 0), (Lines(r), r.Code));
+    }
+
+    [Fact]
     public void Ids_are_added_and_the_tied_ones_reported()
     {
         using var w = new Work();
@@ -169,13 +186,15 @@ public class SortkTests
     }
 
     [Fact]
-    public void Unreadable_input_exits_with_1()
+    public void Unreadable_input_or_sutai_xml_exits_with_1()
     {
         using var w = new Work();
         var r = w.Run("sortk", "missing.csv");
         Assert.Equal(1, r.Code);
         Assert.Contains("FileNotFoundException", r.Text());
         Assert.False(w.Has("sutai.xml"));
+        Directory.CreateDirectory(w.PathOf("sutai.xml"));
+        Assert.Equal(1, Sort(w, "in.txt", "b\na\n").Code);
     }
 
     [Fact]

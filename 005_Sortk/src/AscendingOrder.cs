@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.IO;
 using System.Collections.Generic;
@@ -90,7 +91,7 @@ class AscendingOrder {
 		}
 		phrase = sb.ToString ();
 		try {
-			result = Convert.ToDouble (phrase);
+			result = Convert.ToDouble (phrase, CultureInfo.InvariantCulture);
 		}
 		catch (FormatException fe) {
 			Error.handler (fe.ToString ());

@@ -152,11 +152,19 @@ namespace Sortk {
 			buffer = sjis.GetBytes(line);
 			// Sized to the whole line, which is the most one field can hold.
 			os = new byte[l];
+			pieces_list.Clear();
 
 			char ch;
 
 			for (i = 0; i < l; i++) {
 				ch = (char)buffer[i];
+				// A double-byte character is copied whole, so its second byte is never taken for a
+				// separator or a quote.
+				if ((ch >= 0x81 && ch <= 0x9F) || (ch >= 0xE0 && ch <= 0xFC)) {
+					if (selected[index]) { os[filter++] = buffer[i]; os[filter++] = buffer[i + 1]; }
+					i++;
+					continue;
+				}
 				// 引用指定の場合
 				if (quoting) {
 					if (ch == QUOTE) {
@@ -190,8 +198,8 @@ namespace Sortk {
 						pieces_list.Add(sjis.GetString(om));
 					}
 					filter = 0; index++;
-					// Stops after fieldCount fields; anything beyond that is discarded.
-					if (index>fieldCount) { break; }
+					// Stops after the constructor's field count; anything beyond that is discarded.
+					if (index>=selected.Length) { break; }
 					continue;
 				}
 
@@ -222,8 +230,7 @@ namespace Sortk {
 
 			fields_list = new string[fieldCount];
 			k = 0;
-			// Each call runs smashed_to_pieces again, so pieces_list grows further; fieldCount
-			// then matches only the new count.
+			// Each call runs smashed_to_pieces again, which starts pieces_list anew.
 			pieces_list.ForEach(s => item_of_fields_list(s, k++));
 
 			return k;
@@ -231,10 +238,9 @@ namespace Sortk {
 
 		public int fieldsList(string extra, char bond) {
 			int k = 0;
-			byte[] buffer = new byte[2];
+			byte[] buffer = new byte[1];
 
-			// Keeps only the low byte of the char, read as one Shift_JIS byte; the second zero
-			// byte decodes as an extra character.
+			// Keeps only the low byte of the char, read as one Shift_JIS byte.
 			buffer[0] = (byte)(255 & bond);
 			string BOND = Encoding.GetEncoding(932).GetString(buffer);
 
@@ -260,7 +266,7 @@ namespace Sortk {
 		}
 
 		public string unite() {
-			byte[] b = new byte[2];
+			byte[] b = new byte[1];
 			b[0] = (byte)(255 & separator);
 			string SEPARATOR = Encoding.GetEncoding(932).GetString(b);
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace Sortk {
@@ -22,8 +23,8 @@ namespace Sortk {
 
 		/// <summary>
 		/// Keeps the leading run of digits, dots, minus signs and quotes and drops the quotes:
-		/// "\"-3.5\"m" becomes -3.5. Commas end the run, so "1,234.5" parses as 1. Parsing uses the
-		/// current culture; failures give 0.
+		/// "\"-3.5\"m" becomes -3.5. Commas end the run, so "1,234.5" parses as 1. The dot is read as
+		/// the decimal point in any culture; failures give 0.
 		/// </summary>
 		private double sequence_to_double() {
 			char c;
@@ -47,7 +48,7 @@ namespace Sortk {
 			phrase = p.ToString();
 
 			try {
-				number = Convert.ToDouble(phrase);
+				number = Convert.ToDouble(phrase, CultureInfo.InvariantCulture);
 			}
 			catch (FormatException e) {
 				Error.handler(e.ToString());

@@ -54,6 +54,9 @@ namespace Sortk {
 			catch (FormatException e) {
 				Error.handler(e.ToString());
 			}
+			catch (OverflowException e) {
+				Error.handler(e.ToString());
+			}
 
 			return number;
 		}

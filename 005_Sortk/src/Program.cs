@@ -308,6 +308,10 @@ namespace Sortk {
 						if (bit_count == -1) {
 							bit_count = 3072;
 						}
+						default_bits = segments.supplying_bits(bit_count);
+						if (head.Length == 0) {
+							bits = default_bits;
+						}
 						continue;
 					}
 					bit_count = 3072;
@@ -716,7 +720,7 @@ namespace Sortk {
 				}
 			} catch (Exception failure) {
 				Error.handler(failure.ToString());
-				Environment.Exit(exit_code);
+				Environment.Exit(1);
 			}
 
 			if (descending) {

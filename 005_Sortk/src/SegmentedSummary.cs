@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Xml;
 
@@ -153,7 +154,7 @@ namespace Sortk {
 				}
 				int n;
 				double d;
-				bool number = integer ? int.TryParse(sb.ToString(), out n) : double.TryParse(sb.ToString(), out d);
+				bool number = integer ? int.TryParse(sb.ToString(), out n) : double.TryParse(sb.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out d);
 				fields.fieldsList(number ? sb.ToString() : ZERO, k);
 			}
 		}
