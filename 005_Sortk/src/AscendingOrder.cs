@@ -209,10 +209,11 @@ class AscendingOrder {
 
       List<Block> list = new List<Block>();
       
+      StreamReader sreader = null;
       try {
          // The input is always read as UTF-8. The encoding passed to the constructor applies only
          // to the output.
-         StreamReader sreader = new StreamReader (xml_name, UTF_8);
+         sreader = new StreamReader (xml_name, UTF_8);
          // With add_ID, each line also carries a unique_id element. In this branch the variable
          // unique_id holds the whole line until it is cut down to the ID near the end.
          if (add_ID) {
@@ -295,10 +296,12 @@ class AscendingOrder {
          Console.Error.Write ("StreamReader() error: ");
          Console.Error.WriteLine (xml_name);
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
       catch (Exception e) {
          Error.handler (e.ToString ());
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
 
       // An empty new_name sends the sorted lines to standard output instead of a file.
@@ -310,11 +313,13 @@ class AscendingOrder {
          });
       }
       else {
+         StreamWriter newFile = null;
+         Stream stream = null;
          try {
             // With carriage_return, WriteLine ends each record with Environment.NewLine. Otherwise
             // the records are joined with a bare '\n'.
             if (carriage_return) {
-               StreamWriter newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
+               newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
                list.Sort ();
                list.ForEach ((g) => {
                   newFile.WriteLine (g.ToString ());
@@ -331,7 +336,7 @@ class AscendingOrder {
                // first. Without this, a shorter result would leave the tail of the old contents
                // behind.
                File.Delete (new_name);
-               Stream stream = File.OpenWrite (new_name);
+               stream = File.OpenWrite (new_name);
                // The whole output is built in memory and encoded in one step before it is written.
                byte[] encodedBytes = encoded.GetBytes (ca.built ());
                stream.Write (encodedBytes, 0, encodedBytes.Length);
@@ -343,10 +348,14 @@ class AscendingOrder {
             Console.Error.Write ("write error: ");
             Console.Error.WriteLine (new_name);
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
          catch (Exception e) {
             Error.handler (e.ToString ());
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
       }
 
@@ -382,8 +391,9 @@ class AscendingOrder {
       double[] a;
       
       List<DoubleBlock> list = new List<DoubleBlock>();
+      StreamReader sreader = null;
       try {
-         StreamReader sreader = new StreamReader (xml_name, UTF_8);
+         sreader = new StreamReader (xml_name, UTF_8);
          if (add_ID) {
             while (true) {
                unique_id = sreader.ReadLine ();
@@ -504,10 +514,12 @@ class AscendingOrder {
          Console.Error.Write ("StreamReader() error: ");
          Console.Error.WriteLine (xml_name);
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
       catch (Exception e) {
          Error.handler (e.ToString ());
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
 
       length = new_name.Length;
@@ -518,9 +530,11 @@ class AscendingOrder {
          });
       }
       else {
+         StreamWriter newFile = null;
+         Stream stream = null;
          try {
             if (carriage_return) {
-               StreamWriter newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
+               newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
                list.Sort ();
                list.ForEach ((g) => {
                   newFile.WriteLine (g.ToString ());
@@ -536,7 +550,7 @@ class AscendingOrder {
                // The old file is deleted because OpenWrite would otherwise leave stale bytes after
                // shorter output.
                File.Delete (new_name);
-               Stream stream = File.OpenWrite (new_name);
+               stream = File.OpenWrite (new_name);
                byte[] encodedBytes = encoded.GetBytes (ca.built ());
                stream.Write (encodedBytes, 0, encodedBytes.Length);
                stream.Close ();
@@ -547,10 +561,14 @@ class AscendingOrder {
             Console.Error.Write ("writer error: ");
             Console.Error.WriteLine (new_name);
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
          catch (Exception e) {
             Error.handler (e.ToString ());
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
       }
 
@@ -583,8 +601,9 @@ class AscendingOrder {
       int[] a;
       
       List<IntegerBlock> list = new List<IntegerBlock>();
+      StreamReader sreader = null;
       try {
-         StreamReader sreader = new StreamReader (xml_name, UTF_8);
+         sreader = new StreamReader (xml_name, UTF_8);
          if (add_ID) {
             while (true) {
                unique_id = sreader.ReadLine ();
@@ -696,10 +715,12 @@ class AscendingOrder {
          Console.Error.Write ("StreamReader() error: ");
          Console.Error.WriteLine (xml_name);
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
       catch (Exception e) {
          Error.handler (e.ToString ());
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
 
       length = new_name.Length;
@@ -710,9 +731,11 @@ class AscendingOrder {
          });
       }
       else {
+         StreamWriter newFile = null;
+         Stream stream = null;
          try {
             if (carriage_return) {
-               StreamWriter newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
+               newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
                list.Sort ();
                list.ForEach ((g) => {
                   newFile.WriteLine (g.ToString ());
@@ -728,7 +751,7 @@ class AscendingOrder {
                // The old file is deleted because OpenWrite would otherwise leave stale bytes after
                // shorter output.
                File.Delete (new_name);
-               Stream stream = File.OpenWrite (new_name);
+               stream = File.OpenWrite (new_name);
                byte[] encodedBytes = encoded.GetBytes (ca.built ());
                stream.Write (encodedBytes, 0, encodedBytes.Length);
                stream.Close ();
@@ -739,10 +762,14 @@ class AscendingOrder {
             Console.Error.Write ("write error: ");
             Console.Error.WriteLine (new_name);
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
          catch (Exception e) {
             Error.handler (e.ToString ());
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
       }
 
@@ -773,8 +800,9 @@ class AscendingOrder {
 
       List<UpperCaseBlock> list = new List<UpperCaseBlock>();
       
+      StreamReader sreader = null;
       try {
-         StreamReader sreader = new StreamReader (xml_name, UTF_8);
+         sreader = new StreamReader (xml_name, UTF_8);
          if (add_ID) {
             while (true) {
                unique_id = sreader.ReadLine ();
@@ -845,10 +873,12 @@ class AscendingOrder {
          Console.Error.Write ("StreamReader() error: ");
          Console.Error.WriteLine (xml_name);
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
       catch (Exception e) {
          Error.handler (e.ToString ());
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
 
       length = new_name.Length;
@@ -859,9 +889,11 @@ class AscendingOrder {
          });
       }
       else {
+         StreamWriter newFile = null;
+         Stream stream = null;
          try {
             if (carriage_return) {
-               StreamWriter newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
+               newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
                list.Sort ();
                list.ForEach ((g) => {
                   newFile.WriteLine (g.ToString ());
@@ -877,7 +909,7 @@ class AscendingOrder {
                // The old file is deleted because OpenWrite would otherwise leave stale bytes after
                // shorter output.
                File.Delete (new_name);
-               Stream stream = File.OpenWrite (new_name);
+               stream = File.OpenWrite (new_name);
                byte[] encodedBytes = encoded.GetBytes (ca.built ());
                stream.Write (encodedBytes, 0, encodedBytes.Length);
                stream.Close ();
@@ -888,10 +920,14 @@ class AscendingOrder {
             Console.Error.Write ("writer error: ");
             Console.Error.WriteLine (new_name);
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
          catch (Exception e) {
             Error.handler (e.ToString ());
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
       }
 

@@ -139,10 +139,11 @@ class PutText {
       // is read back as a number.
       int n = (int) joint;
 
+      StreamWriter swriter = null;
       try {
          // NO_APPENDING overwrites any existing parameters file instead of adding another block of
          // lines to it.
-         StreamWriter swriter = new StreamWriter (parameters_text, NO_APPENDING, Encoding.Default);
+         swriter = new StreamWriter (parameters_text, NO_APPENDING, Encoding.Default);
          swriter.Write (line_count);
          swriter.WriteLine ("\t\tlines");
          swriter.Write (boolLine (2,add_ID));
@@ -181,9 +182,11 @@ class PutText {
       }
       catch (IOException ioe) {
          Error.handler (ioe.ToString());
+         if (swriter != null) swriter.Close ();
       }
       catch (Exception e) {
          Error.handler (e.ToString ());
+         if (swriter != null) swriter.Close ();
       }
    }
 }

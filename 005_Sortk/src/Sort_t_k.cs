@@ -59,11 +59,12 @@ namespace Sortk {
 
 			int separator_position;
 			List<DoubleContainer> double_list = new List<DoubleContainer>();
+			StreamReader sr = null;
 
 			try {
 				string line;
 				List<string> fields_list;
-				StreamReader sr = new StreamReader(fileName, encoded);
+				sr = new StreamReader(fileName, encoded);
 
 				// Each line becomes one record; the whole file is held in memory before sorting.
 				while ((line = sr.ReadLine()) != null) {
@@ -89,12 +90,10 @@ namespace Sortk {
 
 				if (newName.Length==0) {
 					Stream stdout = Console.OpenStandardOutput();
-					double_list.ForEach(f => writeBytes(stdout, f.join()));
+					double_list.ForEach(f => ok_bool &= writeBytes(stdout, f.join()));
 				} else {
-					// OpenWrite does not truncate, so writing over a longer existing file leaves
-					// its old tail in place.
-					Stream newFile=File.OpenWrite(newName);
-					double_list.ForEach(f => writeBytes(newFile, f.join()));
+					Stream newFile=File.Create(newName);
+					double_list.ForEach(f => ok_bool &= writeBytes(newFile, f.join()));
 					newFile.Close();
 				}
 			}
@@ -102,6 +101,7 @@ namespace Sortk {
 				Console.Error.WriteLine(fileName);
 				Error.handler(e.ToString());
 				ok_bool = false;
+				if (sr != null) sr.Close();
 			}
 
 			return ok_bool;
@@ -112,11 +112,12 @@ namespace Sortk {
 
 			int separator_position;
 			List<IntegerContainer> integer_list = new List<IntegerContainer>();
+			StreamReader sr = null;
 
 			try {
 				string line;
 				List<string> fields_list;
-				StreamReader sr = new StreamReader(fileName, encoded);
+				sr = new StreamReader(fileName, encoded);
 
 				while ((line = sr.ReadLine()) != null) {
 					// 最終フィールド区切り文字のみ除去
@@ -138,10 +139,10 @@ namespace Sortk {
 
 				if (newName.Length==0) {
 					Stream stdout = Console.OpenStandardOutput();
-					integer_list.ForEach(f => writeBytes(stdout, f.join()));
+					integer_list.ForEach(f => ok_bool &= writeBytes(stdout, f.join()));
 				} else {
-					Stream newFile=File.OpenWrite(newName);
-					integer_list.ForEach(f => writeBytes(newFile, f.join()));
+					Stream newFile=File.Create(newName);
+					integer_list.ForEach(f => ok_bool &= writeBytes(newFile, f.join()));
 					newFile.Close();
 				}
 			}
@@ -149,6 +150,7 @@ namespace Sortk {
 				Console.Error.WriteLine(fileName);
 				Error.handler(e.ToString());
 				ok_bool = false;
+				if (sr != null) sr.Close();
 			}
 
 			return ok_bool;
@@ -159,11 +161,12 @@ namespace Sortk {
 
 			int separator_position;
 			List<FieldsList> fields_phrases_list = new List<FieldsList>();
+			StreamReader sr = null;
 
 			try {
 				string line;
 				List<string> fields_list;
-				StreamReader sr = new StreamReader(fileName, encoded);
+				sr = new StreamReader(fileName, encoded);
 
 				while ((line = sr.ReadLine()) != null) {
 					// 最終フィールド区切り文字のみ除去
@@ -192,10 +195,10 @@ namespace Sortk {
 
 				if (newName.Length==0) {
 					Stream stdout = Console.OpenStandardOutput();
-					fields_phrases_list.ForEach(f => writeBytes(stdout, f.join()));
+					fields_phrases_list.ForEach(f => ok_bool &= writeBytes(stdout, f.join()));
 				} else {
-					Stream newFile=File.OpenWrite(newName);
-					fields_phrases_list.ForEach(f => writeBytes(newFile, f.join()));
+					Stream newFile=File.Create(newName);
+					fields_phrases_list.ForEach(f => ok_bool &= writeBytes(newFile, f.join()));
 					newFile.Close();
 				}
 			}
@@ -203,6 +206,7 @@ namespace Sortk {
 				Console.Error.WriteLine(fileName);
 				Error.handler(e.ToString());
 				ok_bool = false;
+				if (sr != null) sr.Close();
 			}
 
 			return ok_bool;

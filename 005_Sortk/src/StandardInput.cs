@@ -279,13 +279,14 @@ namespace Sortk
       // earlier line records there decides whether a later line is kept.
       HashSet<string> unique_summary = new HashSet<string>();
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
         // The file is truncated here, before any input is read.
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         // The XmlDocument holds only the root element, so its OuterXml carries no declaration.
         // Both processing instructions are therefore written by hand first, with no line break
         // between them.
@@ -387,11 +388,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;
@@ -407,12 +410,13 @@ namespace Sortk
       HashSet<string> unique_summary = new HashSet<string>();
       FieldsList the_fields;
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         sw.Write(XML_VERSION_ENCODING);
         sw.Write(XML_STYLESHEET_TYPE);
 
@@ -509,11 +513,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;
@@ -528,12 +534,13 @@ namespace Sortk
       HashSet<string> unique_summary = new HashSet<string>();
       FieldsList the_fields;
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         sw.Write(XML_VERSION_ENCODING);
         sw.Write(XML_STYLESHEET_TYPE);
 
@@ -628,11 +635,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;
@@ -645,12 +654,13 @@ namespace Sortk
     {
       byte b;
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         sw.Write(XML_VERSION_ENCODING);
         sw.Write(XML_STYLESHEET_TYPE);
 
@@ -734,11 +744,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;
@@ -752,12 +764,13 @@ namespace Sortk
       byte b;
       FieldsList the_fields;
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         sw.Write(XML_VERSION_ENCODING);
         sw.Write(XML_STYLESHEET_TYPE);
 
@@ -843,11 +856,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;
@@ -860,12 +875,13 @@ namespace Sortk
       byte b;
       FieldsList the_fields;
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         sw.Write(XML_VERSION_ENCODING);
         sw.Write(XML_STYLESHEET_TYPE);
 
@@ -950,11 +966,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;
@@ -967,12 +985,13 @@ namespace Sortk
     {
       byte b;
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         sw.Write(XML_VERSION_ENCODING);
         sw.Write(XML_STYLESHEET_TYPE);
 
@@ -1055,11 +1074,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;
@@ -1072,12 +1093,13 @@ namespace Sortk
       byte b;
       FieldsList the_fields;
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         sw.Write(XML_VERSION_ENCODING);
         sw.Write(XML_STYLESHEET_TYPE);
 
@@ -1163,11 +1185,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;
@@ -1180,12 +1204,13 @@ namespace Sortk
       byte b;
       FieldsList the_fields;
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         sw.Write(XML_VERSION_ENCODING);
         sw.Write(XML_STYLESHEET_TYPE);
 
@@ -1271,11 +1296,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;
@@ -1287,12 +1314,13 @@ namespace Sortk
     {
       byte b;
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         sw.Write(XML_VERSION_ENCODING);
         sw.Write(XML_STYLESHEET_TYPE);
 
@@ -1375,11 +1403,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;
@@ -1392,12 +1422,13 @@ namespace Sortk
     {
       byte b;
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         sw.Write(XML_VERSION_ENCODING);
         sw.Write(XML_STYLESHEET_TYPE);
 
@@ -1480,11 +1511,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;
@@ -1499,12 +1532,13 @@ namespace Sortk
       // One set for the whole call, so a line is written only if its compacted combination is new.
       HashSet<string> unique_summary = new HashSet<string>();
       int m_n_difference = 0;
+      StreamWriter sw = null;
 
       try
       {
         SegmentedSummary segmented_summary;
         string line;
-        StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+        sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
         sw.Write(XML_VERSION_ENCODING);
         sw.Write(XML_STYLESHEET_TYPE);
 
@@ -1600,11 +1634,13 @@ namespace Sortk
       {
         Error.handler(ioe.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
         m_n_difference = ERROR_CODE;
+        if (sw != null) sw.Close();
       }
 
       return m_n_difference;

@@ -82,7 +82,7 @@ namespace Sortk {
 				Stream stdout = Console.OpenStandardOutput();
 				// Output bytes use the constructor encoding, which may differ from the encoding
 				// used for input.
-				double_list.ForEach(f => writeBytes(stdout, f.join()));
+				double_list.ForEach(f => okResult &= writeBytes(stdout, f.join()));
 			}
 			catch (IOException e) {
 				Error.handler(e.ToString());
@@ -118,7 +118,7 @@ namespace Sortk {
 
 				integer_list.Sort();
 				Stream stdout = Console.OpenStandardOutput();
-				integer_list.ForEach(f => writeBytes(stdout, f.join()));
+				integer_list.ForEach(f => okResult &= writeBytes(stdout, f.join()));
 			}
 			catch (IOException e) {
 				Error.handler(e.ToString());
@@ -161,7 +161,7 @@ namespace Sortk {
 
 				fields_phrases_list.Sort();
 				Stream stdout = Console.OpenStandardOutput();
-				fields_phrases_list.ForEach(f => writeBytes(stdout, f.join()));
+				fields_phrases_list.ForEach(f => okResult &= writeBytes(stdout, f.join()));
 			}
 			catch (IOException e) {
 				Error.handler(e.ToString());

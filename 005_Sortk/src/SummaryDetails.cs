@@ -152,13 +152,14 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				int line = 0;
 				int n, nn;
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					input_line = sr.ReadLine();
 					// An empty file has nothing to compare against and returns -1, the same value
 					// as a read error.
-					if (input_line == null) { return ERROR_CODE; }
+					if (input_line == null) { sr.Close(); return ERROR_CODE; }
 					line++;
 					// A fresh splitter per line. setting is applied before segmented_summary in
 					// every mode.
@@ -187,9 +188,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				return line;
 			}
@@ -199,12 +202,13 @@ namespace Sortk {
 			int m;
 			int mm;
 			int line2 = 0;
+			StreamReader sr2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
+				sr2 = new StreamReader(file_name, encoded);
 				string input_line2;
 				input_line2 = sr2.ReadLine();
 				// Same empty-file rule as the byte branch.
-				if (input_line2 == null) { return ERROR_CODE; }
+				if (input_line2 == null) { sr2.Close(); return ERROR_CODE; }
 				line2++;
 				SegmentedSummary S2 = new SegmentedSummary(pattern, field_count, separator, remove_separators);
 				S2.setting(joint, quote);
@@ -229,9 +233,11 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
 			}
 			return line2;
 		}
@@ -251,10 +257,12 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					// NO_APPENDING: any earlier sutai.xml is replaced, whatever mode wrote it.
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -298,7 +306,7 @@ namespace Sortk {
 						sw.Write(x.OuterXml);
 					}
 					// The writer is closed last. Its buffered output reaches the file only through
-					// this Close.
+					// Close.
 					sr.Close();
 					sw.Close();
 				} catch (IOException e) {
@@ -306,9 +314,13 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
@@ -316,9 +328,11 @@ namespace Sortk {
 			// More than 255 fields: the int overload always takes the pattern, even when
 			// full_house is true.
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -343,9 +357,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
@@ -363,9 +381,11 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sr = new StreamReader(file_name, encoded);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -414,17 +434,23 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
 
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -451,9 +477,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
@@ -470,9 +500,11 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sr = new StreamReader(file_name, encoded);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -519,17 +551,23 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
 
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -555,9 +593,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
@@ -571,9 +613,11 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sr = new StreamReader(file_name, encoded);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -613,17 +657,23 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
 
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -647,9 +697,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
@@ -665,9 +719,11 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sr = new StreamReader(file_name, encoded);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -708,17 +764,23 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
 
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -743,9 +805,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
@@ -761,9 +827,11 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sr = new StreamReader(file_name, encoded);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -804,17 +872,23 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
 
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -839,9 +913,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
@@ -855,9 +933,11 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sr = new StreamReader(file_name, encoded);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -896,17 +976,23 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
 
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -931,9 +1017,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
@@ -948,9 +1038,11 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sr = new StreamReader(file_name, encoded);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -991,17 +1083,23 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
 
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -1026,9 +1124,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
@@ -1043,9 +1145,11 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sr = new StreamReader(file_name, encoded);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -1086,17 +1190,23 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
 
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -1121,9 +1231,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
@@ -1136,9 +1250,11 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sr = new StreamReader(file_name, encoded);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -1176,17 +1292,23 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
 
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -1210,9 +1332,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
@@ -1225,9 +1351,11 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sr = new StreamReader(file_name, encoded);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -1265,17 +1393,23 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
 
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -1299,9 +1433,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
@@ -1317,9 +1455,11 @@ namespace Sortk {
 				byte c = (byte)field_count;
 				SegmentedSummary S;
 				int line = 0;
+				StreamReader sr = null;
+				StreamWriter sw = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
-					StreamWriter sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+					sr = new StreamReader(file_name, encoded);
+					sw = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 					string input_line;
 					sw.Write(XML_VERSION_ENCODING);
 					sw.Write(XML_STYLESHEET_TYPE);
@@ -1366,17 +1506,23 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					line = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
+					if (sw != null) { sw.Close(); }
 				}
 				return line;
 			}
 
 			int line2 = 0;
+			StreamReader sr2 = null;
+			StreamWriter sw2 = null;
 			try {
-				StreamReader sr2 = new StreamReader(file_name, encoded);
-				StreamWriter sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
+				sr2 = new StreamReader(file_name, encoded);
+				sw2 = new StreamWriter(SUTAI_XML, NO_APPENDING, UTF_8);
 				string input_line2;
 				sw2.Write(XML_VERSION_ENCODING);
 				sw2.Write(XML_STYLESHEET_TYPE);
@@ -1402,9 +1548,13 @@ namespace Sortk {
 				Console.Error.Write("StreamReader() error: ");
 				Console.Error.WriteLine(file_name);
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			} catch (Exception e) {
 				Error.handler(e.ToString());
 				line2 = ERROR_CODE;
+				if (sr2 != null) { sr2.Close(); }
+				if (sw2 != null) { sw2.Close(); }
 			}
 			return line2;
 		}
