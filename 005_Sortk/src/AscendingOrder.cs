@@ -210,10 +210,11 @@ class AscendingOrder {
 
       List<Block> list = new List<Block>();
       
+      StreamReader sreader = null;
       try {
          // The input is always read as UTF-8. The encoding passed to the constructor applies only
          // to the output.
-         StreamReader sreader = new StreamReader (xml_name, UTF_8);
+         sreader = new StreamReader (xml_name, UTF_8);
          // With add_ID, each line also carries a unique_id element. In this branch the variable
          // unique_id holds the whole line until it is cut down to the ID near the end.
          if (add_ID) {
@@ -296,10 +297,12 @@ class AscendingOrder {
          Console.Error.Write ("StreamReader() error: ");
          Console.Error.WriteLine (xml_name);
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
       catch (Exception e) {
          Error.handler (e.ToString ());
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
 
       // An empty new_name sends the sorted lines to standard output instead of a file.
@@ -311,11 +314,13 @@ class AscendingOrder {
          });
       }
       else {
+         StreamWriter newFile = null;
+         Stream stream = null;
          try {
             // With carriage_return, WriteLine ends each record with Environment.NewLine. Otherwise
             // the records are joined with a bare '\n'.
             if (carriage_return) {
-               StreamWriter newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
+               newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
                list.Sort ();
                list.ForEach ((g) => {
                   newFile.WriteLine (g.ToString ());
@@ -332,7 +337,7 @@ class AscendingOrder {
                // first. Without this, a shorter result would leave the tail of the old contents
                // behind.
                File.Delete (new_name);
-               Stream stream = File.OpenWrite (new_name);
+               stream = File.OpenWrite (new_name);
                // The whole output is built in memory and encoded in one step before it is written.
                byte[] encodedBytes = encoded.GetBytes (ca.built ());
                stream.Write (encodedBytes, 0, encodedBytes.Length);
@@ -344,10 +349,14 @@ class AscendingOrder {
             Console.Error.Write ("write error: ");
             Console.Error.WriteLine (new_name);
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
          catch (Exception e) {
             Error.handler (e.ToString ());
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
       }
 
@@ -383,8 +392,9 @@ class AscendingOrder {
       double[] a;
       
       List<DoubleBlock> list = new List<DoubleBlock>();
+      StreamReader sreader = null;
       try {
-         StreamReader sreader = new StreamReader (xml_name, UTF_8);
+         sreader = new StreamReader (xml_name, UTF_8);
          if (add_ID) {
             while (true) {
                unique_id = sreader.ReadLine ();
@@ -505,10 +515,12 @@ class AscendingOrder {
          Console.Error.Write ("StreamReader() error: ");
          Console.Error.WriteLine (xml_name);
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
       catch (Exception e) {
          Error.handler (e.ToString ());
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
 
       length = new_name.Length;
@@ -519,9 +531,11 @@ class AscendingOrder {
          });
       }
       else {
+         StreamWriter newFile = null;
+         Stream stream = null;
          try {
             if (carriage_return) {
-               StreamWriter newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
+               newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
                list.Sort ();
                list.ForEach ((g) => {
                   newFile.WriteLine (g.ToString ());
@@ -537,7 +551,7 @@ class AscendingOrder {
                // The old file is deleted because OpenWrite would otherwise leave stale bytes after
                // shorter output.
                File.Delete (new_name);
-               Stream stream = File.OpenWrite (new_name);
+               stream = File.OpenWrite (new_name);
                byte[] encodedBytes = encoded.GetBytes (ca.built ());
                stream.Write (encodedBytes, 0, encodedBytes.Length);
                stream.Close ();
@@ -548,10 +562,14 @@ class AscendingOrder {
             Console.Error.Write ("writer error: ");
             Console.Error.WriteLine (new_name);
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
          catch (Exception e) {
             Error.handler (e.ToString ());
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
       }
 
@@ -584,8 +602,9 @@ class AscendingOrder {
       int[] a;
       
       List<IntegerBlock> list = new List<IntegerBlock>();
+      StreamReader sreader = null;
       try {
-         StreamReader sreader = new StreamReader (xml_name, UTF_8);
+         sreader = new StreamReader (xml_name, UTF_8);
          if (add_ID) {
             while (true) {
                unique_id = sreader.ReadLine ();
@@ -697,10 +716,12 @@ class AscendingOrder {
          Console.Error.Write ("StreamReader() error: ");
          Console.Error.WriteLine (xml_name);
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
       catch (Exception e) {
          Error.handler (e.ToString ());
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
 
       length = new_name.Length;
@@ -711,9 +732,11 @@ class AscendingOrder {
          });
       }
       else {
+         StreamWriter newFile = null;
+         Stream stream = null;
          try {
             if (carriage_return) {
-               StreamWriter newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
+               newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
                list.Sort ();
                list.ForEach ((g) => {
                   newFile.WriteLine (g.ToString ());
@@ -729,7 +752,7 @@ class AscendingOrder {
                // The old file is deleted because OpenWrite would otherwise leave stale bytes after
                // shorter output.
                File.Delete (new_name);
-               Stream stream = File.OpenWrite (new_name);
+               stream = File.OpenWrite (new_name);
                byte[] encodedBytes = encoded.GetBytes (ca.built ());
                stream.Write (encodedBytes, 0, encodedBytes.Length);
                stream.Close ();
@@ -740,10 +763,14 @@ class AscendingOrder {
             Console.Error.Write ("write error: ");
             Console.Error.WriteLine (new_name);
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
          catch (Exception e) {
             Error.handler (e.ToString ());
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
       }
 
@@ -774,8 +801,9 @@ class AscendingOrder {
 
       List<UpperCaseBlock> list = new List<UpperCaseBlock>();
       
+      StreamReader sreader = null;
       try {
-         StreamReader sreader = new StreamReader (xml_name, UTF_8);
+         sreader = new StreamReader (xml_name, UTF_8);
          if (add_ID) {
             while (true) {
                unique_id = sreader.ReadLine ();
@@ -846,10 +874,12 @@ class AscendingOrder {
          Console.Error.Write ("StreamReader() error: ");
          Console.Error.WriteLine (xml_name);
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
       catch (Exception e) {
          Error.handler (e.ToString ());
          resultCode = ERROR_CODE;
+         if (sreader != null) sreader.Close ();
       }
 
       length = new_name.Length;
@@ -860,9 +890,11 @@ class AscendingOrder {
          });
       }
       else {
+         StreamWriter newFile = null;
+         Stream stream = null;
          try {
             if (carriage_return) {
-               StreamWriter newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
+               newFile = new StreamWriter (new_name, NO_APPENDING, encoded);
                list.Sort ();
                list.ForEach ((g) => {
                   newFile.WriteLine (g.ToString ());
@@ -878,7 +910,7 @@ class AscendingOrder {
                // The old file is deleted because OpenWrite would otherwise leave stale bytes after
                // shorter output.
                File.Delete (new_name);
-               Stream stream = File.OpenWrite (new_name);
+               stream = File.OpenWrite (new_name);
                byte[] encodedBytes = encoded.GetBytes (ca.built ());
                stream.Write (encodedBytes, 0, encodedBytes.Length);
                stream.Close ();
@@ -889,10 +921,14 @@ class AscendingOrder {
             Console.Error.Write ("writer error: ");
             Console.Error.WriteLine (new_name);
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
          catch (Exception e) {
             Error.handler (e.ToString ());
             resultCode = ERROR_CODE;
+            if (newFile != null) newFile.Close ();
+            if (stream != null) stream.Close ();
          }
       }
 
