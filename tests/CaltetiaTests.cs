@@ -64,6 +64,13 @@ public class CaltetiaTests
     }
 
     [Fact]
+    public void U0_r_turns_LF_ends_into_CR_LF()
+    {
+        using var w = With("text", "a\nb\n\n");
+        Wrote(w, "draft.txt", "a\r\nb\r\n\r\n", "-u0", "-r", "text");
+    }
+
+    [Fact]
     public void U3_w2_makes_double_spaced_text_single_spaced_with_LF()
     {
         using var w = With("text", Double);

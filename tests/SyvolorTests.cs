@@ -74,6 +74,8 @@ public class SyvolorTests
     [InlineData(@"-s\A", "<")]
     [InlineData(@"-s\q", ",")]
     [InlineData("-s", ",")]
+    [InlineData(@"-s\", "\\")]
+    [InlineData(@"-s\x9", ",")]
     public void S_sets_the_separator_also_in_escaped_forms(string s, string c)
     {
         using var w = WithT();
@@ -95,6 +97,10 @@ public class SyvolorTests
         Same(w.Run("syvolor"), "30\t31\t32\t33\t34\t35\t36\t37\t38\t39\t0D\t0A\t\n");
         w.Write("b.txt", "xy");
         Same(w.Run("syvolor", "b.txt"), "78\t79\t\n");
+
+        // empty and comment-only lines keep the defaults
+        w.Write("set_syvolor.txt", "データ.txt\r\n\r\n'bytes\r\n\r\n4\r\n");
+        Same(w.Run("syvolor"), "30 31 32 33 \n34 35 36 37 \n38 39 0D 0A \n61 62 63 64 \n65 66 67 68 \n69 6A 0D 0A \n41 42 43 0D \n0A \n");
         Assert.False(w.Has("error.txt"));
     }
 

@@ -89,7 +89,11 @@ namespace Syvolor
 		{
 			string t="x00x01x02x03x04x05x06x07x08x09x0Ax0Bx0Cx0Dx0Ex0Fx10x11x12x13x14x15x16x17x18x19x1Ax1Bx1Cx1Dx1Ex1Fx20x21x22x23x24x25x26x27x28x29x2Ax2Bx2Cx2Dx2Ex2Fx30x31x32x33x34x35x36x37x38x39x3Ax3Bx3Cx3Dx3Ex3Fx40x41x42x43x44x45x46x47x48x49x4Ax4Bx4Cx4Dx4Ex4Fx50x51x52x53x54x55x56x57x58x59x5Ax5Bx5Cx5Dx5Ex5Fx60x61x62x63x64x65x66x67x68x69x6Ax6Bx6Cx6Dx6Ex6Fx70x71x72x73x74x75x76x77x78x79x7Ax7Bx7Cx7Dx7Ex7Fx80x81x82x83x84x85x86x87x88x89x8Ax8Bx8Cx8Dx8Ex8Fx90x91x92x93x94x95x96x97x98x99x9Ax9Bx9Cx9Dx9Ex9FxA0xA1xA2xA3xA4xA5xA6xA7xA8xA9xAAxABxACxADxAExAFxB0xB1xB2xB3xB4xB5xB6xB7xB8xB9xBAxBBxBCxBDxBExBFxC0xC1xC2xC3xC4xC5xC6xC7xC8xC9xCAxCBxCCxCDxCExCFxD0xD1xD2xD3xD4xD5xD6xD7xD8xD9xDAxDBxDCxDDxDExDFxE0xE1xE2xE3xE4xE5xE6xE7xE8xE9xEAxEBxECxEDxEExEFxF0xF1xF2xF3xF4xF5xF6xF7xF8xF9xFAxFBxFCxFDxFExFF";
 			
-			int r=t.IndexOf(s);
+			int r=t.IndexOf(s, StringComparison.OrdinalIgnoreCase);
+			if( r<0 )
+			{
+				return ',';
+			}
 			int q=r/3;
 			
 			return q;
@@ -169,7 +173,7 @@ namespace Syvolor
 		   
 		    try
 		    {
-	       		StreamReader streamReader=new StreamReader(parametersText, encode);
+	       		using StreamReader streamReader=new StreamReader(parametersText, encode);
 	    	   	string s;
 				while(true)
 				{
@@ -180,6 +184,12 @@ namespace Syvolor
 					}
 					s=removeComments(s);
 				    n++;
+					// An empty or comment-only line keeps its value; only the file name is taken
+					// even when empty.
+					if( s.Length==0 && n>FIRST )
+					{
+						continue;
+					}
 					// Settings are matched by line position: file name, bytes read, line limit,
 					// separator, values per row, row limit; later lines are ignored.
 					switch(n)
@@ -194,8 +204,8 @@ namespace Syvolor
 						upperLimit=sequence_to_integer(s);												
 						break;						
 					case FOURTH:
-						// An empty fourth line makes Substring throw, and the catch below ends
-						// reading with the later settings unread.
+						// A fourth line shorter than "x2C" or "2C" makes Substring throw, and the
+						// catch below ends reading with the later settings unread.
 						head=s.Substring(0,1);
 						if( head.CompareTo("x") == 0 )
 						{
@@ -208,8 +218,7 @@ namespace Syvolor
 							sequence="x";
 							sequence+=s.Substring(0,2);
 						}
-						// A code not found in the table gives -1 / 3 = 0, so the separator becomes
-						// the null character.
+						// A code not found in the table gives a comma.
 						c=65535 & hexadecimal_to_integer(sequence);
 						fieldSeparator=(char)c;
 						break;						

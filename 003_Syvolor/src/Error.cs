@@ -40,7 +40,11 @@ namespace Syvolor
 		{
 			string s=messages;
 			s+=" | ";
-			s+=e.ToString();
+			// e stays null until a log write has failed.
+			if( e!=null )
+			{
+				s+=e.ToString();
+			}
 			return s;
 	   }
 	}

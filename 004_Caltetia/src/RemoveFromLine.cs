@@ -160,7 +160,8 @@ namespace Caltetia {
       }
       
       buffer = new byte[ bufferSize ];
-      combo = new byte[ bufferSize ];
+      // A line feed may come out as CR LF, two bytes for one.
+      combo = new byte[ bufferSize * 2 ];
     }
 
     public bool insertCRLF() {
@@ -172,9 +173,9 @@ namespace Caltetia {
       try {
 
 	File.Delete(TEMPORARY_BINARY);
-        Stream writeStream = File.OpenWrite( TEMPORARY_BINARY );
+        using Stream writeStream = File.OpenWrite( TEMPORARY_BINARY );
 
-        Stream readStream = File.OpenRead( fileName );
+        using Stream readStream = File.OpenRead( fileName );
 
         ring_count = unnecessary + 1;
         prepareRing();
@@ -198,8 +199,7 @@ namespace Caltetia {
           ring.Enqueue(b2);
 
           // Bytes still in the ring, including the line feed itself, are discarded and replaced by
-          // CR LF; at most one byte is written per input byte or two per end, so combo can
-          // overflow only on many CRLF ends.
+          // CR LF; at most one byte is written per input byte or two per end, which combo holds.
           if (b1) {
             combo[ combo_index++ ] = 0x0D;
             combo[ combo_index++ ] = 0x0A;
@@ -247,9 +247,9 @@ namespace Caltetia {
       try {
 
         File.Delete(TEMPORARY_BINARY);
-        Stream writeStream = File.OpenWrite( TEMPORARY_BINARY );
+        using Stream writeStream = File.OpenWrite( TEMPORARY_BINARY );
 
-        Stream readStream = File.OpenRead( fileName );
+        using Stream readStream = File.OpenRead( fileName );
 
         ring_count = unnecessary + 1;
         prepareRing();

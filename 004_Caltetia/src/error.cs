@@ -33,8 +33,10 @@ namespace Caltetia
     public string info() {
       string a = messages;
       a += " | ";
-      // e stays null until a log write has failed; info throws before that.
-      a += e.ToString();
+      // e stays null until a log write has failed.
+      if (e != null) {
+        a += e.ToString();
+      }
 
       return a;
     }
