@@ -1583,8 +1583,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -1636,9 +1637,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				// Runs even after a read failure, so the lines read before it are still sorted and
 				// output, and only error_code reports the failure. List.Sort is not stable, so
@@ -1671,12 +1674,13 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
 							// Overwrites new_name and writes in the input encoding, so the result
 							// reads back with the same setting. WriteLine ends every line with
 							// Environment.NewLine.
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i --) {
 									newFile.WriteLine(items[i]);
@@ -1691,16 +1695,19 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			} else {
 				// Same flow without IDs: each Block gets only the raw line and the edited text,
 				// and the checker stays unused.
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -1744,9 +1751,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -1772,9 +1781,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i--) {
 									newFile.WriteLine(items[i]);
@@ -1789,9 +1799,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			}
@@ -1831,8 +1843,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -1877,9 +1890,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -1905,9 +1920,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i --) {
 									newFile.WriteLine(items[i]);
@@ -1922,14 +1938,17 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			} else {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -1974,9 +1993,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -2002,9 +2023,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i--) {
 									newFile.WriteLine(items[i]);
@@ -2019,9 +2041,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			}
@@ -2056,8 +2080,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -2101,9 +2126,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -2129,9 +2156,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i --) {
 									newFile.WriteLine(items[i]);
@@ -2146,14 +2174,17 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			} else {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -2197,9 +2228,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -2225,9 +2258,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i--) {
 									newFile.WriteLine(items[i]);
@@ -2242,9 +2276,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			}
@@ -2282,8 +2318,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -2328,9 +2365,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -2356,9 +2395,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i --) {
 									newFile.WriteLine(items[i]);
@@ -2373,14 +2413,17 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			} else {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -2425,9 +2468,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -2453,9 +2498,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i--) {
 									newFile.WriteLine(items[i]);
@@ -2470,9 +2516,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			}
@@ -2503,8 +2551,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -2551,9 +2600,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -2579,9 +2630,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i --) {
 									newFile.WriteLine(items[i]);
@@ -2596,14 +2648,17 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			} else {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -2647,9 +2702,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -2675,9 +2732,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i--) {
 									newFile.WriteLine(items[i]);
@@ -2692,9 +2750,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			}
@@ -2731,8 +2791,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -2777,9 +2838,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -2805,9 +2868,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i --) {
 									newFile.WriteLine(items[i]);
@@ -2822,14 +2886,17 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			} else {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -2874,9 +2941,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -2902,9 +2971,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i--) {
 									newFile.WriteLine(items[i]);
@@ -2919,9 +2989,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			}
@@ -2954,8 +3026,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -2999,9 +3072,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -3027,9 +3102,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i --) {
 									newFile.WriteLine(items[i]);
@@ -3044,14 +3120,17 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			} else {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -3095,9 +3174,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -3123,9 +3204,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i--) {
 									newFile.WriteLine(items[i]);
@@ -3140,9 +3222,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			}
@@ -3180,8 +3264,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -3226,9 +3311,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -3254,9 +3341,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i --) {
 									newFile.WriteLine(items[i]);
@@ -3271,14 +3359,17 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			} else {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -3323,9 +3414,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -3351,9 +3444,10 @@ namespace Sortk {
 						items.ForEach(delegate(string st) { Console.WriteLine(st); });
 					}
 				} else {
+					StreamWriter newFile = null;
 					try {
 						{
-							StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
+							newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 							if (descending) {
 								for (int i = items.Count - 1; i >= 0; i--) {
 									newFile.WriteLine(items[i]);
@@ -3368,9 +3462,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (newFile != null) { newFile.Close(); }
 					}
 				}
 			}
@@ -3407,8 +3503,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -3453,9 +3550,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -3483,12 +3582,13 @@ namespace Sortk {
 					} else {
 						items.ForEach(delegate(string st) { w.separatorFollows(st); });
 					}
+					FileStream S = null;
 					try {
 						// File.OpenWrite does not truncate an existing file, so it is deleted
 						// first. Without this, a shorter result would leave the tail of the old
 						// file behind. Deleting a file that does not exist does nothing.
 						File.Delete(new_name);
-						var S = File.OpenWrite(new_name);
+						S = File.OpenWrite(new_name);
 						// Encoding.GetBytes writes no preamble, so the file holds only the encoded
 						// lines, with no byte-order mark.
 						byte[] b = encoded.GetBytes(w.built());
@@ -3499,14 +3599,17 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					}
 				}
 			} else {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -3551,9 +3654,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -3579,9 +3684,10 @@ namespace Sortk {
 					} else {
 						items.ForEach(delegate(string st) { w.separatorFollows(st); });
 					}
+					FileStream S = null;
 					try {
 						File.Delete(new_name);
-						var S = File.OpenWrite(new_name);
+						S = File.OpenWrite(new_name);
 						byte[] b = encoded.GetBytes(w.built());
 						S.Write(b, 0, b.Length);
 						S.Close();
@@ -3590,9 +3696,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					}
 				}
 			}
@@ -3629,8 +3737,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -3675,9 +3784,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -3703,9 +3814,10 @@ namespace Sortk {
 					} else {
 						items.ForEach(delegate(string st) { w.separatorFollows(st); });
 					}
+					FileStream S = null;
 					try {
 						File.Delete(new_name);
-						var S = File.OpenWrite(new_name);
+						S = File.OpenWrite(new_name);
 						byte[] b = encoded.GetBytes(w.built());
 						S.Write(b, 0, b.Length);
 						S.Close();
@@ -3714,14 +3826,17 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					}
 				}
 			} else {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -3766,9 +3881,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -3794,9 +3911,10 @@ namespace Sortk {
 					} else {
 						items.ForEach(delegate(string st) { w.separatorFollows(st); });
 					}
+					FileStream S = null;
 					try {
 						File.Delete(new_name);
-						var S = File.OpenWrite(new_name);
+						S = File.OpenWrite(new_name);
 						byte[] b = encoded.GetBytes(w.built());
 						S.Write(b, 0, b.Length);
 						S.Close();
@@ -3805,9 +3923,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					}
 				}
 			}
@@ -3843,8 +3963,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -3891,9 +4012,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -3919,9 +4042,10 @@ namespace Sortk {
 					} else {
 						items.ForEach(delegate(string st) { w.separatorFollows(st); });
 					}
+					FileStream S = null;
 					try {
 						File.Delete(new_name);
-						var S = File.OpenWrite(new_name);
+						S = File.OpenWrite(new_name);
 						byte[] b = encoded.GetBytes(w.built());
 						S.Write(b, 0, b.Length);
 						S.Close();
@@ -3930,14 +4054,17 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					}
 				}
 			} else {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -3982,9 +4109,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -4010,9 +4139,10 @@ namespace Sortk {
 					} else {
 						items.ForEach(delegate(string st) { w.separatorFollows(st); });
 					}
+					FileStream S = null;
 					try {
 						File.Delete(new_name);
-						var S = File.OpenWrite(new_name);
+						S = File.OpenWrite(new_name);
 						byte[] b = encoded.GetBytes(w.built());
 						S.Write(b, 0, b.Length);
 						S.Close();
@@ -4021,9 +4151,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					}
 				}
 			}
@@ -4060,8 +4192,9 @@ namespace Sortk {
 			string prev = EMPTY;
 
 			if (add_ID) {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -4106,9 +4239,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -4134,9 +4269,10 @@ namespace Sortk {
 					} else {
 						items.ForEach(delegate(string st) { w.separatorFollows(st); });
 					}
+					FileStream S = null;
 					try {
 						File.Delete(new_name);
-						var S = File.OpenWrite(new_name);
+						S = File.OpenWrite(new_name);
 						byte[] b = encoded.GetBytes(w.built());
 						S.Write(b, 0, b.Length);
 						S.Close();
@@ -4145,14 +4281,17 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					}
 				}
 			} else {
+				StreamReader sr = null;
 				try {
-					StreamReader sr = new StreamReader(file_name, encoded);
+					sr = new StreamReader(file_name, encoded);
 					string input_line;
 					if (field_count <= byte.MaxValue) {
 						byte c = (byte)field_count;
@@ -4197,9 +4336,11 @@ namespace Sortk {
 					Console.Error.Write("StreamReader() error: ");
 					Console.Error.WriteLine(file_name);
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				} catch (Exception e) {
 					Error.handler(e.ToString());
 					error_code = ERROR_CODE;
+					if (sr != null) { sr.Close(); }
 				}
 				B.Sort();
 				{
@@ -4225,9 +4366,10 @@ namespace Sortk {
 					} else {
 						items.ForEach(delegate(string st) { w.separatorFollows(st); });
 					}
+					FileStream S = null;
 					try {
 						File.Delete(new_name);
-						var S = File.OpenWrite(new_name);
+						S = File.OpenWrite(new_name);
 						byte[] b = encoded.GetBytes(w.built());
 						S.Write(b, 0, b.Length);
 						S.Close();
@@ -4236,9 +4378,11 @@ namespace Sortk {
 						Console.Error.Write("StreamWriter() error: ");
 						Console.Error.WriteLine(new_name);
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					} catch (Exception e) {
 						Error.handler(e.ToString());
 						error_code = ERROR_CODE;
+						if (S != null) { S.Close(); }
 					}
 				}
 			}
