@@ -133,6 +133,7 @@ public class DayuTests
         Assert.Equal(3, w.Run("dayu", "-b", "-e-", "in.txt").Code);
         Assert.Equal(S(Text), w.Bytes("Dayu.txt"));
         Assert.False(w.Has("binary.tmp"));
+        Assert.Equal(1, w.Run("dayu", "-b", "-e-", "in.txt", "no/out.txt").Code);
         w.Write("in.txt", "ｱ⑳\n");
         Assert.Equal(1, w.Run("dayu", "-b", "-y", "-e-", "in.txt").Code);
         Assert.Equal(S("ｱ⑳\r\n"), w.Bytes("Dayu.txt"));

@@ -47,7 +47,7 @@ namespace Dayu
 
         public string info()
         {
-            return e.ToString();
+            return e?.ToString() ?? EMPTY;
         }
 
         /// <summary>

@@ -112,7 +112,7 @@ namespace Dayu
       /// <summary>
       /// Copies the mapping table into binary.tmp with the four-byte record for normal rewritten to
       /// take substitute's code, then copies binary.tmp onto binaryName. Returns false if
-      /// sjis.setting fails or no table is found.
+      /// sjis.setting fails, no table is found or the copy onto binaryName fails.
       /// </summary>
       public bool editRecord(SearchTable s, string normal, string substitute, string binaryName, bool no_removing)
         {
@@ -212,8 +212,8 @@ namespace Dayu
             Error.handler(ex.ToString());
            }
 
-         Stream inFile  = File.OpenRead(sjisBin);
-         Stream outFile = File.OpenWrite(TEMPORARY_BINARY);
+         using Stream inFile  = File.OpenRead(sjisBin);
+         using Stream outFile = File.OpenWrite(TEMPORARY_BINARY);
 
          // The table has 7882 records of four bytes each. Records 1..158 hold a one-byte code in
          // byte 0, and from record 159 on bytes 0..1 hold a two-byte code.
@@ -253,7 +253,10 @@ namespace Dayu
          inFile.Close();
          outFile.Close();
 
-         renameBinaryFile(binaryName, no_removing);
+         if(renameBinaryFile(binaryName, no_removing) != 0)
+           {
+            return false;
+           }
 
          return true;
         }
@@ -276,7 +279,7 @@ namespace Dayu
          int RC = 0;
          // This value is only an initial value; it is replaced whenever a match is found.
          int substituteSJIS = 22352;
-         int theLastLine = 0;
+         int theLastLine = -1;
 
          OpenCloseFunction[] openClose = new OpenCloseFunction[SEARCH_COUNT];
 
@@ -286,13 +289,13 @@ namespace Dayu
          string substituteQuery = EMPTY; 
 
 
-         StreamReader history;
+         StreamReader history = null;
 
          try
            {
             history = new StreamReader(text, System.Text.Encoding.Default);
 
-            // If the file is empty, theLastLine stays 0 while data[0] is still null.
+            // If the file is empty, theLastLine stays -1 and no pair is tried.
             for(int k = 0; k < DATA_ARRAY_LIMIT; ++k)
               {
                japaneseLine = history.ReadLine();
@@ -324,6 +327,13 @@ namespace Dayu
            {
             Error.handler(ex.ToString());
             status = false;
+           }
+         finally
+           {
+            if(history != null)
+              {
+               history.Close();
+              }
            }
 
          // The table edit goes ahead even when reading the list failed; status only records that
@@ -391,8 +401,8 @@ namespace Dayu
            {
             File.Delete(TEMPORARY_BINARY);
 
-            Stream inFile  = File.OpenRead(sjisBin);
-            Stream outFile = File.OpenWrite(TEMPORARY_BINARY);
+            using Stream inFile  = File.OpenRead(sjisBin);
+            using Stream outFile = File.OpenWrite(TEMPORARY_BINARY);
 
             for(int y = 1; y <= RECORD_COUNT; ++y)
               {
@@ -457,7 +467,10 @@ namespace Dayu
             inFile.Close();
             outFile.Close();
 
-            renameBinaryFile(binaryName, no_removing);
+            if(renameBinaryFile(binaryName, no_removing) != 0)
+              {
+               status = false;
+              }
            } // end try
          catch(IOException ex)
            {
@@ -492,8 +505,8 @@ namespace Dayu
            {
             File.Delete(name);
 
-            Stream inFile  = File.OpenRead(TEMPORARY_BINARY);
-            Stream outFile = File.OpenWrite(name);
+            using Stream inFile  = File.OpenRead(TEMPORARY_BINARY);
+            using Stream outFile = File.OpenWrite(name);
 
             while((bufferSize = inFile.Read(dataBuffer, 0, BLOCK_SIZE)) > 0)
               {

@@ -18,7 +18,7 @@ namespace Dayu
         {
             try
             {
-                StreamWriter error_txt = new StreamWriter("error.txt",
+                using StreamWriter error_txt = new StreamWriter("error.txt",
                  NO_APPENDING, Encoding.Default);
                 error_txt.WriteLine(messages);
                 error_txt.Close();
@@ -46,7 +46,7 @@ namespace Dayu
         {
             string str = messages;
             str += " | ";
-            str += e.ToString();
+            str += e?.ToString();
             return str;
         }
     }

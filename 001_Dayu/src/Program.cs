@@ -140,21 +140,21 @@ namespace Dayu
                     {
                     case "-a":
                         // Only the single character right after the two-letter prefix is used.
-                        // Anything after it is ignored, and a bare prefix gives no character to
-                        // take.
-                        lf = a.Substring(2, 1);
+                        // Anything after it is ignored, and a bare prefix leaves the character
+                        // unchanged.
+                        lf = a.Length > 2 ? a.Substring(2, 1) : lf;
                         substitutes_follow = false;
                         break;
                     case "-s":
-                        lf = a.Substring(2, 1);
+                        lf = a.Length > 2 ? a.Substring(2, 1) : lf;
                         substitutes_follow = false;
                         break;
                     case "-k":
-                        cr = a.Substring(2, 1);
+                        cr = a.Length > 2 ? a.Substring(2, 1) : cr;
                         substitutes_follow = false;
                         break;
                     case "-m":
-                        cr = a.Substring(2, 1);
+                        cr = a.Length > 2 ? a.Substring(2, 1) : cr;
                         substitutes_follow = false;
                         break;
                     default:
@@ -264,7 +264,10 @@ namespace Dayu
                              text.readingToProduceSJIS("binary.tmp");
                         }
 
-                        text.renameBinaryFile(out_name, no_removing);
+                        if (text.renameBinaryFile(out_name, no_removing) != 0)
+                        {
+                            read_line_count = 1;
+                        }
                     }
                     else if (skipping)
                     {
@@ -291,7 +294,10 @@ namespace Dayu
                          text.readingToProduceSJIS_LF("binary.tmp");
                     }
 
-                    text.renameBinaryFile(out_name, no_removing);
+                    if (text.renameBinaryFile(out_name, no_removing) != 0)
+                    {
+                        read_line_count = 1;
+                    }
                 }
                 else if (skipping)
                 {
@@ -304,7 +310,8 @@ namespace Dayu
                 }
             }
 
-            // The process exit code is the value returned by the conversion that ran.
+            // The process exit code is the value returned by the conversion that ran, or 1 when
+            // binary.tmp could not be copied to the output.
             Environment.Exit(read_line_count);
         }
     }
