@@ -162,7 +162,7 @@ namespace Dayu
                   break;
                  }
 
-               Console.WriteLine(sjisBin + " is primarily accessible to Diyo.");
+               Console.WriteLine(sjisBin + " is primarily accessible to Dayu.");
                s.whichTable(false);
                break;
               }
@@ -369,7 +369,7 @@ namespace Dayu
                   break;
                  }
 
-               Console.WriteLine(sjisBin + " is primarily accessible to Diyo.");
+               Console.WriteLine(sjisBin + " is primarily accessible to Dayu.");
                s.whichTable(false);
                break;
               }
