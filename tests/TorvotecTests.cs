@@ -84,6 +84,9 @@ public class TorvotecTests
         Manager(w, mode: 1);
         Assert.Equal(Lines("\n", "minus five", "nine thirty", "ten one", "ten two", "hundred"), Out(w));
         Assert.Equal(Lines("\n", "hundred", "ten two", "ten one", "nine thirty", "minus five"), Out(w, "-r"));
+        // A culture with another minus sign still reads "-5" and "-12".
+        Sutai(w, "integer", "|-5|minus five", "|-12|minus twelve");
+        Assert.Equal(Lines("\n", "minus twelve", "minus five"), w.Run("torvotec", [], null, "fa_IR.UTF-8").Text());
     }
 
     [Fact]
@@ -94,6 +97,9 @@ public class TorvotecTests
         Manager(w, mode: 2);
         Assert.Equal(Lines("\n", "minus", "two and a quarter", "two and a half", "ten"), Out(w));
         Assert.Equal(Lines("\n", "ten", "two and a half", "two and a quarter", "minus"), Out(w, "-r"));
+        // A comma culture still reads the dot as the decimal point.
+        Assert.Equal(Lines("\n", "minus", "two and a quarter", "two and a half", "ten"), w.Run("torvotec", [], null, "de_DE.UTF-8").Text());
+        Assert.Equal(Lines("\n", "ten", "two and a half", "two and a quarter", "minus"), w.Run("torvotec", ["-r"], null, "de_DE.UTF-8").Text());
     }
 
     [Fact]
@@ -204,7 +210,8 @@ public class TorvotecTests
         Assert.Contains("b&#xC;c", xml);
         Manager(w);
         Assert.Equal(Lines("\n", "a&#x1F;d &lt;e&gt;", "b&#xC;c"), Out(w));
-        Assert.Equal(Lines("\n", "a\u001Fd &lt;e&gt;", "b\fc"), Out(w, "-N"));
+        Assert.Equal(Lines("\n", "a\u001Fd &lt;e&gt;", "b\fc"), Out(w, "-N", "-y"));
+        Assert.DoesNotContain('\0', w.Read("binary.tmp", Encoding.UTF8));
         Assert.Equal(Lines("\n", "a\u001Fd <e>", "b\fc"), Out(w, "-N", "-B"));
         Assert.False(w.Has("intermediate-2.tmp") || w.Has("intermediate-3.tmp"));
     }
@@ -263,7 +270,24 @@ public class TorvotecTests
         Assert.Equal(Lines("\n", "c 3", "b 2", "a 1"), Out(w, "other.xml"));
         var r = w.Run("torvotec", "missing.xml");
         Assert.Equal("OpenRead() error: missing.xml" + NL, r.Err);
+        Assert.Equal(1, r.Code);
         Assert.Equal("", r.Text());
+        // A value with no label after it is read whole: line count 3, no IDs.
+        w.Write("manager.txt", "3\n0\n");
+        Assert.Equal(Lines("\n", "a 1", "b 2", "c 3"), Out(w, "other.xml"));
+    }
+
+    [Fact]
+    public void EveryByteOfTheSourceIsKept()
+    {
+        using var w = new Work();
+        Manager(w);
+        // A record beyond the first 512 KiB, a raw BEL byte, and a source that ends with its last </torvotec>.
+        var x = new string('x', 600000);
+        var xml = Sutai(w, "string", "|b|b " + x, "|a|a\a 1");
+        w.Write("sutai.xml", Encoding.UTF8.GetBytes(xml.Replace("&#x7;", "\a").Replace("</summary_details></sutai_xml>", "")));
+        Assert.Equal(Lines("\n", "a\a 1", "b " + x), Out(w, "-y"));
+        Assert.EndsWith("a\a 1\n</torvotec>\n", w.Read("intermediate.tmp", Encoding.UTF8), StringComparison.Ordinal);
     }
 
     const string Usage =

@@ -167,12 +167,11 @@ namespace Torvotec {
     /// <param name="p">行</param>
     /// <returns>変換された行</returns>
     private string removeComments(string p) {
-      // The loop stops one short of the end, so the last character is always dropped: "abc" gives
-      // "ab", and a line of zero or one character gives "".
+      // A line with no comment character is kept whole: "abc" gives "abc", and "" gives "".
       int python = p.Length - 1;
       string pie = EMPTY;
 
-      for (int i = 0; i < python; i++) {
+      for (int i = 0; i <= python; i++) {
         switch (p[i]) {
           case '\t':   // "HT" (0x09)
           case '\n':   // "LF" (0x0A)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
@@ -70,7 +71,7 @@ namespace Torvotec
       try {
         // An empty or malformed run raises FormatException, which is reported; the method then
         // returns -1, which is indistinguishable from a real -1. Overflow is not caught here.
-        namae = System.Convert.ToDouble(phrase);
+        namae = System.Convert.ToDouble(phrase, CultureInfo.InvariantCulture);
       }
       catch (System.FormatException e) {
         Error.handler(e.ToString());
@@ -108,7 +109,7 @@ namespace Torvotec
       try {
         // A value outside the Int32 range throws OverflowException, which is not caught here and
         // reaches the caller's catch.
-        namae = System.Convert.ToInt32(phrase);
+        namae = System.Convert.ToInt32(phrase, CultureInfo.InvariantCulture);
       }
       catch (System.FormatException e) {
         Error.handler(e.ToString());
@@ -189,8 +190,9 @@ namespace Torvotec
       string details, line, summary, temp, unique_ID;
 
       List<Block> bArray = new List<Block>();
+      System.IO.StreamReader currentReader = null;
       try {
-        System.IO.StreamReader currentReader =
+        currentReader =
           new System.IO.StreamReader(xml_name, UTF_8);
         if (add_ID) {
           while (true) {
@@ -253,8 +255,8 @@ namespace Torvotec
             }
           }
         }
-        // This Close is skipped when an exception is thrown. Records read before the failure are
-        // still sorted and written below.
+        // When an exception is thrown, the catch closes the reader instead. Records read before
+        // the failure are still sorted and written below.
         currentReader.Close();
       }
       catch (System.IO.IOException e) {
@@ -262,10 +264,12 @@ namespace Torvotec
         System.Console.Error.Write("StreamReader() error: ");
         System.Console.Error.WriteLine(xml_name);
         error = ERROR_CODE;
+        if (currentReader != null) { currentReader.Close(); }
       }
       catch (Exception e) {
         Error.handler(e.ToString());
         error = ERROR_CODE;
+        if (currentReader != null) { currentReader.Close(); }
       }
       // An empty output name sends the sorted lines to standard output.
       int length = new_name.Length;
@@ -342,8 +346,9 @@ namespace Torvotec
       string resume, line, temp;
 
       List<DoubleBlock> bArray = new List<DoubleBlock>();
+      System.IO.StreamReader currentReader = null;
       try {
-        System.IO.StreamReader currentReader =
+        currentReader =
           new System.IO.StreamReader(xml_name, UTF_8);
         if (add_ID) {
           while (true) {
@@ -452,10 +457,12 @@ namespace Torvotec
         System.Console.Error.Write("StreamReader() error: ");
         System.Console.Error.WriteLine(xml_name);
         error = ERROR_CODE;
+        if (currentReader != null) { currentReader.Close(); }
       }
       catch (Exception e) {
         Error.handler(e.ToString());
         error = ERROR_CODE;
+        if (currentReader != null) { currentReader.Close(); }
       }
       int length = new_name.Length;
       if (length == 0) {
@@ -520,8 +527,9 @@ namespace Torvotec
       string resume, line, temp;
 
       List<IntegerBlock> bArray = new List<IntegerBlock>();
+      System.IO.StreamReader currentReader = null;
       try {
-        System.IO.StreamReader currentReader =
+        currentReader =
           new System.IO.StreamReader(xml_name, UTF_8);
         if (add_ID) {
           while (true) {
@@ -623,10 +631,12 @@ namespace Torvotec
         System.Console.Error.Write("StreamReader() error: ");
         System.Console.Error.WriteLine(xml_name);
         error = ERROR_CODE;
+        if (currentReader != null) { currentReader.Close(); }
       }
       catch (Exception e) {
         Error.handler(e.ToString());
         error = ERROR_CODE;
+        if (currentReader != null) { currentReader.Close(); }
       }
       int length = new_name.Length;
       if (length == 0) {
@@ -690,8 +700,9 @@ namespace Torvotec
       string details, line, summary, temp, unique_ID;
 
       List<UpperCaseBlock> bArray = new List<UpperCaseBlock>();
+      System.IO.StreamReader currentReader = null;
       try {
-        System.IO.StreamReader currentReader =
+        currentReader =
           new System.IO.StreamReader(xml_name, UTF_8);
         if (add_ID) {
           while (true) {
@@ -754,10 +765,12 @@ namespace Torvotec
         System.Console.Error.Write("StreamReader() error: ");
         System.Console.Error.WriteLine(xml_name);
         error = ERROR_CODE;
+        if (currentReader != null) { currentReader.Close(); }
       }
       catch (Exception e) {
         Error.handler(e.ToString());
         error = ERROR_CODE;
+        if (currentReader != null) { currentReader.Close(); }
       }
       int length = new_name.Length;
       if (length == 0) {

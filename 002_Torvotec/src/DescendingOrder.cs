@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.IO;
 using System.Collections.Generic;
@@ -83,7 +84,7 @@ class DescendingOrder{
 	  }
 	  phrase = number_only.ToString();
 	  try{
-		value = Convert.ToDouble(phrase); 
+		value = Convert.ToDouble(phrase, CultureInfo.InvariantCulture); 
 	  }catch(FormatException e){
 		Error.handler(e.ToString());
 	  }
@@ -120,7 +121,7 @@ class DescendingOrder{
 	  }
 	  phrase = number_only.ToString();
 	  try{
-		value = Convert.ToInt32(phrase); 
+		value = Convert.ToInt32(phrase, CultureInfo.InvariantCulture); 
 	  }catch(FormatException e){
 		Error.handler(e.ToString());
 	  }
@@ -197,9 +198,10 @@ class DescendingOrder{
 	  
 	  // Any failure while reading is caught. The entries gathered up to the failing line are still
 	  // sorted and written, and the method returns ERROR_CODE.
+	  StreamReader read_file = null;
 	  try{
 		// Input is always read as UTF-8, whatever encoding is chosen for the output.
-		StreamReader read_file = new StreamReader(xml_name, UTF_8);
+		read_file = new StreamReader(xml_name, UTF_8);
 		// With add_ID, a line that has no <summary_details><unique_id>…</unique_id> is dropped
 		// entirely. Without add_ID, any line with both length tags is kept.
 		if(add_ID){
@@ -265,10 +267,12 @@ class DescendingOrder{
 		Console.Error.Write("StreamReader() error: ");
 		Console.Error.WriteLine(xml_name);
 		errend = ERROR_CODE;
+		if(read_file != null){ read_file.Close(); }
 	  }
 	  catch(Exception e){
 		Error.handler(e.ToString());
 		errend = ERROR_CODE;
+		if(read_file != null){ read_file.Close(); }
 	  }
 	  
 	  // Sorting
@@ -342,8 +346,9 @@ class DescendingOrder{
 	  string phrase, precode, next;
 	  List<DescendingIntegerBlock> organize = new List<DescendingIntegerBlock>();
 	  
+	  StreamReader read_file = null;
 	  try{
-		StreamReader read_file = new StreamReader(xml_name, UTF_8);
+		read_file = new StreamReader(xml_name, UTF_8);
 		if(add_ID){
 		  while((phrase = read_file.ReadLine())!= null){
 			phrase_begin = phrase.IndexOf(INTEGER_COUNT_END); 
@@ -462,10 +467,12 @@ class DescendingOrder{
 		Console.Error.Write("StreamReader() error: ");
 		Console.Error.WriteLine(xml_name);
 		errend = ERROR_CODE;
+		if(read_file != null){ read_file.Close(); }
 	  }
 	  catch(Exception e){
 		Error.handler(e.ToString());
 		errend = ERROR_CODE;
+		if(read_file != null){ read_file.Close(); }
 	  }
 	  
 	  // Sorting
@@ -529,8 +536,9 @@ class DescendingOrder{
 	  string phrase, precode, next;
 	  List<DescendingDoubleBlock> organize = new List<DescendingDoubleBlock>();
 	  
+	  StreamReader read_file = null;
 	  try{
-		StreamReader read_file = new StreamReader(xml_name, UTF_8);
+		read_file = new StreamReader(xml_name, UTF_8);
 		if(add_ID){
 		  while((phrase = read_file.ReadLine())!= null){
 			phrase_begin = phrase.IndexOf(DOUBLE_COUNT_END); 
@@ -642,10 +650,12 @@ class DescendingOrder{
 		Console.Error.Write("StreamReader() error: ");
 		Console.Error.WriteLine(xml_name);
 		errend = ERROR_CODE;
+		if(read_file != null){ read_file.Close(); }
 	  }
 	  catch(Exception e){
 		Error.handler(e.ToString());
 		errend = ERROR_CODE;
+		if(read_file != null){ read_file.Close(); }
 	  }
 	  
 	  // Sorting
@@ -706,8 +716,9 @@ class DescendingOrder{
 	  string phrase, phrase1, prephrase, woman;
 	  List<DescendingUpperCaseBlock> organize = new List<DescendingUpperCaseBlock>();
 
+	  StreamReader read_file = null;
 	  try{
-		StreamReader read_file = new StreamReader(xml_name, UTF_8);
+		read_file = new StreamReader(xml_name, UTF_8);
 		if(add_ID){
 		  while((phrase = read_file.ReadLine())!= null){
 			phrase_begin = phrase.IndexOf(SUMMARY_SIZE_END); // end of 'name'
@@ -766,10 +777,12 @@ class DescendingOrder{
 		Console.Error.Write("StreamReader() error: ");
 		Console.Error.WriteLine(xml_name);
 		errend = ERROR_CODE;
+		if(read_file != null){ read_file.Close(); }
 	  }
 	  catch(Exception e){
 		Error.handler(e.ToString());
 		errend = ERROR_CODE;
+		if(read_file != null){ read_file.Close(); }
 	  }
 	  
 	  // Sorting

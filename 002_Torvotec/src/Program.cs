@@ -232,6 +232,7 @@ namespace Torvotec {
                                 }
                             } catch (Exception ex) {
                                 Error.handler(ex.ToString());
+                                else_error = 1;
                                 Environment.Exit(else_error);
                             }
                             {

@@ -27,6 +27,7 @@ namespace Torvotec {
 
 		private int bufferSize;
 		private int ring_count;
+		private int ring_empty;
 
 		private long file_size;
 
@@ -58,10 +59,18 @@ namespace Torvotec {
 			return UTF_8.GetString(ring.ToArray()) == XML_TAG;
 		}
 
+		/// <summary>
+		/// Called once after each slide that prepareRing does not follow: that slide pushed one empty
+		/// slot out, and the oldest slot is empty while any are left. A data byte equal to BELL is
+		/// therefore not taken for an empty slot.
+		/// </summary>
 		private bool ringBeginsWithBell() {
 			bool b = false;
 			ring_peek = ring.Peek();
-			if (ring_peek == BELL) {
+			if (ring_empty > 0) {
+				ring_empty--;
+			}
+			if (ring_empty > 0) {
 				b = true;
 			}
 			return b;
@@ -122,7 +131,8 @@ namespace Torvotec {
 
 		/// <summary>
 		/// The read buffer is capped at the file length, and combo gets FACTOR (8) times that room
-		/// for output. If the size lookup fails, both arrays stay unassigned.
+		/// for output, and one byte more for the line feed that ends it even for an empty file. If
+		/// the size lookup fails, both arrays stay unassigned.
 		/// </summary>
 		public Intermediate(string f, int b) {
 			bufferSize = b;
@@ -137,7 +147,7 @@ namespace Torvotec {
 				bufferSize = a;
 			}
 			buffer = new byte[bufferSize];
-			combo = new byte[bufferSize * FACTOR];
+			combo = new byte[bufferSize * FACTOR + 1];
 		}
 
 		/// <summary>
@@ -217,10 +227,11 @@ namespace Torvotec {
 		/// <summary>
 		/// Fills the window with ring_count BELL bytes. BELL marks an empty slot, so the window
 		/// always holds exactly ring_count bytes and nothing is emitted until real data has pushed
-		/// the markers out.
+		/// the markers out. ring_empty counts the markers still in the window.
 		/// </summary>
 		private void prepareRing() {
 			ring.Clear();
+			ring_empty = ring_count;
 			for (int n = 0; n < ring_count; n++) {
 				ring.Enqueue(BELL);
 			}
@@ -261,16 +272,23 @@ namespace Torvotec {
 			try {
 				File.Delete(INTERMEDIATE_FILE);
 
-				Stream outputStream = File.OpenWrite(INTERMEDIATE_FILE);
-				Stream inputStream = File.OpenRead(fileName);
+				using Stream outputStream = File.OpenWrite(INTERMEDIATE_FILE);
+				using Stream inputStream = File.OpenRead(fileName);
 
 				ring_count = XML_TAG.Length;
 				prepareRing();
 
 				inputStream.Read(buffer, 0, bufferSize);
 
-				for (int m = 0; m < bufferSize; m++) {
-					b = buffer[m];
+				for (int m = 0; m < file_size; m++) {
+					// A file longer than the buffer is read a buffer at a time, and what the
+					// previous buffer gave is written first.
+					if (m > 0 && m % bufferSize == 0) {
+						outputStream.Write(combo, 0, n);
+						n = 0;
+						inputStream.Read(buffer, 0, bufferSize);
+					}
+					b = buffer[m % bufferSize];
 
 					// Slide the window by one byte. The dequeued byte is dropped here, and the new
 					// oldest byte, read by Peek, is the one emitted.
@@ -297,15 +315,18 @@ namespace Torvotec {
 					}
 				} //m
 
-				// Before the remaining window contents are flushed, a final byte equal to the
-				// window's oldest byte is removed. This avoids writing that byte twice.
-				if (combo[n - 1] == ring.Peek()) {
+				// Once the window is full, its oldest byte was emitted at the last step, so it is
+				// taken back before the window is flushed. Empty slots are not flushed.
+				if (ring_empty == 0) {
 					n--;
 				}
 
-				do {
+				for (; ring_empty > 0; ring_empty--) {
+					ring.Dequeue();
+				}
+				while (ring.Count != 0) {
 					combo[n++] = ring.Dequeue();
-				} while (ring.Count != 0);
+				}
 				combo[n++] = (byte) '\n';
 				outputStream.Write(combo, 0, n);
 
@@ -338,16 +359,23 @@ namespace Torvotec {
 			try {
 				File.Delete(INTERMEDIATE_FILE);
 
-				Stream outputStream = File.OpenWrite(INTERMEDIATE_FILE);
-				Stream inputStream = File.OpenRead(fileName);
+				using Stream outputStream = File.OpenWrite(INTERMEDIATE_FILE);
+				using Stream inputStream = File.OpenRead(fileName);
 
 				ring_count = XML_TAG.Length;
 				prepareRing();
 
 				inputStream.Read(buffer, 0, bufferSize);
 
-				for (int m = 0; m < bufferSize; m++) {
-					b = buffer[m];
+				for (int m = 0; m < file_size; m++) {
+					// A file longer than the buffer is read a buffer at a time, and what the
+					// previous buffer gave is written first.
+					if (m > 0 && m % bufferSize == 0) {
+						outputStream.Write(combo, 0, n);
+						n = 0;
+						inputStream.Read(buffer, 0, bufferSize);
+					}
+					b = buffer[m % bufferSize];
 
 					ring.Dequeue();
 					ring.Enqueue(b);
@@ -382,13 +410,16 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (combo[n - 1] == ring.Peek()) {
+				if (ring_empty == 0) {
 					n--;
 				}
 
-				do {
+				for (; ring_empty > 0; ring_empty--) {
+					ring.Dequeue();
+				}
+				while (ring.Count != 0) {
 					combo[n++] = ring.Dequeue();
-				} while (ring.Count != 0);
+				}
 				combo[n++] = (byte) '\n';
 				outputStream.Write(combo, 0, n);
 
@@ -445,17 +476,22 @@ namespace Torvotec {
 			try {
 				File.Delete(new_file);
 
-				Stream outputStream = File.OpenWrite(new_file);
-				Stream inputStream = File.OpenRead(source_file);
+				using Stream outputStream = File.OpenWrite(new_file);
+				using Stream inputStream = File.OpenRead(source_file);
 
 				ring_count = AMPERSAND_SIZE;
 				prepareRing();
 
 				inputStream.Read(buffer, 0, bufferSize);
 
-				for (int m = 0; m < bufferSize; m++) {
+				for (int m = 0; m < file_size; m++) {
+					if (m > 0 && m % bufferSize == 0) {
+						outputStream.Write(combo, 0, n);
+						n = 0;
+						inputStream.Read(buffer, 0, bufferSize);
+					}
 					ring_alt_2 = ring_alt;
-					ring_alt = buffer[m];
+					ring_alt = buffer[m % bufferSize];
 
 					ring.Dequeue();
 					ring.Enqueue(ring_alt);
@@ -496,13 +532,16 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (combo[n - 1] == ring.Peek()) {
+				if (ring_empty == 0) {
 					n--;
 				}
 
-				do {
+				for (; ring_empty > 0; ring_empty--) {
+					ring.Dequeue();
+				}
+				while (ring.Count != 0) {
 					combo[n++] = ring.Dequeue();
-				} while (ring.Count != 0);
+				}
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
@@ -558,20 +597,25 @@ namespace Torvotec {
 			try {
 				File.Delete(new_file);
 
-				Stream outputStream = File.OpenWrite(new_file);
-				Stream inputStream = File.OpenRead(source_file);
+				using Stream outputStream = File.OpenWrite(new_file);
+				using Stream inputStream = File.OpenRead(source_file);
 
 				ring_count = LESS_THAN_SIZE;
 				prepareRing();
 
 				inputStream.Read(buffer, 0, bufferSize);
 
-				for (int m = 0; m < bufferSize; m++) {
+				for (int m = 0; m < file_size; m++) {
+					if (m > 0 && m % bufferSize == 0) {
+						outputStream.Write(combo, 0, n);
+						n = 0;
+						inputStream.Read(buffer, 0, bufferSize);
+					}
 					// A three-byte history: ring_alt_2 ends up two bytes before the current one.
 					// For "&lt;" it holds 'l' when ';' arrives.
 					ring_alt_2 = ring_alt_3;
 					ring_alt_3 = ring_alt;
-					ring_alt = buffer[m];
+					ring_alt = buffer[m % bufferSize];
 
 					ring.Dequeue();
 					ring.Enqueue(ring_alt);
@@ -609,13 +653,16 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (combo[n - 1] == ring.Peek()) {
+				if (ring_empty == 0) {
 					n--;
 				}
 
-				do {
+				for (; ring_empty > 0; ring_empty--) {
+					ring.Dequeue();
+				}
+				while (ring.Count != 0) {
 					combo[n++] = ring.Dequeue();
-				} while (ring.Count != 0);
+				}
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
@@ -671,18 +718,23 @@ namespace Torvotec {
 			try {
 				File.Delete(new_file);
 
-				Stream outputStream = File.OpenWrite(new_file);
-				Stream inputStream = File.OpenRead(source_file);
+				using Stream outputStream = File.OpenWrite(new_file);
+				using Stream inputStream = File.OpenRead(source_file);
 
 				ring_count = GREATER_THAN_SIZE;
 				prepareRing();
 
 				inputStream.Read(buffer, 0, bufferSize);
 
-				for (int m = 0; m < bufferSize; m++) {
+				for (int m = 0; m < file_size; m++) {
+					if (m > 0 && m % bufferSize == 0) {
+						outputStream.Write(combo, 0, n);
+						n = 0;
+						inputStream.Read(buffer, 0, bufferSize);
+					}
 					ring_alt_2 = ring_alt_3;
 					ring_alt_3 = ring_alt;
-					ring_alt = buffer[m];
+					ring_alt = buffer[m % bufferSize];
 
 					ring.Dequeue();
 					ring.Enqueue(ring_alt);
@@ -718,13 +770,16 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (combo[n - 1] == ring.Peek()) {
+				if (ring_empty == 0) {
 					n--;
 				}
 
-				do {
+				for (; ring_empty > 0; ring_empty--) {
+					ring.Dequeue();
+				}
+				while (ring.Count != 0) {
 					combo[n++] = ring.Dequeue();
-				} while (ring.Count != 0);
+				}
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
@@ -777,16 +832,21 @@ namespace Torvotec {
 			try {
 				File.Delete(INTERMEDIATE_FILE_3);
 
-				Stream outputStream = File.OpenWrite(INTERMEDIATE_FILE_3);
-				Stream inputStream = File.OpenRead(TEMPORARY_BINARY);
+				using Stream outputStream = File.OpenWrite(INTERMEDIATE_FILE_3);
+				using Stream inputStream = File.OpenRead(TEMPORARY_BINARY);
 
 				ring_count = HEXADECIMAL_SIZE;
 				prepareRing();
 
 				inputStream.Read(buffer, 0, bufferSize);
 
-				for (int m = 0; m < bufferSize; m++) {
-					mm = buffer[m];
+				for (int m = 0; m < file_size; m++) {
+					if (m > 0 && m % bufferSize == 0) {
+						outputStream.Write(combo, 0, n);
+						n = 0;
+						inputStream.Read(buffer, 0, bufferSize);
+					}
+					mm = buffer[m % bufferSize];
 
 					ring.Dequeue();
 					ring.Enqueue((byte) mm);
@@ -829,13 +889,16 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (combo[n - 1] == ring.Peek()) {
+				if (ring_empty == 0) {
 					n--;
 				}
 
-				do {
+				for (; ring_empty > 0; ring_empty--) {
+					ring.Dequeue();
+				}
+				while (ring.Count != 0) {
 					combo[n++] = ring.Dequeue();
-				} while (ring.Count != 0);
+				}
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
@@ -887,16 +950,21 @@ namespace Torvotec {
 			try {
 				File.Delete(INTERMEDIATE_FILE_3);
 
-				Stream outputStream = File.OpenWrite(INTERMEDIATE_FILE_3);
-				Stream inputStream = File.OpenRead(TEMPORARY_BINARY);
+				using Stream outputStream = File.OpenWrite(INTERMEDIATE_FILE_3);
+				using Stream inputStream = File.OpenRead(TEMPORARY_BINARY);
 
 				ring_count = NIBBLE_SIZE;
 				prepareRing();
 
 				inputStream.Read(buffer, 0, bufferSize);
 
-				for (int m = 0; m < bufferSize; m++) {
-					mm = buffer[m];
+				for (int m = 0; m < file_size; m++) {
+					if (m > 0 && m % bufferSize == 0) {
+						outputStream.Write(combo, 0, n);
+						n = 0;
+						inputStream.Read(buffer, 0, bufferSize);
+					}
+					mm = buffer[m % bufferSize];
 
 					ring.Dequeue();
 					ring.Enqueue((byte) mm);
@@ -937,13 +1005,16 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (combo[n - 1] == ring.Peek()) {
+				if (ring_empty == 0) {
 					n--;
 				}
 
-				do {
+				for (; ring_empty > 0; ring_empty--) {
+					ring.Dequeue();
+				}
+				while (ring.Count != 0) {
 					combo[n++] = ring.Dequeue();
-				} while (ring.Count != 0);
+				}
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
@@ -963,8 +1034,8 @@ namespace Torvotec {
 		} // nibble
 
 		/// <summary>
-		/// Same decoding as nibble, but it reads intermediate-3.tmp and writes binary.tmp.
-		/// binary.tmp is deleted first, after its size has already been taken to size the buffers.
+		/// Same decoding as nibble, but it reads intermediate-3.tmp and writes binary.tmp. The buffers
+		/// are sized by intermediate-3.tmp, and binary.tmp is deleted first.
 		/// </summary>
 		public bool inserting_nibbles_to_produce_binary_file() {
 			bool perfect_1 = false;
@@ -980,7 +1051,7 @@ namespace Torvotec {
 
 			bufferSize = BUFFER_SIZE;
 
-			file_size = fileSize(TEMPORARY_BINARY);
+			file_size = fileSize(INTERMEDIATE_FILE_3);
 			if (file_size == FILE_ERROR) {
 				Error.handler("file_size == FILE_ERROR");
 			} else {
@@ -995,16 +1066,21 @@ namespace Torvotec {
 			try {
 				File.Delete(TEMPORARY_BINARY);
 
-				Stream outputStream = File.OpenWrite(TEMPORARY_BINARY);
-				Stream inputStream = File.OpenRead(INTERMEDIATE_FILE_3);
+				using Stream outputStream = File.OpenWrite(TEMPORARY_BINARY);
+				using Stream inputStream = File.OpenRead(INTERMEDIATE_FILE_3);
 
 				ring_count = NIBBLE_SIZE;
 				prepareRing();
 
 				inputStream.Read(buffer, 0, bufferSize);
 
-				for (int m = 0; m < bufferSize; m++) {
-					mm = buffer[m];
+				for (int m = 0; m < file_size; m++) {
+					if (m > 0 && m % bufferSize == 0) {
+						outputStream.Write(combo, 0, n);
+						n = 0;
+						inputStream.Read(buffer, 0, bufferSize);
+					}
+					mm = buffer[m % bufferSize];
 
 					ring.Dequeue();
 					ring.Enqueue((byte) mm);
@@ -1043,13 +1119,16 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (combo[n - 1] == ring.Peek()) {
+				if (ring_empty == 0) {
 					n--;
 				}
 
-				do {
+				for (; ring_empty > 0; ring_empty--) {
+					ring.Dequeue();
+				}
+				while (ring.Count != 0) {
 					combo[n++] = ring.Dequeue();
-				} while (ring.Count != 0);
+				}
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
