@@ -97,12 +97,12 @@ public class CaltetiaTests
     }
 
     [Fact]
-    public void Bell_bytes_short_lines_and_an_unended_last_line_lose_bytes()
+    public void Short_lines_and_an_unended_last_line_lose_bytes_and_a_bell_byte_stays()
     {
         using var w = With("text", "a\u0007bXY\r\nX\r\n\r\nlastly");
         // a longer old output is replaced, not overwritten in part
         w.Write("draft.txt", Encoding.ASCII.GetBytes("0123456789012345678901234567890123456789"));
-        Wrote(w, "draft.txt", "ab\r\n\r\n\r\nlas", "-u3", "-r", "text");
+        Wrote(w, "draft.txt", "a\u0007b\r\n\r\n\r\nlas", "-u3", "-r", "text");
     }
 
     [Fact]

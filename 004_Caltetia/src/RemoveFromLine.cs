@@ -40,6 +40,7 @@ namespace Caltetia {
     private int fullLevel;
 
     private int ring_count;
+    private int ring_empty;
 
     private int unnecessary;
 
@@ -54,14 +55,18 @@ namespace Caltetia {
     private Queue<byte> ring = new Queue<byte>();
 
     /// <summary>
-    /// Bell bytes fill the ring as empty slots, so a 0x07 in the input is dropped as well.
+    /// Bell bytes fill the ring as empty slots. Each slide pushes one out, and ring_empty counts
+    /// those left, so a 0x07 in the input is kept.
     /// </summary>
     private bool ringBeginsWithBell() {
       bool b = false;
 
       ring_peek = ring.Peek();
 
-      if (ring_peek == BELL) {
+      if (ring_empty > 0) {
+        ring_empty--;
+      }
+      if (ring_empty > 0) {
         b = true;
       }
       return b;
@@ -106,6 +111,7 @@ namespace Caltetia {
 
     private void prepareRing() {
       ring.Clear();
+      ring_empty = ring_count;
 
       for (int i = 0; i < ring_count; i++) {
         ring.Enqueue(BELL);
