@@ -261,6 +261,36 @@ namespace Torvotec {
 		}
 
 		/// <summary>
+		/// Once the loop has used a whole buffer, writes what combo holds and reads the next buffer
+		/// of a file longer than one. Returns combo's new count.
+		/// </summary>
+		private int nextBuffer(int m, int n, Stream inputStream, Stream outputStream) {
+			if (m > 0 && m % bufferSize == 0) {
+				outputStream.Write(combo, 0, n);
+				n = 0;
+				inputStream.Read(buffer, 0, bufferSize);
+			}
+			return n;
+		}
+
+		/// <summary>
+		/// Once the window is full, its oldest byte was emitted at the last step, so it is taken
+		/// back; then the window, less its empty slots, is added to combo. Returns combo's new count.
+		/// </summary>
+		private int flushRing(int n) {
+			if (ring_empty == 0) {
+				n--;
+			}
+			for (; ring_empty > 0; ring_empty--) {
+				ring.Dequeue();
+			}
+			while (ring.Count != 0) {
+				combo[n++] = ring.Dequeue();
+			}
+			return n;
+		}
+
+		/// <summary>
 		/// Reads the input into intermediate.tmp through a window as long as XML_TAG. When a
 		/// '&gt;' arrives and the window holds exactly XML_TAG, a line feed is written before it,
 		/// so each closing tag starts a new line.
@@ -281,13 +311,7 @@ namespace Torvotec {
 				inputStream.Read(buffer, 0, bufferSize);
 
 				for (int m = 0; m < file_size; m++) {
-					// A file longer than the buffer is read a buffer at a time, and what the
-					// previous buffer gave is written first.
-					if (m > 0 && m % bufferSize == 0) {
-						outputStream.Write(combo, 0, n);
-						n = 0;
-						inputStream.Read(buffer, 0, bufferSize);
-					}
+					n = nextBuffer(m, n, inputStream, outputStream);
 					b = buffer[m % bufferSize];
 
 					// Slide the window by one byte. The dequeued byte is dropped here, and the new
@@ -315,18 +339,7 @@ namespace Torvotec {
 					}
 				} //m
 
-				// Once the window is full, its oldest byte was emitted at the last step, so it is
-				// taken back before the window is flushed. Empty slots are not flushed.
-				if (ring_empty == 0) {
-					n--;
-				}
-
-				for (; ring_empty > 0; ring_empty--) {
-					ring.Dequeue();
-				}
-				while (ring.Count != 0) {
-					combo[n++] = ring.Dequeue();
-				}
+				n = flushRing(n);
 				combo[n++] = (byte) '\n';
 				outputStream.Write(combo, 0, n);
 
@@ -368,13 +381,7 @@ namespace Torvotec {
 				inputStream.Read(buffer, 0, bufferSize);
 
 				for (int m = 0; m < file_size; m++) {
-					// A file longer than the buffer is read a buffer at a time, and what the
-					// previous buffer gave is written first.
-					if (m > 0 && m % bufferSize == 0) {
-						outputStream.Write(combo, 0, n);
-						n = 0;
-						inputStream.Read(buffer, 0, bufferSize);
-					}
+					n = nextBuffer(m, n, inputStream, outputStream);
 					b = buffer[m % bufferSize];
 
 					ring.Dequeue();
@@ -410,16 +417,7 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (ring_empty == 0) {
-					n--;
-				}
-
-				for (; ring_empty > 0; ring_empty--) {
-					ring.Dequeue();
-				}
-				while (ring.Count != 0) {
-					combo[n++] = ring.Dequeue();
-				}
+				n = flushRing(n);
 				combo[n++] = (byte) '\n';
 				outputStream.Write(combo, 0, n);
 
@@ -485,11 +483,7 @@ namespace Torvotec {
 				inputStream.Read(buffer, 0, bufferSize);
 
 				for (int m = 0; m < file_size; m++) {
-					if (m > 0 && m % bufferSize == 0) {
-						outputStream.Write(combo, 0, n);
-						n = 0;
-						inputStream.Read(buffer, 0, bufferSize);
-					}
+					n = nextBuffer(m, n, inputStream, outputStream);
 					ring_alt_2 = ring_alt;
 					ring_alt = buffer[m % bufferSize];
 
@@ -532,16 +526,7 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (ring_empty == 0) {
-					n--;
-				}
-
-				for (; ring_empty > 0; ring_empty--) {
-					ring.Dequeue();
-				}
-				while (ring.Count != 0) {
-					combo[n++] = ring.Dequeue();
-				}
+				n = flushRing(n);
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
@@ -606,11 +591,7 @@ namespace Torvotec {
 				inputStream.Read(buffer, 0, bufferSize);
 
 				for (int m = 0; m < file_size; m++) {
-					if (m > 0 && m % bufferSize == 0) {
-						outputStream.Write(combo, 0, n);
-						n = 0;
-						inputStream.Read(buffer, 0, bufferSize);
-					}
+					n = nextBuffer(m, n, inputStream, outputStream);
 					// A three-byte history: ring_alt_2 ends up two bytes before the current one.
 					// For "&lt;" it holds 'l' when ';' arrives.
 					ring_alt_2 = ring_alt_3;
@@ -653,16 +634,7 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (ring_empty == 0) {
-					n--;
-				}
-
-				for (; ring_empty > 0; ring_empty--) {
-					ring.Dequeue();
-				}
-				while (ring.Count != 0) {
-					combo[n++] = ring.Dequeue();
-				}
+				n = flushRing(n);
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
@@ -727,11 +699,7 @@ namespace Torvotec {
 				inputStream.Read(buffer, 0, bufferSize);
 
 				for (int m = 0; m < file_size; m++) {
-					if (m > 0 && m % bufferSize == 0) {
-						outputStream.Write(combo, 0, n);
-						n = 0;
-						inputStream.Read(buffer, 0, bufferSize);
-					}
+					n = nextBuffer(m, n, inputStream, outputStream);
 					ring_alt_2 = ring_alt_3;
 					ring_alt_3 = ring_alt;
 					ring_alt = buffer[m % bufferSize];
@@ -770,16 +738,7 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (ring_empty == 0) {
-					n--;
-				}
-
-				for (; ring_empty > 0; ring_empty--) {
-					ring.Dequeue();
-				}
-				while (ring.Count != 0) {
-					combo[n++] = ring.Dequeue();
-				}
+				n = flushRing(n);
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
@@ -841,11 +800,7 @@ namespace Torvotec {
 				inputStream.Read(buffer, 0, bufferSize);
 
 				for (int m = 0; m < file_size; m++) {
-					if (m > 0 && m % bufferSize == 0) {
-						outputStream.Write(combo, 0, n);
-						n = 0;
-						inputStream.Read(buffer, 0, bufferSize);
-					}
+					n = nextBuffer(m, n, inputStream, outputStream);
 					mm = buffer[m % bufferSize];
 
 					ring.Dequeue();
@@ -889,16 +844,7 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (ring_empty == 0) {
-					n--;
-				}
-
-				for (; ring_empty > 0; ring_empty--) {
-					ring.Dequeue();
-				}
-				while (ring.Count != 0) {
-					combo[n++] = ring.Dequeue();
-				}
+				n = flushRing(n);
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
@@ -959,11 +905,7 @@ namespace Torvotec {
 				inputStream.Read(buffer, 0, bufferSize);
 
 				for (int m = 0; m < file_size; m++) {
-					if (m > 0 && m % bufferSize == 0) {
-						outputStream.Write(combo, 0, n);
-						n = 0;
-						inputStream.Read(buffer, 0, bufferSize);
-					}
+					n = nextBuffer(m, n, inputStream, outputStream);
 					mm = buffer[m % bufferSize];
 
 					ring.Dequeue();
@@ -1005,16 +947,7 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (ring_empty == 0) {
-					n--;
-				}
-
-				for (; ring_empty > 0; ring_empty--) {
-					ring.Dequeue();
-				}
-				while (ring.Count != 0) {
-					combo[n++] = ring.Dequeue();
-				}
+				n = flushRing(n);
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
@@ -1075,11 +1008,7 @@ namespace Torvotec {
 				inputStream.Read(buffer, 0, bufferSize);
 
 				for (int m = 0; m < file_size; m++) {
-					if (m > 0 && m % bufferSize == 0) {
-						outputStream.Write(combo, 0, n);
-						n = 0;
-						inputStream.Read(buffer, 0, bufferSize);
-					}
+					n = nextBuffer(m, n, inputStream, outputStream);
 					mm = buffer[m % bufferSize];
 
 					ring.Dequeue();
@@ -1119,16 +1048,7 @@ namespace Torvotec {
 					}
 				} //m
 
-				if (ring_empty == 0) {
-					n--;
-				}
-
-				for (; ring_empty > 0; ring_empty--) {
-					ring.Dequeue();
-				}
-				while (ring.Count != 0) {
-					combo[n++] = ring.Dequeue();
-				}
+				n = flushRing(n);
 				outputStream.Write(combo, 0, n);
 
 				outputStream.Close();
