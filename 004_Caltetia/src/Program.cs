@@ -18,7 +18,7 @@ namespace Caltetia {
       int return_code = 0;
       int backward = 1;
       int k = -1;
-      int l = 1;
+      int unnecessary = 1;
       Numbered numbered;
       string fileName = "";
       string result = "draft.txt";
@@ -45,10 +45,10 @@ namespace Caltetia {
           continue;
           
         case "-m": 
-          // -m sets l to 2, so each output line ending replaces two input line feeds, and it
+          // -m sets unnecessary to 2, so the separator and the CR before each line feed go, and it
           // switches on CRLF output.
           crlf = true;
-          l = 2;
+          unnecessary = 2;
           continue;
 
         case "-VC": 
@@ -62,8 +62,8 @@ namespace Caltetia {
           continue;
         }
         
-        // Only a token that starts with "-x" counts; "-x" with no digits means 1. l = 2n-1, so -x2
-        // merges three line feeds into one.
+        // Only a token that starts with "-x" counts; "-x" with no digits means 1. unnecessary is
+        // 2n-1, so -x2 merges two CR LF ends into one.
         k = s.IndexOf( "-x" );
         if (k == 0) {
           numbered = new Numbered(s);
@@ -73,7 +73,7 @@ namespace Caltetia {
           if ( "-x".CompareTo( numbered.parameter() ) == 0 ) {
             if (backward == -1) backward = 1;
             crlf = true;
-            l = backward * 2 - 1;
+            unnecessary = backward * 2 - 1;
             continue;
           }
           else {
@@ -97,15 +97,15 @@ namespace Caltetia {
         k = s.IndexOf( "-u" );
         if (k == 0) {
           numbered = new Numbered(s);
-          // l is set before the prefix is checked, so an unrelated token starting with "-u" resets
-          // l to 1.
-          l = numbered.number();
+          // unnecessary is set before the prefix is checked, so an unrelated token starting with
+          // "-u" resets unnecessary to 1.
+          unnecessary = numbered.number();
           if ( "-u".CompareTo( numbered.parameter() ) == 0 ) {
-            if (l == -1) l = 1;
+            if (unnecessary == -1) unnecessary = 1;
             continue;
           }
           else {
-            l = 1;
+            unnecessary = 1;
           }
         }
 
@@ -124,9 +124,9 @@ namespace Caltetia {
         Environment.Exit(1);
       }
 
-      // backward becomes the line-feed count per output line ending and l the number of bytes
-      // dropped before each one.
-      removeFromLine = new RemoveFromLine(fileName, buffer_size, backward, l);
+      // backward becomes the line-feed count per output line ending and unnecessary the number of
+      // bytes dropped before each one.
+      removeFromLine = new RemoveFromLine(fileName, buffer_size, backward, unnecessary);
       if ( crlf ) {
         no_binary_arrangement = removeFromLine.insertCRLF();
       }
