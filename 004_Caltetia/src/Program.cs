@@ -16,7 +16,7 @@ namespace Caltetia {
       Guide guide = new Guide();
       int buffer_size = 524288;
       int return_code = 0;
-      int backward = 1;
+      int fullLevel = 1;
       int k = -1;
       int unnecessary = 1;
       Numbered numbered;
@@ -67,30 +67,30 @@ namespace Caltetia {
         k = s.IndexOf( "-x" );
         if (k == 0) {
           numbered = new Numbered(s);
-          backward = numbered.number();
-          // A token like "-xy" fails this check, resets backward and falls through to the other
+          fullLevel = numbered.number();
+          // A token like "-xy" fails this check, resets fullLevel and falls through to the other
           // checks and then to the file name.
           if ( "-x".CompareTo( numbered.parameter() ) == 0 ) {
-            if (backward == -1) backward = 1;
+            if (fullLevel == -1) fullLevel = 1;
             crlf = true;
-            unnecessary = backward * 2 - 1;
+            unnecessary = fullLevel * 2 - 1;
             continue;
           }
           else {
-            backward = 1;
+            fullLevel = 1;
 	  }
         }
 
         k = s.IndexOf( "-w" );
         if (k == 0) {
           numbered = new Numbered(s);
-          backward = numbered.number();
+          fullLevel = numbered.number();
           if ( "-w".CompareTo( numbered.parameter() ) == 0 ) {
-            if (backward == -1) backward = 1;
+            if (fullLevel == -1) fullLevel = 1;
             continue;
           }
           else {
-            backward = 1;
+            fullLevel = 1;
 	  }
         }
 
@@ -124,9 +124,9 @@ namespace Caltetia {
         Environment.Exit(1);
       }
 
-      // backward becomes the line-feed count per output line ending and unnecessary the number of
+      // fullLevel becomes the line-feed count per output line ending and unnecessary the number of
       // bytes dropped before each one.
-      removeFromLine = new RemoveFromLine(fileName, buffer_size, backward, unnecessary);
+      removeFromLine = new RemoveFromLine(fileName, buffer_size, fullLevel, unnecessary);
       if ( crlf ) {
         no_binary_arrangement = removeFromLine.insertCRLF();
       }
