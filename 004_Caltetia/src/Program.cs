@@ -12,7 +12,7 @@ namespace Caltetia {
       bool crlf = false;
       bool file_name = true;
       bool no_removing = false;
-      bool no_binary_arrangement = true;
+      bool binary_written = true;
       Guide guide = new Guide();
       int buffer_size = 524288;
       int return_code = 0;
@@ -128,14 +128,14 @@ namespace Caltetia {
       // bytes dropped before each one.
       removeFromLine = new RemoveFromLine(fileName, buffer_size, fullLevel, unnecessary);
       if ( crlf ) {
-        no_binary_arrangement = removeFromLine.insertCRLF();
+        binary_written = removeFromLine.insertCRLF();
       }
       else {
-        no_binary_arrangement = removeFromLine.insertLF();
+        binary_written = removeFromLine.insertLF();
       }
 
       // The output file is written only when the temporary file was produced.
-      if ( no_binary_arrangement ) {
+      if ( binary_written ) {
         return_code = removeFromLine.renameBinaryFile(result, no_removing);
       }
       else {
