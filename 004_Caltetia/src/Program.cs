@@ -10,7 +10,7 @@ namespace Caltetia {
     /// </summary>
     static void Main(string[] args) {
       bool crlf = false;
-      bool file_name = true;
+      bool no_file_name = true;
       bool no_removing = false;
       bool binary_written = true;
       Guide guide = new Guide();
@@ -109,9 +109,9 @@ namespace Caltetia {
           }
         }
 
-        if ( file_name ) {
+        if ( no_file_name ) {
           fileName = s;
-          file_name = false;
+          no_file_name = false;
         }
         else {
           result = s;
