@@ -171,7 +171,7 @@ namespace Caltetia {
     }
 
     public bool insertCRLF() {
-      bool b1 = false;
+      bool lineEnd = false;
       byte b2;
       int count = 0;
       int combo_index = 0;
@@ -197,7 +197,7 @@ namespace Caltetia {
 	    // Line feeds are counted until fullLevel of them are seen; the earlier ones are held back
 	    // in the ring and thrown away with it.
 	    if ( fullLevel <= count ) {
-	      b1 = true;
+	      lineEnd = true;
             }
 	  }
 
@@ -206,14 +206,14 @@ namespace Caltetia {
 
           // Bytes still in the ring, including the line feed itself, are discarded and replaced by
           // CR LF; at most one byte is written per input byte or two per end, which combo holds.
-          if (b1) {
+          if (lineEnd) {
             combo[ combo_index++ ] = 0x0D;
             combo[ combo_index++ ] = 0x0A;
 
             prepareRing();
 
             count = 0;
-            b1 = false;
+            lineEnd = false;
           }
 
           else if ( !ringBeginsWithBell() ) {
@@ -245,7 +245,7 @@ namespace Caltetia {
     }
 
     public bool insertLF() {
-      bool b1 = false;
+      bool lineEnd = false;
       byte b2;
       int count = 0;
       int combo_index = 0;
@@ -268,20 +268,20 @@ namespace Caltetia {
 	    count++;
 
 	    if ( fullLevel <= count ) {
-	      b1 = true;
+	      lineEnd = true;
             }
 	  }
 
           ring.Dequeue();
           ring.Enqueue(b2);
 
-          if (b1) {
+          if (lineEnd) {
             combo[ combo_index++ ] = 0x0A;
 
             prepareRing();
 
             count = 0;
-            b1 = false;
+            lineEnd = false;
           }
 
           else if ( !ringBeginsWithBell() ) {
