@@ -172,7 +172,7 @@ namespace Caltetia {
 
     public bool insertCRLF() {
       bool lineEnd = false;
-      byte b2;
+      byte current;
       int count = 0;
       int combo_index = 0;
 
@@ -189,9 +189,9 @@ namespace Caltetia {
         // The return value of Read is not checked, so the whole buffer is taken as data.
         readStream.Read( buffer, 0, bufferSize );
         for (int index = 0; index < bufferSize; index++) {
-	  b2 = buffer[ index ];
+	  current = buffer[ index ];
 
-	  if (b2 == 0x0A) {
+	  if (current == 0x0A) {
 	    count++;
 
 	    // Line feeds are counted until fullLevel of them are seen; the earlier ones are held back
@@ -202,7 +202,7 @@ namespace Caltetia {
 	  }
 
           ring.Dequeue();
-          ring.Enqueue(b2);
+          ring.Enqueue(current);
 
           // Bytes still in the ring, including the line feed itself, are discarded and replaced by
           // CR LF; at most one byte is written per input byte or two per end, which combo holds.
@@ -246,7 +246,7 @@ namespace Caltetia {
 
     public bool insertLF() {
       bool lineEnd = false;
-      byte b2;
+      byte current;
       int count = 0;
       int combo_index = 0;
 
@@ -262,9 +262,9 @@ namespace Caltetia {
 
         readStream.Read( buffer, 0, bufferSize );
         for (int index = 0; index < bufferSize; index++) {
-	  b2 = buffer[ index ];
+	  current = buffer[ index ];
 
-	  if (b2 == 0x0A) {
+	  if (current == 0x0A) {
 	    count++;
 
 	    if ( fullLevel <= count ) {
@@ -273,7 +273,7 @@ namespace Caltetia {
 	  }
 
           ring.Dequeue();
-          ring.Enqueue(b2);
+          ring.Enqueue(current);
 
           if (lineEnd) {
             combo[ combo_index++ ] = 0x0A;
