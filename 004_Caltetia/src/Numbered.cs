@@ -23,7 +23,7 @@ namespace Caltetia {
 
       int index;
       for (index = 0; index < count; index++) {
-        string a = full.Substring(index, 1);
+        string a = full.Substring(index, TRIMMING);
 
         int i = N_0TO9.IndexOf(a);
 
@@ -63,7 +63,7 @@ namespace Caltetia {
       int index, left;
       for (index = 0; index < count; index++) {
         left = count - 1 - index;
-        string a = full .Substring(left ,1);
+        string a = full .Substring(left ,TRIMMING);
 
         int i = N_0TO9.IndexOf(a);
 
