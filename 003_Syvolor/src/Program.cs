@@ -94,7 +94,7 @@ namespace Syvolor
 			// it could not be read.
 			int bufferSize=640;
 			int q=0;
-			int rowCount=20;
+			int fieldCount=20;
 			int rowNumber=int.MaxValue;
 			int limit=3;
 			int i=-1;
@@ -102,7 +102,7 @@ namespace Syvolor
 			string fileName="Syvolor.exe";
 			// カレントディレクトリにset_syvolor.txtを作成して、shift-jis
 			// (M$932)に変換方法についてを書く
-			AcquireFromText set=new AcquireFromText("set_syvolor.txt", fileName, bufferSize, limit, rowCount, rowNumber, DELIMITER );
+			AcquireFromText set=new AcquireFromText("set_syvolor.txt", fileName, bufferSize, limit, fieldCount, rowNumber, DELIMITER );
 			// take in set_syvolor.txt that defines your set
 			set.acquiring();
 
@@ -110,7 +110,7 @@ namespace Syvolor
 			bufferSize=set.size();
 			limit=set.limit();
 			DELIMITER=set.separator();
-			rowCount=set.count();				
+			fieldCount=set.count();				
 			rowNumber=set.rowNumber();
 
 			// command message
@@ -166,22 +166,22 @@ namespace Syvolor
 				if( i==0 )
 				{
 					numbered=new Numbered(s);
-					rowCount=numbered.number();
+					fieldCount=numbered.number();
 					if( "-c".CompareTo(numbered.parameter()) == 0 )
 					{
-						if( rowCount!= -1 )
+						if( fieldCount!= -1 )
 						{
 							continue;
 						}
 						else
 						{
-							rowCount=20;
+							fieldCount=20;
 							continue;
 						}
 					}
 					else
 					{
-						rowCount=20;
+						fieldCount=20;
 					}
 				}
 				
@@ -251,7 +251,7 @@ namespace Syvolor
 			}
 		
 			{						
-				Hexadecimal hexadecimal=new Hexadecimal(fileName, bufferSize, rowCount, rowNumber, limit, DELIMITER);                
+				Hexadecimal hexadecimal=new Hexadecimal(fileName, bufferSize, fieldCount, rowNumber, limit, DELIMITER);                
 				q=hexadecimal.run();
 				System.Environment.Exit(q);			
 			}
