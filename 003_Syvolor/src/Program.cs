@@ -95,14 +95,14 @@ namespace Syvolor
 			int bufferSize=640;
 			int q=0;
 			int fieldCount=20;
-			int rowNumber=int.MaxValue;
+			int maximumRowNumber=int.MaxValue;
 			int limit=3;
 			int i=-1;
 			Numbered numbered;			
 			string fileName="Syvolor.exe";
 			// カレントディレクトリにset_syvolor.txtを作成して、shift-jis
 			// (M$932)に変換方法についてを書く
-			AcquireFromText set=new AcquireFromText("set_syvolor.txt", fileName, bufferSize, limit, fieldCount, rowNumber, DELIMITER );
+			AcquireFromText set=new AcquireFromText("set_syvolor.txt", fileName, bufferSize, limit, fieldCount, maximumRowNumber, DELIMITER );
 			// take in set_syvolor.txt that defines your set
 			set.acquiring();
 
@@ -111,7 +111,7 @@ namespace Syvolor
 			limit=set.limit();
 			DELIMITER=set.separator();
 			fieldCount=set.count();				
-			rowNumber=set.rowNumber();
+			maximumRowNumber=set.rowNumber();
 
 			// command message
 			foreach(string s in args)
@@ -212,22 +212,22 @@ namespace Syvolor
 				if( i==0 )
 				{
 					numbered=new Numbered(s);
-					rowNumber=numbered.number();
+					maximumRowNumber=numbered.number();
 					if( "-r".CompareTo(numbered.parameter()) == 0 )
 					{
-						if( rowNumber!= -1 )
+						if( maximumRowNumber!= -1 )
 						{
 							continue;
 						}
 						else
 						{
-							rowNumber=int.MaxValue;
+							maximumRowNumber=int.MaxValue;
 							continue;
 						}
 					}
 					else
 					{
-						rowNumber=int.MaxValue;
+						maximumRowNumber=int.MaxValue;
 					}
 				}
 				
@@ -251,7 +251,7 @@ namespace Syvolor
 			}
 		
 			{						
-				Hexadecimal hexadecimal=new Hexadecimal(fileName, bufferSize, fieldCount, rowNumber, limit, DELIMITER);                
+				Hexadecimal hexadecimal=new Hexadecimal(fileName, bufferSize, fieldCount, maximumRowNumber, limit, DELIMITER);                
 				q=hexadecimal.run();
 				System.Environment.Exit(q);			
 			}
