@@ -88,7 +88,7 @@ namespace Syvolor
 		static void Main( string[] args )
 		{
 			System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
-			char DELIMITER=' ';
+			char fieldSeparator=' ';
 			Guide guide=new Guide();
 			// These starting values are replaced by whatever the settings file returns, even when
 			// it could not be read.
@@ -102,14 +102,14 @@ namespace Syvolor
 			string fileName="Syvolor.exe";
 			// カレントディレクトリにset_syvolor.txtを作成して、shift-jis
 			// (M$932)に変換方法についてを書く
-			AcquireFromText set=new AcquireFromText("set_syvolor.txt", fileName, bufferSize, limit, fieldCount, maximumRowNumber, DELIMITER );
+			AcquireFromText set=new AcquireFromText("set_syvolor.txt", fileName, bufferSize, limit, fieldCount, maximumRowNumber, fieldSeparator );
 			// take in set_syvolor.txt that defines your set
 			set.acquiring();
 
 			fileName=set.name();
 			bufferSize=set.size();
 			limit=set.limit();
-			DELIMITER=set.separator();
+			fieldSeparator=set.separator();
 			fieldCount=set.count();				
 			maximumRowNumber=set.rowNumber();
 
@@ -234,7 +234,7 @@ namespace Syvolor
 				i=s.IndexOf("-s");
 				if( i==0 )
 				{
-					DELIMITER=punctuation(s,2);
+					fieldSeparator=punctuation(s,2);
 				}
 				else
 				{
@@ -251,7 +251,7 @@ namespace Syvolor
 			}
 		
 			{						
-				Hexadecimal hexadecimal=new Hexadecimal(fileName, bufferSize, fieldCount, maximumRowNumber, limit, DELIMITER);                
+				Hexadecimal hexadecimal=new Hexadecimal(fileName, bufferSize, fieldCount, maximumRowNumber, limit, fieldSeparator);                
 				q=hexadecimal.run();
 				System.Environment.Exit(q);			
 			}
