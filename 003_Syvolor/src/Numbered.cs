@@ -8,7 +8,7 @@ namespace Syvolor
 	/// </summary>
 	class Numbered
 	{
-		const int FINAL=2147483647;
+		const int FINAL=int.MaxValue;
 		
 		const int NOT_CONVERTED=-1;		
 		const int NOT_FOUND=-1;
