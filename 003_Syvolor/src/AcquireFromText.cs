@@ -35,8 +35,6 @@ namespace Syvolor
 		private char punctuation( string s, int q)
 		{
 			char c;
-			char d=',';
-			int n=s.Length;		
 						
 			if( q<0)
 			{
@@ -73,16 +71,14 @@ namespace Syvolor
 				case 'x':
 					s=s.Substring(q,3);				
 					p=65535 & hexadecimal_to_integer(s);
-					d=(char)p;
-					return d;
+					return (char)p;
 				default:
 					return ',';								
 				}
 			}
 
 			p=65535 & "                                 !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~);                                  ｡｢｣､･ｦｧｨｩｪｫｬｭｮｯｰｱｲｳｴｵｶｷｸｹｺｻｼｽｾｿﾀﾁﾂﾃﾄﾅﾆﾇﾈﾉﾊﾋﾌﾍﾎﾏﾐﾑﾒﾓﾔﾕﾖﾗﾘﾙﾚﾛﾜﾝﾞﾟ".IndexOf(c);
-			d=(char)p;
-			return d;
+			return (char)p;
 		}
 		
 		private int hexadecimal_to_integer( string s )

@@ -27,7 +27,6 @@ namespace Syvolor
 		static char punctuation( string s, int q)
 		{
 			char c;
-			char d=',';
 			int n=s.Length;		
 						
 			if( q<0)
@@ -71,8 +70,7 @@ namespace Syvolor
 					}
 					s=s.Substring(q,3);				
 					p=65535 & hexadecimal_to_integer(s);
-					d=(char)p;
-					return d;
+					return (char)p;
 				default:
 					return ',';								
 				}
@@ -81,8 +79,7 @@ namespace Syvolor
 			// A character that is not in the table gives IndexOf -1, and the mask turns that into
 			// 65535.
 			p=65535 & "                                 !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~);                                  ｡｢｣､･ｦｧｨｩｪｫｬｭｮｯｰｱｲｳｴｵｶｷｸｹｺｻｼｽｾｿﾀﾁﾂﾃﾄﾅﾆﾇﾈﾉﾊﾋﾌﾍﾎﾏﾐﾑﾒﾓﾔﾕﾖﾗﾘﾙﾚﾛﾜﾝﾞﾟ".IndexOf(c);
-			d=(char)p;
-			return d;
+			return (char)p;
 		}
 
 		static void Main( string[] args )
