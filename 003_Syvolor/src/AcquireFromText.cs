@@ -90,9 +90,8 @@ namespace Syvolor
 			{
 				return ',';
 			}
-			int q=r/3;
 			
-			return q;
+			return r/3;
 		}	
 		
 		private int sequence_to_integer( string s )

@@ -15,9 +15,8 @@ namespace Syvolor
 			{
 				return ',';
 			}
-			int q=r/3;
 			
-			return q;
+			return r/3;
 		}	
 		
 		/// <summary>
