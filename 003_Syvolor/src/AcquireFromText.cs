@@ -20,7 +20,6 @@ namespace Syvolor
 
 
 		int bufferSize;
-		int c;
 		int fieldCount;
 		int maximumRowNumber;
 		int upperLimit;
@@ -214,8 +213,7 @@ namespace Syvolor
 							sequence+=s.Substring(0,2);
 						}
 						// A code not found in the table gives a comma.
-						c=65535 & hexadecimal_to_integer(sequence);
-						fieldSeparator=(char)c;
+						fieldSeparator=(char)(65535 & hexadecimal_to_integer(sequence));
 						break;						
 					case FIFTH:
 						fieldCount=sequence_to_integer(s);
