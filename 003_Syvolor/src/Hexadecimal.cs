@@ -27,7 +27,7 @@ namespace Syvolor
 		public int run()
 		{
 			byte b;
-			int q=0;			
+			int returnValue=0;			
 			int i=0;
 			int rowNumber=1;
 			
@@ -79,14 +79,14 @@ namespace Syvolor
 				Console.Error.Write("OpenRead() error: ");
 				Console.Error.WriteLine(fileName);
 				Error.handler(e.ToString());											
-				q=ERROR_CODE;
+				returnValue=ERROR_CODE;
 			} 
 			catch( Exception me )
 			{
 				Error.handler(me.ToString());											
-				q=ERROR_CODE;
+				returnValue=ERROR_CODE;
 			}
-			return q;
+			return returnValue;
 		}
 		
 		public Hexadecimal( string f, int b, int c, int m, int u, char s )
