@@ -89,7 +89,7 @@ namespace Syvolor
 			// These starting values are replaced by whatever the settings file returns, even when
 			// it could not be read.
 			int bufferSize=640;
-			int q=0;
+			int exitCode=0;
 			int fieldCount=20;
 			int maximumRowNumber=int.MaxValue;
 			int limit=3;
@@ -118,12 +118,12 @@ namespace Syvolor
 				// Version switches end the process at once, so switches after them are never
 				// applied.
 				case "-VC":
-					q=guide.versionGuide(1.03, true);
-					System.Environment.Exit(q);
+					exitCode=guide.versionGuide(1.03, true);
+					System.Environment.Exit(exitCode);
 					continue;						
 				case "-V":
-					q=guide.versionGuide(1.03, false);					
-					System.Environment.Exit(q);
+					exitCode=guide.versionGuide(1.03, false);					
+					System.Environment.Exit(exitCode);
 					continue;						
 				}
 				
@@ -248,8 +248,8 @@ namespace Syvolor
 		
 			{						
 				Hexadecimal hexadecimal=new Hexadecimal(fileName, bufferSize, fieldCount, maximumRowNumber, limit, fieldSeparator);                
-				q=hexadecimal.run();
-				System.Environment.Exit(q);			
+				exitCode=hexadecimal.run();
+				System.Environment.Exit(exitCode);			
 			}
 		}
 	}
