@@ -20,7 +20,6 @@ namespace Syvolor
 
 
 		int bufferSize;
-		int c;
 		int fieldCount;
 		int maximumRowNumber;
 		int upperLimit;
@@ -35,8 +34,6 @@ namespace Syvolor
 		private char punctuation( string s, int q)
 		{
 			char c;
-			char d=',';
-			int n=s.Length;		
 						
 			if( q<0)
 			{
@@ -73,16 +70,14 @@ namespace Syvolor
 				case 'x':
 					s=s.Substring(q,3);				
 					p=65535 & hexadecimal_to_integer(s);
-					d=(char)p;
-					return d;
+					return (char)p;
 				default:
 					return ',';								
 				}
 			}
 
 			p=65535 & "                                 !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~);                                  ｡｢｣､･ｦｧｨｩｪｫｬｭｮｯｰｱｲｳｴｵｶｷｸｹｺｻｼｽｾｿﾀﾁﾂﾃﾄﾅﾆﾇﾈﾉﾊﾋﾌﾍﾎﾏﾐﾑﾒﾓﾔﾕﾖﾗﾘﾙﾚﾛﾜﾝﾞﾟ".IndexOf(c);
-			d=(char)p;
-			return d;
+			return (char)p;
 		}
 		
 		private int hexadecimal_to_integer( string s )
@@ -94,9 +89,8 @@ namespace Syvolor
 			{
 				return ',';
 			}
-			int q=r/3;
 			
-			return q;
+			return r/3;
 		}	
 		
 		private int sequence_to_integer( string s )
@@ -219,8 +213,7 @@ namespace Syvolor
 							sequence+=s.Substring(0,2);
 						}
 						// A code not found in the table gives a comma.
-						c=65535 & hexadecimal_to_integer(sequence);
-						fieldSeparator=(char)c;
+						fieldSeparator=(char)(65535 & hexadecimal_to_integer(sequence));
 						break;						
 					case FIFTH:
 						fieldCount=sequence_to_integer(s);

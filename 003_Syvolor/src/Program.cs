@@ -15,9 +15,8 @@ namespace Syvolor
 			{
 				return ',';
 			}
-			int q=r/3;
 			
-			return q;
+			return r/3;
 		}	
 		
 		/// <summary>
@@ -27,7 +26,6 @@ namespace Syvolor
 		static char punctuation( string s, int q)
 		{
 			char c;
-			char d=',';
 			int n=s.Length;		
 						
 			if( q<0)
@@ -71,8 +69,7 @@ namespace Syvolor
 					}
 					s=s.Substring(q,3);				
 					p=65535 & hexadecimal_to_integer(s);
-					d=(char)p;
-					return d;
+					return (char)p;
 				default:
 					return ',';								
 				}
@@ -81,37 +78,36 @@ namespace Syvolor
 			// A character that is not in the table gives IndexOf -1, and the mask turns that into
 			// 65535.
 			p=65535 & "                                 !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~);                                  ｡｢｣､･ｦｧｨｩｪｫｬｭｮｯｰｱｲｳｴｵｶｷｸｹｺｻｼｽｾｿﾀﾁﾂﾃﾄﾅﾆﾇﾈﾉﾊﾋﾌﾍﾎﾏﾐﾑﾒﾓﾔﾕﾖﾗﾘﾙﾚﾛﾜﾝﾞﾟ".IndexOf(c);
-			d=(char)p;
-			return d;
+			return (char)p;
 		}
 
 		static void Main( string[] args )
 		{
 			System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
-			char DELIMITER=' ';
+			char fieldSeparator=' ';
 			Guide guide=new Guide();
 			// These starting values are replaced by whatever the settings file returns, even when
 			// it could not be read.
 			int bufferSize=640;
-			int q=0;
-			int rowCount=20;
-			int rowNumber=int.MaxValue;
+			int exitCode=0;
+			int fieldCount=20;
+			int maximumRowNumber=int.MaxValue;
 			int limit=3;
 			int i=-1;
 			Numbered numbered;			
 			string fileName="Syvolor.exe";
 			// カレントディレクトリにset_syvolor.txtを作成して、shift-jis
 			// (M$932)に変換方法についてを書く
-			AcquireFromText set=new AcquireFromText("set_syvolor.txt", fileName, bufferSize, limit, rowCount, rowNumber, DELIMITER );
+			AcquireFromText set=new AcquireFromText("set_syvolor.txt", fileName, bufferSize, limit, fieldCount, maximumRowNumber, fieldSeparator );
 			// take in set_syvolor.txt that defines your set
 			set.acquiring();
 
 			fileName=set.name();
 			bufferSize=set.size();
 			limit=set.limit();
-			DELIMITER=set.separator();
-			rowCount=set.count();				
-			rowNumber=set.rowNumber();
+			fieldSeparator=set.separator();
+			fieldCount=set.count();				
+			maximumRowNumber=set.rowNumber();
 
 			// command message
 			foreach(string s in args)
@@ -122,12 +118,12 @@ namespace Syvolor
 				// Version switches end the process at once, so switches after them are never
 				// applied.
 				case "-VC":
-					q=guide.versionGuide(1.03, true);
-					System.Environment.Exit(q);
+					exitCode=guide.versionGuide(1.03, true);
+					System.Environment.Exit(exitCode);
 					continue;						
 				case "-V":
-					q=guide.versionGuide(1.03, false);					
-					System.Environment.Exit(q);
+					exitCode=guide.versionGuide(1.03, false);					
+					System.Environment.Exit(exitCode);
 					continue;						
 				}
 				
@@ -166,22 +162,22 @@ namespace Syvolor
 				if( i==0 )
 				{
 					numbered=new Numbered(s);
-					rowCount=numbered.number();
+					fieldCount=numbered.number();
 					if( "-c".CompareTo(numbered.parameter()) == 0 )
 					{
-						if( rowCount!= -1 )
+						if( fieldCount!= -1 )
 						{
 							continue;
 						}
 						else
 						{
-							rowCount=20;
+							fieldCount=20;
 							continue;
 						}
 					}
 					else
 					{
-						rowCount=20;
+						fieldCount=20;
 					}
 				}
 				
@@ -212,29 +208,29 @@ namespace Syvolor
 				if( i==0 )
 				{
 					numbered=new Numbered(s);
-					rowNumber=numbered.number();
+					maximumRowNumber=numbered.number();
 					if( "-r".CompareTo(numbered.parameter()) == 0 )
 					{
-						if( rowNumber!= -1 )
+						if( maximumRowNumber!= -1 )
 						{
 							continue;
 						}
 						else
 						{
-							rowNumber=int.MaxValue;
+							maximumRowNumber=int.MaxValue;
 							continue;
 						}
 					}
 					else
 					{
-						rowNumber=int.MaxValue;
+						maximumRowNumber=int.MaxValue;
 					}
 				}
 				
 				i=s.IndexOf("-s");
 				if( i==0 )
 				{
-					DELIMITER=punctuation(s,2);
+					fieldSeparator=punctuation(s,2);
 				}
 				else
 				{
@@ -251,9 +247,9 @@ namespace Syvolor
 			}
 		
 			{						
-				Hexadecimal hexadecimal=new Hexadecimal(fileName, bufferSize, rowCount, rowNumber, limit, DELIMITER);                
-				q=hexadecimal.run();
-				System.Environment.Exit(q);			
+				Hexadecimal hexadecimal=new Hexadecimal(fileName, bufferSize, fieldCount, maximumRowNumber, limit, fieldSeparator);                
+				exitCode=hexadecimal.run();
+				System.Environment.Exit(exitCode);			
 			}
 		}
 	}
