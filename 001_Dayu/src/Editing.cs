@@ -56,14 +56,14 @@ namespace Dayu
         {
          bool hittingKanji = false;
 
-         System.Text.Encoding GB18030 = System.Text.Encoding.GetEncoding(932);
-         byte[] data = GB18030.GetBytes(line);
+         System.Text.Encoding ms932 = System.Text.Encoding.GetEncoding(932);
+         byte[] data = ms932.GetBytes(line);
          byte[] doubleKanji = new byte[DOUBLE_KANJI];
 
          int oneByte = 0;
          int twoBytes = 0;
          int kanji = 0;
-         int byteCount = GB18030.GetByteCount(line);
+         int byteCount = ms932.GetByteCount(line);
 
          // byteCount equals data.Length here, so the loop never reads past the encoded bytes.
          for(int k = 0; k < byteCount; ++k)
