@@ -41,9 +41,9 @@ namespace Dayu
       /// </summary>
       private int inverted(byte[] c)
         {
-         int a = (int)c[0];
+         int a = c[0];
          a <<= 8;
-         a += (int)c[1];
+         a += c[1];
          return a;
         }
 
@@ -74,8 +74,8 @@ namespace Dayu
             // character, so only one character is ever coded.
             if(hittingKanji)
               {
-               doubleKanji[0] = (byte)data[oneByte];
-               doubleKanji[1] = (byte)data[k];
+               doubleKanji[0] = data[oneByte];
+               doubleKanji[1] = data[k];
                kanji = inverted(doubleKanji);
 
                break;
