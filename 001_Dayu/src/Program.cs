@@ -29,14 +29,14 @@ namespace Dayu
             string find_str = "";
             string out_name = "Dayu.txt";
             string write_the_cs2 = "";
-            string cr = "⑳";
-            string lf = "廿";
+            string normal = "⑳";
+            string substitute = "廿";
 
             // Settings are read from twenty.txt first, so any command-line switch handled below
             // overrides the value that came from the file.
             AcquireFromText getTableArgs =
              new AcquireFromText("twenty.txt", cs1_name, setupFile, txt_name,
-             out_name, cr, lf, write_the_cs2, produce_binary, carriage_return,
+             out_name, normal, substitute, write_the_cs2, produce_binary, carriage_return,
              no_searching, edit_table, skipping, no_reading,
              identicalTime, whichTable, no_removing);
 
@@ -51,10 +51,10 @@ namespace Dayu
             no_reading = getTableArgs.noReading();
             no_removing = getTableArgs.noRemoving();
             no_searching = getTableArgs.noSearching();
-            cr = getTableArgs.normalCharacter();
+            normal = getTableArgs.normalCharacter();
             produce_binary = getTableArgs.produceBinary();
             skipping = getTableArgs.skipping();
-            lf = getTableArgs.substituteCharacter();
+            substitute = getTableArgs.substituteCharacter();
             write_the_cs2 = getTableArgs.substitutesList();
             whichTable = getTableArgs.whichTable();
 
@@ -142,19 +142,19 @@ namespace Dayu
                         // Only the single character right after the two-letter prefix is used.
                         // Anything after it is ignored, and a bare prefix leaves the character
                         // unchanged.
-                        lf = a.Length > 2 ? a.Substring(2, 1) : lf;
+                        substitute = a.Length > 2 ? a.Substring(2, 1) : substitute;
                         substitutes_follow = false;
                         break;
                     case "-s":
-                        lf = a.Length > 2 ? a.Substring(2, 1) : lf;
+                        substitute = a.Length > 2 ? a.Substring(2, 1) : substitute;
                         substitutes_follow = false;
                         break;
                     case "-k":
-                        cr = a.Length > 2 ? a.Substring(2, 1) : cr;
+                        normal = a.Length > 2 ? a.Substring(2, 1) : normal;
                         substitutes_follow = false;
                         break;
                     case "-m":
-                        cr = a.Length > 2 ? a.Substring(2, 1) : cr;
+                        normal = a.Length > 2 ? a.Substring(2, 1) : normal;
                         substitutes_follow = false;
                         break;
                     default:
@@ -191,12 +191,12 @@ namespace Dayu
             if (edit_table)
             {
                 Editing edit = new Editing();
-                // With no substitutes list, the single cr/lf pair is edited; otherwise the whole
+                // With no substitutes list, the normal/substitute pair is edited; otherwise the whole
                 // list is handed to editManyRecords.
                 if (write_the_cs2.Length == 0)
                 {
                     edited =
-                     edit.editRecord(search_table, cr, lf, cs1_name,
+                     edit.editRecord(search_table, normal, substitute, cs1_name,
                       no_removing);
                 }
                 else
