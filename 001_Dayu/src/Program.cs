@@ -23,7 +23,7 @@ namespace Dayu
 
             Guide guide = new Guide();
             int read_line_count = 0, right = 0;
-            string cs1_name = "MS932~Shift_JIS.bin";
+            string binary_name = "MS932~Shift_JIS.bin";
             string setupFile = "MS932~Shift_JIS.bin";
             string txt_name = "";
             string find_str = "";
@@ -35,14 +35,14 @@ namespace Dayu
             // Settings are read from twenty.txt first, so any command-line switch handled below
             // overrides the value that came from the file.
             AcquireFromText getTableArgs =
-             new AcquireFromText("twenty.txt", cs1_name, setupFile, txt_name,
+             new AcquireFromText("twenty.txt", binary_name, setupFile, txt_name,
              out_name, normal, substitute, write_the_cs2, produce_binary, carriage_return,
              no_searching, edit_table, skipping, no_reading,
              identicalTime, whichTable, no_removing);
 
             getTableArgs.acquiring();
             setupFile = getTableArgs.priority();
-            cs1_name = getTableArgs.binaryName();
+            binary_name = getTableArgs.binaryName();
             carriage_return = getTableArgs.carriageReturn();
             txt_name = getTableArgs.textName();
             edit_table = getTableArgs.editTable();
@@ -184,7 +184,7 @@ namespace Dayu
             }
 
             SearchTable search_table =
-             new SearchTable(cs1_name, no_searching, quiet_mode, whichTable);
+             new SearchTable(binary_name, no_searching, quiet_mode, whichTable);
 
             // The table is edited before any conversion. A failed edit exits with 1; a successful
             // edit with no_reading set exits with 0 and converts nothing.
@@ -196,14 +196,14 @@ namespace Dayu
                 if (write_the_cs2.Length == 0)
                 {
                     edited =
-                     edit.editRecord(search_table, normal, substitute, cs1_name,
+                     edit.editRecord(search_table, normal, substitute, binary_name,
                       no_removing);
                 }
                 else
                 {
                     edited =
                      edit.editManyRecords(search_table, write_the_cs2,
-                      cs1_name, no_removing);
+                      binary_name, no_removing);
                 }
 
                 if (edited)
