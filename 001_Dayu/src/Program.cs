@@ -28,7 +28,7 @@ namespace Dayu
             string txt_name = "";
             string find_str = "";
             string out_name = "Dayu.txt";
-            string write_the_cs2 = "";
+            string substitutes_list = "";
             string normal = "⑳";
             string substitute = "廿";
 
@@ -36,7 +36,7 @@ namespace Dayu
             // overrides the value that came from the file.
             AcquireFromText getTableArgs =
              new AcquireFromText("twenty.txt", binary_name, setupFile, txt_name,
-             out_name, normal, substitute, write_the_cs2, produce_binary, carriage_return,
+             out_name, normal, substitute, substitutes_list, produce_binary, carriage_return,
              no_searching, edit_table, skipping, no_reading,
              identicalTime, whichTable, no_removing);
 
@@ -55,7 +55,7 @@ namespace Dayu
             produce_binary = getTableArgs.produceBinary();
             skipping = getTableArgs.skipping();
             substitute = getTableArgs.substituteCharacter();
-            write_the_cs2 = getTableArgs.substitutesList();
+            substitutes_list = getTableArgs.substitutesList();
             whichTable = getTableArgs.whichTable();
 
             // Switches are applied left to right, so a later switch overrides an earlier one (for
@@ -163,7 +163,7 @@ namespace Dayu
                         // the output name, so the last one wins.
                         if (substitutes_follow)
                         {
-                            write_the_cs2 = a;
+                            substitutes_list = a;
                             substitutes_follow = false;
                         }
                         else if (text_name_expected)
@@ -193,7 +193,7 @@ namespace Dayu
                 Editing edit = new Editing();
                 // With no substitutes list, the normal/substitute pair is edited; otherwise the whole
                 // list is handed to editManyRecords.
-                if (write_the_cs2.Length == 0)
+                if (substitutes_list.Length == 0)
                 {
                     edited =
                      edit.editRecord(search_table, normal, substitute, binary_name,
@@ -202,7 +202,7 @@ namespace Dayu
                 else
                 {
                     edited =
-                     edit.editManyRecords(search_table, write_the_cs2,
+                     edit.editManyRecords(search_table, substitutes_list,
                       binary_name, no_removing);
                 }
 
