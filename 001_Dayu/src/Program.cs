@@ -17,7 +17,7 @@ namespace Dayu
             bool produce_binary = false;
             bool edited = true;
             bool no_reading = false;
-            bool quiet_mode = false;
+            bool selected_directory_has_priority = false;
             bool skipping = false;
             bool whichTable = false;
 
@@ -64,9 +64,9 @@ namespace Dayu
             {
                 switch (a)
                 {
-                // Quiet mode is only ever passed on to SearchTable.
+                // selected_directory_has_priority is only ever passed on to SearchTable.
                 case "-q":
-                    quiet_mode = true;
+                    selected_directory_has_priority = true;
                     break;
                 case "-CRLF":
                     carriage_return = true;
@@ -184,7 +184,7 @@ namespace Dayu
             }
 
             SearchTable search_table =
-             new SearchTable(binary_name, no_searching, quiet_mode, whichTable);
+             new SearchTable(binary_name, no_searching, selected_directory_has_priority, whichTable);
 
             // The table is edited before any conversion. A failed edit exits with 1; a successful
             // edit with no_reading set exits with 0 and converts nothing.
