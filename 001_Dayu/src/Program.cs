@@ -24,7 +24,7 @@ namespace Dayu
             Guide guide = new Guide();
             int read_line_count = 0, right = 0;
             string binary_name = "MS932~Shift_JIS.bin";
-            string setupFile = "MS932~Shift_JIS.bin";
+            string priority_binary = "MS932~Shift_JIS.bin";
             string txt_name = "";
             string find_str = "";
             string out_name = "Dayu.txt";
@@ -35,13 +35,13 @@ namespace Dayu
             // Settings are read from twenty.txt first, so any command-line switch handled below
             // overrides the value that came from the file.
             AcquireFromText getTableArgs =
-             new AcquireFromText("twenty.txt", binary_name, setupFile, txt_name,
+             new AcquireFromText("twenty.txt", binary_name, priority_binary, txt_name,
              out_name, normal, substitute, substitutes_list, produce_binary, carriage_return,
              no_searching, edit_table, skipping, no_reading,
              identicalTime, whichTable, no_removing);
 
             getTableArgs.acquiring();
-            setupFile = getTableArgs.priority();
+            priority_binary = getTableArgs.priority();
             binary_name = getTableArgs.binaryName();
             carriage_return = getTableArgs.carriageReturn();
             txt_name = getTableArgs.textName();
