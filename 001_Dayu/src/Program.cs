@@ -26,7 +26,7 @@ namespace Dayu
             string binary_name = "MS932~Shift_JIS.bin";
             string priority_binary = "MS932~Shift_JIS.bin";
             string txt_name = "";
-            string find_str = "";
+            string prefix = "";
             string out_name = "Dayu.txt";
             string substitutes_list = "";
             string normal = "⑳";
@@ -135,8 +135,8 @@ namespace Dayu
                 default:
                     // Arguments shorter than two characters are compared whole, so they fall
                     // through to the file-name handling.
-                    find_str = a.Length >= 2 ? a.Substring(0, 2) : a;
-                    switch (find_str)
+                    prefix = a.Length >= 2 ? a.Substring(0, 2) : a;
+                    switch (prefix)
                     {
                     case "-a":
                         // Only the single character right after the two-letter prefix is used.
