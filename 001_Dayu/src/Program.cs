@@ -22,7 +22,7 @@ namespace Dayu
             bool whichTable = false;
 
             Guide guide = new Guide();
-            int read_line_count = 0, right = 0;
+            int read_line_count = 0;
             string binary_name = "MS932~Shift_JIS.bin";
             string priority_binary = "MS932~Shift_JIS.bin";
             string txt_name = "";
@@ -220,8 +220,7 @@ namespace Dayu
             }
 
             // An empty input name means the text is read from standard input.
-            right = txt_name.Length;
-            if (right == 0)
+            if (txt_name.Length == 0)
             {
                 StandardInput standard_input = new StandardInput(search_table);
 
