@@ -119,7 +119,7 @@ namespace Dayu
          byte[] code = new byte[2 * SJIS_KANJI_SIZE];
          byte[] output_buffer = new byte[2 * SJIS_KANJI_SIZE];
 
-         int normalLength = 0;
+         int recordKey = 0;
          int normalSJIS   = 0;
          int RC = 0;
          int substituteSJIS = 0;
@@ -223,11 +223,11 @@ namespace Dayu
 
             if(y < FIRST_KANJI)
               {
-               normalLength = code[0];
+               recordKey = code[0];
               }
             else
               {
-               normalLength = inverted(code);
+               recordKey = inverted(code);
               }
 
             // The key bytes are always copied unchanged; only the value half (bytes 2..3) can be
@@ -236,7 +236,7 @@ namespace Dayu
             output_buffer[1] = code[1];
 
             // Every record whose key matches is rewritten, not just the first one.
-            if(normalLength == normalSJIS)
+            if(recordKey == normalSJIS)
               {
                output_buffer[SJIS_KANJI_SIZE] = sjis.working(substituteSJIS, 0);
                output_buffer[3] = sjis.working(substituteSJIS, 1);
@@ -274,7 +274,7 @@ namespace Dayu
          byte[] code = new byte[2 * SJIS_KANJI_SIZE];
          byte[] output_buffer = new byte[2 * SJIS_KANJI_SIZE];
 
-         int normalLength = 0;
+         int recordKey = 0;
          int normalSJIS   = 0;
          int RC = 0;
          // This value is only an initial value; it is replaced whenever a match is found.
@@ -410,11 +410,11 @@ namespace Dayu
 
                if(y < FIRST_KANJI)
                  {
-                  normalLength = code[0];
+                  recordKey = code[0];
                  }
                else
                  {
-                  normalLength = inverted(code);
+                  recordKey = inverted(code);
                  }
 
                output_buffer[0] = code[0];
@@ -429,7 +429,7 @@ namespace Dayu
                     {
                      normalSJIS = kanjiCode(data[k].normalCharacter());
 
-                     if(normalLength == normalSJIS)
+                     if(recordKey == normalSJIS)
                        {
                         substituteSJIS = kanjiCode(data[k].substituteCharacter());
                         substituting   = true;
