@@ -60,21 +60,21 @@ namespace Dayu
          byte[] data = ms932.GetBytes(line);
          byte[] doubleKanji = new byte[DOUBLE_KANJI];
 
-         int oneByte = 0;
-         int twoBytes = 0;
+         int leadByteIndex = 0;
+         int currentByte = 0;
          int kanji = 0;
          int byteCount = ms932.GetByteCount(line);
 
          // byteCount equals data.Length here, so the loop never reads past the encoded bytes.
          for(int k = 0; k < byteCount; ++k)
            {
-            twoBytes = data[k];
+            currentByte = data[k];
 
             // The byte after a lead byte is paired with it; the loop stops after the first
             // character, so only one character is ever coded.
             if(hittingKanji)
               {
-               doubleKanji[0] = data[oneByte];
+               doubleKanji[0] = data[leadByteIndex];
                doubleKanji[1] = data[k];
                kanji = inverted(doubleKanji);
 
@@ -82,24 +82,24 @@ namespace Dayu
               }
             else
               {
-               if((129 <= twoBytes) && (twoBytes <= 252))
+               if((129 <= currentByte) && (currentByte <= 252))
                  {
                   // Half-width kana fall inside the lead-byte range but are single bytes, so they
                   // must be caught before the lead-byte test.
-                  if((KANA_KUTEN <= twoBytes) && (twoBytes <= KANA_HANDAKUTEN))
+                  if((KANA_KUTEN <= currentByte) && (currentByte <= KANA_HANDAKUTEN))
                     {
-                     kanji = twoBytes;
+                     kanji = currentByte;
 
                      break;
                     }
 
-                  oneByte = k;
+                  leadByteIndex = k;
 
                   hittingKanji = true;
                  }
                else
                  {
-                  kanji = twoBytes;
+                  kanji = currentByte;
 
                   break;
                  }
