@@ -121,7 +121,7 @@ namespace Dayu
 
          int recordKey = 0;
          int normalSJIS   = 0;
-         int RC = 0;
+         int firstSearch = 0;
          int substituteSJIS = 0;
 
          // The five lookups are tried in array order, and the first one that returns a non-empty
@@ -148,10 +148,10 @@ namespace Dayu
          // With priority set, only the last lookup (the path from twenty.txt) is tried.
          if(s.priority())
            {
-            RC = SEARCH_COUNT_1;
+            firstSearch = SEARCH_COUNT_1;
            }
 
-         for(int k = RC; k < SEARCH_COUNT; ++k)
+         for(int k = firstSearch; k < SEARCH_COUNT; ++k)
            {
             sjisBin = openClose[k]();
 
@@ -276,7 +276,7 @@ namespace Dayu
 
          int recordKey = 0;
          int normalSJIS   = 0;
-         int RC = 0;
+         int firstSearch = 0;
          // This value is only an initial value; it is replaced whenever a match is found.
          int substituteSJIS = 22352;
          int theLastLine = -1;
@@ -355,10 +355,10 @@ namespace Dayu
 
          if(s.priority())
            {
-            RC = SEARCH_COUNT_1;
+            firstSearch = SEARCH_COUNT_1;
            }
 
-         for(int k = RC; k < SEARCH_COUNT; ++k)
+         for(int k = firstSearch; k < SEARCH_COUNT; ++k)
            {
             sjisBin = openClose[k]();
 
