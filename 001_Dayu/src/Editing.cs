@@ -219,7 +219,7 @@ namespace Dayu
          // byte 0, and from record 159 on bytes 0..1 hold a two-byte code.
          for(int y = 1; y <= RECORD_COUNT; ++y)
            {
-            inFile.Read(code, 0, 4);
+            inFile.Read(code, 0, DOUBLE_KANJI);
 
             if(y < FIRST_KANJI)
               {
@@ -247,7 +247,7 @@ namespace Dayu
                output_buffer[3] = code[3];
               }
 
-            outFile.Write(output_buffer, 0, 4);
+            outFile.Write(output_buffer, 0, DOUBLE_KANJI);
            }
 
          inFile.Close();
@@ -406,7 +406,7 @@ namespace Dayu
 
             for(int y = 1; y <= RECORD_COUNT; ++y)
               {
-               inFile.Read(code, 0, 4);
+               inFile.Read(code, 0, DOUBLE_KANJI);
 
                if(y < FIRST_KANJI)
                  {
@@ -461,7 +461,7 @@ namespace Dayu
                   output_buffer[3] = code[3];
                  }
 
-               outFile.Write(output_buffer, 0, 4);
+               outFile.Write(output_buffer, 0, DOUBLE_KANJI);
               }
 
             inFile.Close();
