@@ -66,9 +66,7 @@ namespace Dayu
         /// </summary>
         public bool setting(SearchTable s)
         {
-            byte[] a = new byte[DOUBLE_KANJI];
-            // one_byte is the same array as a, not a copy.
-            byte[] one_byte = a;
+            byte[] one_byte = new byte[DOUBLE_KANJI];
             int i, j;
             // Candidates are tried in this order: installed directory, current directory, each
             // Path directory, the executable's directory, and the directory named in twenty.txt.
