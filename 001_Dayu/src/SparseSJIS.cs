@@ -66,7 +66,7 @@ namespace Dayu
         /// </summary>
         public bool setting(SearchTable s)
         {
-            byte[] one_byte = new byte[DOUBLE_KANJI];
+            byte[] record = new byte[DOUBLE_KANJI];
             int i, j;
             // Candidates are tried in this order: installed directory, current directory, each
             // Path directory, the executable's directory, and the directory named in twenty.txt.
@@ -135,19 +135,19 @@ namespace Dayu
             // two-byte key and store two value bytes.
             for (j = 1; j <= RECORD_COUNT; ++j)
             {
-                sjis_ms932_bin.Read(one_byte, 0, DOUBLE_KANJI);
+                sjis_ms932_bin.Read(record, 0, DOUBLE_KANJI);
 
                 if (j < FIRST_KANJI)
                 {
-                    i = one_byte[0];
-                    populated(i, 0, one_byte[SJIS_KANJI_SIZE]);
+                    i = record[0];
+                    populated(i, 0, record[SJIS_KANJI_SIZE]);
                 }
                 else
                 {
-                    populated(inverted(one_byte), 0,
-                     one_byte[SJIS_KANJI_SIZE]);
-                    populated(inverted(one_byte), YEN_SIZE,
-                     one_byte[SJIS_KANJI_SIZE_1]);
+                    populated(inverted(record), 0,
+                     record[SJIS_KANJI_SIZE]);
+                    populated(inverted(record), YEN_SIZE,
+                     record[SJIS_KANJI_SIZE_1]);
                 }
             }
 
