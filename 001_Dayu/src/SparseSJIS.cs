@@ -146,7 +146,7 @@ namespace Dayu
                 {
                     populated(inverted(record), 0,
                      record[SJIS_KANJI_SIZE]);
-                    populated(inverted(record), YEN_SIZE,
+                    populated(inverted(record), 1,
                      record[SJIS_KANJI_SIZE_1]);
                 }
             }
