@@ -122,8 +122,7 @@ namespace Dayu
                   hexadecimal = p.Substring(q, 3);
                   RC = hexadecimal_to_integer(hexadecimal);
                   RC &= 0xFFFF;
-                  comma = (char)RC;
-                  return comma;
+                  return (char)RC;
                default :
                   return comma;
               }
@@ -133,8 +132,7 @@ namespace Dayu
             RC = symbol.IndexOf(punctuation);
             // A character not found in symbol gives -1, which the mask turns into U+FFFF.
             RC &= 0xFFFF;
-            comma = (char)RC;
-            return comma;
+            return (char)RC;
            }
         }
 
