@@ -289,16 +289,16 @@ namespace Dayu
          string substituteQuery = EMPTY; 
 
 
-         StreamReader history = null;
+         StreamReader list_source = null;
 
          try
            {
-            history = new StreamReader(text, System.Text.Encoding.Default);
+            list_source = new StreamReader(text, System.Text.Encoding.Default);
 
             // If the file is empty, theLastLine stays -1 and no pair is tried.
             for(int k = 0; k < DATA_ARRAY_LIMIT; ++k)
               {
-               japaneseLine = history.ReadLine();
+               japaneseLine = list_source.ReadLine();
 
                if(japaneseLine == null)
                  {
@@ -312,7 +312,7 @@ namespace Dayu
                theLastLine = k;
               }
 
-            history.Close();
+            list_source.Close();
            }
          catch(IOException ex)
            {
@@ -330,9 +330,9 @@ namespace Dayu
            }
          finally
            {
-            if(history != null)
+            if(list_source != null)
               {
-               history.Close();
+               list_source.Close();
               }
            }
 
