@@ -41,9 +41,9 @@ namespace Dayu
       /// </summary>
       private int inverted(byte[] c)
         {
-         int a = (int)c[0];
+         int a = c[0];
          a <<= 8;
-         a += (int)c[1];
+         a += c[1];
          return a;
         }
 
@@ -56,50 +56,50 @@ namespace Dayu
         {
          bool hittingKanji = false;
 
-         System.Text.Encoding GB18030 = System.Text.Encoding.GetEncoding(932);
-         byte[] data = GB18030.GetBytes(line);
+         System.Text.Encoding ms932 = System.Text.Encoding.GetEncoding(932);
+         byte[] data = ms932.GetBytes(line);
          byte[] doubleKanji = new byte[DOUBLE_KANJI];
 
-         int oneByte = 0;
-         int twoBytes = 0;
+         int leadByteIndex = 0;
+         int currentByte = 0;
          int kanji = 0;
-         int byteCount = GB18030.GetByteCount(line);
+         int byteCount = ms932.GetByteCount(line);
 
          // byteCount equals data.Length here, so the loop never reads past the encoded bytes.
          for(int k = 0; k < byteCount; ++k)
            {
-            twoBytes = data[k];
+            currentByte = data[k];
 
             // The byte after a lead byte is paired with it; the loop stops after the first
             // character, so only one character is ever coded.
             if(hittingKanji)
               {
-               doubleKanji[0] = (byte)data[oneByte];
-               doubleKanji[1] = (byte)data[k];
+               doubleKanji[0] = data[leadByteIndex];
+               doubleKanji[1] = data[k];
                kanji = inverted(doubleKanji);
 
                break;
               }
             else
               {
-               if((129 <= twoBytes) && (twoBytes <= 252))
+               if((129 <= currentByte) && (currentByte <= 252))
                  {
                   // Half-width kana fall inside the lead-byte range but are single bytes, so they
                   // must be caught before the lead-byte test.
-                  if((KANA_KUTEN <= twoBytes) && (twoBytes <= KANA_HANDAKUTEN))
+                  if((KANA_KUTEN <= currentByte) && (currentByte <= KANA_HANDAKUTEN))
                     {
-                     kanji = twoBytes;
+                     kanji = currentByte;
 
                      break;
                     }
 
-                  oneByte = k;
+                  leadByteIndex = k;
 
                   hittingKanji = true;
                  }
                else
                  {
-                  kanji = twoBytes;
+                  kanji = currentByte;
 
                   break;
                  }
@@ -119,9 +119,9 @@ namespace Dayu
          byte[] code = new byte[2 * SJIS_KANJI_SIZE];
          byte[] output_buffer = new byte[2 * SJIS_KANJI_SIZE];
 
-         int normalLength = 0;
+         int recordKey = 0;
          int normalSJIS   = 0;
-         int RC = 0;
+         int firstSearch = 0;
          int substituteSJIS = 0;
 
          // The five lookups are tried in array order, and the first one that returns a non-empty
@@ -148,10 +148,10 @@ namespace Dayu
          // With priority set, only the last lookup (the path from twenty.txt) is tried.
          if(s.priority())
            {
-            RC = SEARCH_COUNT_1;
+            firstSearch = SEARCH_COUNT_1;
            }
 
-         for(int k = RC; k < SEARCH_COUNT; ++k)
+         for(int k = firstSearch; k < SEARCH_COUNT; ++k)
            {
             sjisBin = openClose[k]();
 
@@ -219,15 +219,15 @@ namespace Dayu
          // byte 0, and from record 159 on bytes 0..1 hold a two-byte code.
          for(int y = 1; y <= RECORD_COUNT; ++y)
            {
-            inFile.Read(code, 0, 4);
+            inFile.Read(code, 0, DOUBLE_KANJI);
 
             if(y < FIRST_KANJI)
               {
-               normalLength = code[0];
+               recordKey = code[0];
               }
             else
               {
-               normalLength = inverted(code);
+               recordKey = inverted(code);
               }
 
             // The key bytes are always copied unchanged; only the value half (bytes 2..3) can be
@@ -236,7 +236,7 @@ namespace Dayu
             output_buffer[1] = code[1];
 
             // Every record whose key matches is rewritten, not just the first one.
-            if(normalLength == normalSJIS)
+            if(recordKey == normalSJIS)
               {
                output_buffer[SJIS_KANJI_SIZE] = sjis.working(substituteSJIS, 0);
                output_buffer[3] = sjis.working(substituteSJIS, 1);
@@ -247,7 +247,7 @@ namespace Dayu
                output_buffer[3] = code[3];
               }
 
-            outFile.Write(output_buffer, 0, 4);
+            outFile.Write(output_buffer, 0, DOUBLE_KANJI);
            }
 
          inFile.Close();
@@ -274,9 +274,9 @@ namespace Dayu
          byte[] code = new byte[2 * SJIS_KANJI_SIZE];
          byte[] output_buffer = new byte[2 * SJIS_KANJI_SIZE];
 
-         int normalLength = 0;
+         int recordKey = 0;
          int normalSJIS   = 0;
-         int RC = 0;
+         int firstSearch = 0;
          // This value is only an initial value; it is replaced whenever a match is found.
          int substituteSJIS = 22352;
          int theLastLine = -1;
@@ -289,16 +289,16 @@ namespace Dayu
          string substituteQuery = EMPTY; 
 
 
-         StreamReader history = null;
+         StreamReader list_source = null;
 
          try
            {
-            history = new StreamReader(text, System.Text.Encoding.Default);
+            list_source = new StreamReader(text, System.Text.Encoding.Default);
 
             // If the file is empty, theLastLine stays -1 and no pair is tried.
             for(int k = 0; k < DATA_ARRAY_LIMIT; ++k)
               {
-               japaneseLine = history.ReadLine();
+               japaneseLine = list_source.ReadLine();
 
                if(japaneseLine == null)
                  {
@@ -312,7 +312,7 @@ namespace Dayu
                theLastLine = k;
               }
 
-            history.Close();
+            list_source.Close();
            }
          catch(IOException ex)
            {
@@ -330,9 +330,9 @@ namespace Dayu
            }
          finally
            {
-            if(history != null)
+            if(list_source != null)
               {
-               history.Close();
+               list_source.Close();
               }
            }
 
@@ -355,10 +355,10 @@ namespace Dayu
 
          if(s.priority())
            {
-            RC = SEARCH_COUNT_1;
+            firstSearch = SEARCH_COUNT_1;
            }
 
-         for(int k = RC; k < SEARCH_COUNT; ++k)
+         for(int k = firstSearch; k < SEARCH_COUNT; ++k)
            {
             sjisBin = openClose[k]();
 
@@ -406,15 +406,15 @@ namespace Dayu
 
             for(int y = 1; y <= RECORD_COUNT; ++y)
               {
-               inFile.Read(code, 0, 4);
+               inFile.Read(code, 0, DOUBLE_KANJI);
 
                if(y < FIRST_KANJI)
                  {
-                  normalLength = code[0];
+                  recordKey = code[0];
                  }
                else
                  {
-                  normalLength = inverted(code);
+                  recordKey = inverted(code);
                  }
 
                output_buffer[0] = code[0];
@@ -429,7 +429,7 @@ namespace Dayu
                     {
                      normalSJIS = kanjiCode(data[k].normalCharacter());
 
-                     if(normalLength == normalSJIS)
+                     if(recordKey == normalSJIS)
                        {
                         substituteSJIS = kanjiCode(data[k].substituteCharacter());
                         substituting   = true;
@@ -461,7 +461,7 @@ namespace Dayu
                   output_buffer[3] = code[3];
                  }
 
-               outFile.Write(output_buffer, 0, 4);
+               outFile.Write(output_buffer, 0, DOUBLE_KANJI);
               }
 
             inFile.Close();

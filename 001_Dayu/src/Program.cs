@@ -17,32 +17,32 @@ namespace Dayu
             bool produce_binary = false;
             bool edited = true;
             bool no_reading = false;
-            bool quiet_mode = false;
+            bool selected_directory_has_priority = false;
             bool skipping = false;
             bool whichTable = false;
 
             Guide guide = new Guide();
-            int read_line_count = 0, right = 0;
-            string cs1_name = "MS932~Shift_JIS.bin";
-            string setupFile = "MS932~Shift_JIS.bin";
+            int read_line_count = 0;
+            string binary_name = "MS932~Shift_JIS.bin";
+            string priority_binary = "MS932~Shift_JIS.bin";
             string txt_name = "";
-            string find_str = "";
+            string prefix = "";
             string out_name = "Dayu.txt";
-            string write_the_cs2 = "";
-            string cr = "⑳";
-            string lf = "廿";
+            string substitutes_list = "";
+            string normal = "⑳";
+            string substitute = "廿";
 
             // Settings are read from twenty.txt first, so any command-line switch handled below
             // overrides the value that came from the file.
             AcquireFromText getTableArgs =
-             new AcquireFromText("twenty.txt", cs1_name, setupFile, txt_name,
-             out_name, cr, lf, write_the_cs2, produce_binary, carriage_return,
+             new AcquireFromText("twenty.txt", binary_name, priority_binary, txt_name,
+             out_name, normal, substitute, substitutes_list, produce_binary, carriage_return,
              no_searching, edit_table, skipping, no_reading,
              identicalTime, whichTable, no_removing);
 
             getTableArgs.acquiring();
-            setupFile = getTableArgs.priority();
-            cs1_name = getTableArgs.binaryName();
+            priority_binary = getTableArgs.priority();
+            binary_name = getTableArgs.binaryName();
             carriage_return = getTableArgs.carriageReturn();
             txt_name = getTableArgs.textName();
             edit_table = getTableArgs.editTable();
@@ -51,11 +51,11 @@ namespace Dayu
             no_reading = getTableArgs.noReading();
             no_removing = getTableArgs.noRemoving();
             no_searching = getTableArgs.noSearching();
-            cr = getTableArgs.normalCharacter();
+            normal = getTableArgs.normalCharacter();
             produce_binary = getTableArgs.produceBinary();
             skipping = getTableArgs.skipping();
-            lf = getTableArgs.substituteCharacter();
-            write_the_cs2 = getTableArgs.substitutesList();
+            substitute = getTableArgs.substituteCharacter();
+            substitutes_list = getTableArgs.substitutesList();
             whichTable = getTableArgs.whichTable();
 
             // Switches are applied left to right, so a later switch overrides an earlier one (for
@@ -64,9 +64,9 @@ namespace Dayu
             {
                 switch (a)
                 {
-                // Quiet mode is only ever passed on to SearchTable.
+                // selected_directory_has_priority is only ever passed on to SearchTable.
                 case "-q":
-                    quiet_mode = true;
+                    selected_directory_has_priority = true;
                     break;
                 case "-CRLF":
                     carriage_return = true;
@@ -135,26 +135,26 @@ namespace Dayu
                 default:
                     // Arguments shorter than two characters are compared whole, so they fall
                     // through to the file-name handling.
-                    find_str = a.Length >= 2 ? a.Substring(0, 2) : a;
-                    switch (find_str)
+                    prefix = a.Length >= 2 ? a.Substring(0, 2) : a;
+                    switch (prefix)
                     {
                     case "-a":
                         // Only the single character right after the two-letter prefix is used.
                         // Anything after it is ignored, and a bare prefix leaves the character
                         // unchanged.
-                        lf = a.Length > 2 ? a.Substring(2, 1) : lf;
+                        substitute = a.Length > 2 ? a.Substring(2, 1) : substitute;
                         substitutes_follow = false;
                         break;
                     case "-s":
-                        lf = a.Length > 2 ? a.Substring(2, 1) : lf;
+                        substitute = a.Length > 2 ? a.Substring(2, 1) : substitute;
                         substitutes_follow = false;
                         break;
                     case "-k":
-                        cr = a.Length > 2 ? a.Substring(2, 1) : cr;
+                        normal = a.Length > 2 ? a.Substring(2, 1) : normal;
                         substitutes_follow = false;
                         break;
                     case "-m":
-                        cr = a.Length > 2 ? a.Substring(2, 1) : cr;
+                        normal = a.Length > 2 ? a.Substring(2, 1) : normal;
                         substitutes_follow = false;
                         break;
                     default:
@@ -163,7 +163,7 @@ namespace Dayu
                         // the output name, so the last one wins.
                         if (substitutes_follow)
                         {
-                            write_the_cs2 = a;
+                            substitutes_list = a;
                             substitutes_follow = false;
                         }
                         else if (text_name_expected)
@@ -184,26 +184,26 @@ namespace Dayu
             }
 
             SearchTable search_table =
-             new SearchTable(cs1_name, no_searching, quiet_mode, whichTable);
+             new SearchTable(binary_name, no_searching, selected_directory_has_priority, whichTable);
 
             // The table is edited before any conversion. A failed edit exits with 1; a successful
             // edit with no_reading set exits with 0 and converts nothing.
             if (edit_table)
             {
                 Editing edit = new Editing();
-                // With no substitutes list, the single cr/lf pair is edited; otherwise the whole
+                // With no substitutes list, the normal/substitute pair is edited; otherwise the whole
                 // list is handed to editManyRecords.
-                if (write_the_cs2.Length == 0)
+                if (substitutes_list.Length == 0)
                 {
                     edited =
-                     edit.editRecord(search_table, cr, lf, cs1_name,
+                     edit.editRecord(search_table, normal, substitute, binary_name,
                       no_removing);
                 }
                 else
                 {
                     edited =
-                     edit.editManyRecords(search_table, write_the_cs2,
-                      cs1_name, no_removing);
+                     edit.editManyRecords(search_table, substitutes_list,
+                      binary_name, no_removing);
                 }
 
                 if (edited)
@@ -220,8 +220,7 @@ namespace Dayu
             }
 
             // An empty input name means the text is read from standard input.
-            right = txt_name.Length;
-            if (right == 0)
+            if (txt_name.Length == 0)
             {
                 StandardInput standard_input = new StandardInput(search_table);
 
