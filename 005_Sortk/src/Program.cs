@@ -104,7 +104,7 @@ namespace Sortk {
 			bool expecting_output = false;
 			bool output_named = false;
 			bool producing_manager = false;
-			bool quiet = false;
+			bool removing_separators = false;
 			bool deleting_temporary = true;
 			bool ampersand = true;
 			bool language_notation = false;
@@ -250,7 +250,7 @@ namespace Sortk {
 					producing_manager = true;
 					continue;
 				case "-q":
-					quiet = true;
+					removing_separators = true;
 					continue;
 				case "-!":
 					language_notation = true;
@@ -437,7 +437,7 @@ namespace Sortk {
 			name_length = input_name.Length;
 			// With no input name, lines are read from standard input.
 			if (name_length == 0) {
-				StandardInput standard_input = new StandardInput(encoding, bits, marker, quotation, delimiter, bit_count, buffer_size, quiet);
+				StandardInput standard_input = new StandardInput(encoding, bits, marker, quotation, delimiter, bit_count, buffer_size, removing_separators);
 				// The Shift_JIS and EUC-JP branches handle their whole run and exit. Only the
 				// generic paths go on to the manager, intermediate and ordering steps below.
 				if (shift_jis) {
@@ -570,7 +570,7 @@ namespace Sortk {
 						delimiter = ',';
 					}
 				}
-				SummaryDetails summary_details = new SummaryDetails(encoding, bits, input_name, marker, quotation, delimiter, bit_count, buffer_size, quiet);
+				SummaryDetails summary_details = new SummaryDetails(encoding, bits, input_name, marker, quotation, delimiter, bit_count, buffer_size, removing_separators);
 				if (shift_jis) {
 					if (dakuten) {
 						if (case_sensitive) {
