@@ -139,7 +139,7 @@ namespace Sortk {
 			int line_count = 0;
 			int kind = 0;
 			int position = -1;
-			int buffer_size = 16384;
+			int upper_limit = 16384;
 			Numbered numbered;
 			Stopwatch stopwatch = Stopwatch.StartNew();
 			String default_bits = segments.supplying_bits(bit_count);
@@ -366,14 +366,14 @@ namespace Sortk {
 				position = argument.IndexOf("-U");
 				if (position == 0) {
 					numbered = new Numbered(argument);
-					buffer_size = numbered.number();
+					upper_limit = numbered.number();
 					if ("-U".CompareTo(numbered.parameter()) == 0) {
-						if (buffer_size == -1) {
-							buffer_size = 16384;
+						if (upper_limit == -1) {
+							upper_limit = 16384;
 						}
 						continue;
 					}
-					buffer_size = 16384;
+					upper_limit = 16384;
 				}
 
 				position = argument.IndexOf("-t");
@@ -437,7 +437,7 @@ namespace Sortk {
 			name_length = input_name.Length;
 			// With no input name, lines are read from standard input.
 			if (name_length == 0) {
-				StandardInput standard_input = new StandardInput(encoding, bits, marker, quotation, delimiter, bit_count, buffer_size, removing_separators);
+				StandardInput standard_input = new StandardInput(encoding, bits, marker, quotation, delimiter, bit_count, upper_limit, removing_separators);
 				// The Shift_JIS and EUC-JP branches handle their whole run and exit. Only the
 				// generic paths go on to the manager, intermediate and ordering steps below.
 				if (shift_jis) {
@@ -570,7 +570,7 @@ namespace Sortk {
 						delimiter = ',';
 					}
 				}
-				SummaryDetails summary_details = new SummaryDetails(encoding, bits, input_name, marker, quotation, delimiter, bit_count, buffer_size, removing_separators);
+				SummaryDetails summary_details = new SummaryDetails(encoding, bits, input_name, marker, quotation, delimiter, bit_count, upper_limit, removing_separators);
 				if (shift_jis) {
 					if (dakuten) {
 						if (case_sensitive) {
