@@ -100,7 +100,7 @@ namespace Sortk {
 			bool csv = false;
 			bool descending = false;
 			bool nibbles = false;
-			bool detailed = true;
+			bool loud = true;
 			bool expecting_output = false;
 			bool output_named = false;
 			bool producing_manager = false;
@@ -210,7 +210,7 @@ namespace Sortk {
 				case "-VC":
 					// The version call ends the process here, so arguments after it are never
 					// read.
-					exit_code = guide.versionGuide(1.03, true, detailed);
+					exit_code = guide.versionGuide(1.03, true, loud);
 					Environment.Exit(exit_code);
 					continue;
 				case "-i":
@@ -256,7 +256,7 @@ namespace Sortk {
 					language_notation = true;
 					continue;
 				case "-s":
-					detailed = false;
+					loud = false;
 					continue;
 				case "-b":
 					skipping = true;
@@ -274,7 +274,7 @@ namespace Sortk {
 					encoding_type = 3;
 					continue;
 				case "-V":
-					exit_code = guide.versionGuide(1.03, false, detailed);
+					exit_code = guide.versionGuide(1.03, false, loud);
 					Environment.Exit(exit_code);
 					continue;
 				}
@@ -680,7 +680,7 @@ namespace Sortk {
 
 			if (producing_manager) {
 				PutText put_text = new PutText();
-				put_text.producingText("manager.txt", output_name, "sutai.xml", encoding_type, notation, line_count, kind, marker, adding_ID, escaping_brackets, crlf, case_sensitive, descending, nibbles, detailed, ampersand, language_notation, strict_LF);
+				put_text.producingText("manager.txt", output_name, "sutai.xml", encoding_type, notation, line_count, kind, marker, adding_ID, escaping_brackets, crlf, case_sensitive, descending, nibbles, loud, ampersand, language_notation, strict_LF);
 			}
 
 			// These steps change sutai.xml in a fixed order: line feeds, then ampersands, then
