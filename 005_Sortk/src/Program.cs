@@ -107,7 +107,7 @@ namespace Sortk {
 			bool removing_separators = false;
 			bool deleting_temporary = true;
 			bool ampersand = true;
-			bool language_notation = false;
+			bool reporting_ID = false;
 			bool skipping = false;
 			bool strict_LF = false;
 			bool pic = false;
@@ -253,7 +253,7 @@ namespace Sortk {
 					removing_separators = true;
 					continue;
 				case "-!":
-					language_notation = true;
+					reporting_ID = true;
 					continue;
 				case "-s":
 					loud = false;
@@ -444,25 +444,25 @@ namespace Sortk {
 					if (dakuten) {
 						if (case_sensitive) {
 							if (skipping) {
-								exit_code = standard_input.shift_jis_skipping(adding_ID, descending, language_notation, line_for_each);
+								exit_code = standard_input.shift_jis_skipping(adding_ID, descending, reporting_ID, line_for_each);
 							} else {
-								exit_code = standard_input.shift_jis_selecting(adding_ID, descending, language_notation, line_for_each);
+								exit_code = standard_input.shift_jis_selecting(adding_ID, descending, reporting_ID, line_for_each);
 							}
 						} else if (skipping) {
-							exit_code = standard_input.shift_jis_skipping_for_case_insensitive_search(adding_ID, descending, language_notation, line_for_each);
+							exit_code = standard_input.shift_jis_skipping_for_case_insensitive_search(adding_ID, descending, reporting_ID, line_for_each);
 						} else {
-							exit_code = standard_input.shift_jis_selecting_for_case_insensitive_search(adding_ID, descending, language_notation, line_for_each);
+							exit_code = standard_input.shift_jis_selecting_for_case_insensitive_search(adding_ID, descending, reporting_ID, line_for_each);
 						}
 					} else if (case_sensitive) {
 						if (skipping) {
-							exit_code = standard_input.shift_jis_skipping_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = standard_input.shift_jis_skipping_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 						} else {
-							exit_code = standard_input.shift_jis_selecting_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = standard_input.shift_jis_selecting_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 						}
 					} else if (skipping) {
-						exit_code = standard_input.shift_jis_skipping_for_case_insensitive_search_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = standard_input.shift_jis_skipping_for_case_insensitive_search_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 					} else {
-						exit_code = standard_input.shift_jis_selecting_for_case_insensitive_search_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = standard_input.shift_jis_selecting_for_case_insensitive_search_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 					}
 					if (ticks) {
 						stopwatch.Stop();
@@ -473,14 +473,14 @@ namespace Sortk {
 				} else if (euc_jp) {
 					if (case_sensitive) {
 						if (skipping) {
-							exit_code = standard_input.euc_jp_skipping_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = standard_input.euc_jp_skipping_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 						} else {
-							exit_code = standard_input.euc_jp_selecting_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = standard_input.euc_jp_selecting_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 						}
 					} else if (skipping) {
-						exit_code = standard_input.euc_jp_skipping_for_case_insensitive_search_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = standard_input.euc_jp_skipping_for_case_insensitive_search_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 					} else {
-						exit_code = standard_input.euc_jp_selecting_for_case_insensitive_search_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = standard_input.euc_jp_selecting_for_case_insensitive_search_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 					}
 					if (ticks) {
 						stopwatch.Stop();
@@ -575,25 +575,25 @@ namespace Sortk {
 					if (dakuten) {
 						if (case_sensitive) {
 							if (skipping) {
-								exit_code = summary_details.shift_jis_skipping(output_name, adding_ID, descending, language_notation, line_for_each);
+								exit_code = summary_details.shift_jis_skipping(output_name, adding_ID, descending, reporting_ID, line_for_each);
 							} else {
-								exit_code = summary_details.shift_jis_selecting(output_name, adding_ID, descending, language_notation, line_for_each);
+								exit_code = summary_details.shift_jis_selecting(output_name, adding_ID, descending, reporting_ID, line_for_each);
 							}
 						} else if (skipping) {
-							exit_code = summary_details.shift_jis_skipping_for_case_insensitive_search(output_name, adding_ID, descending, language_notation, line_for_each);
+							exit_code = summary_details.shift_jis_skipping_for_case_insensitive_search(output_name, adding_ID, descending, reporting_ID, line_for_each);
 						} else {
-							exit_code = summary_details.shift_jis_selecting_for_case_insensitive_search(output_name, adding_ID, descending, language_notation, line_for_each);
+							exit_code = summary_details.shift_jis_selecting_for_case_insensitive_search(output_name, adding_ID, descending, reporting_ID, line_for_each);
 						}
 					} else if (case_sensitive) {
 						if (skipping) {
-							exit_code = summary_details.shift_jis_skipping_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = summary_details.shift_jis_skipping_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 						} else {
-							exit_code = summary_details.shift_jis_selecting_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = summary_details.shift_jis_selecting_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 						}
 					} else if (skipping) {
-						exit_code = summary_details.shift_jis_skipping_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = summary_details.shift_jis_skipping_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 					} else {
-						exit_code = summary_details.shift_jis_selecting_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = summary_details.shift_jis_selecting_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 					}
 					stopwatch.Stop();
 					if (ticks) {
@@ -604,14 +604,14 @@ namespace Sortk {
 				} else if (euc_jp) {
 					if (case_sensitive) {
 						if (skipping) {
-							exit_code = summary_details.euc_jp_skipping_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = summary_details.euc_jp_skipping_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 						} else {
-							exit_code = summary_details.euc_jp_selecting_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = summary_details.euc_jp_selecting_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 						}
 					} else if (skipping) {
-						exit_code = summary_details.euc_jp_skipping_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = summary_details.euc_jp_skipping_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 					} else {
-						exit_code = summary_details.euc_jp_selecting_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = summary_details.euc_jp_selecting_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 					}
 					if (ticks) {
 						stopwatch.Stop();
@@ -680,7 +680,7 @@ namespace Sortk {
 
 			if (producing_manager) {
 				PutText put_text = new PutText();
-				put_text.producingText("manager.txt", output_name, "sutai.xml", encoding_type, notation, line_count, kind, marker, adding_ID, escaping_brackets, crlf, case_sensitive, descending, nibbles, loud, ampersand, language_notation, strict_LF);
+				put_text.producingText("manager.txt", output_name, "sutai.xml", encoding_type, notation, line_count, kind, marker, adding_ID, escaping_brackets, crlf, case_sensitive, descending, nibbles, loud, ampersand, reporting_ID, strict_LF);
 			}
 
 			// These steps change sutai.xml in a fixed order: line feeds, then ampersands, then
@@ -724,7 +724,7 @@ namespace Sortk {
 			}
 
 			if (descending) {
-				DescendingOrder descending_order = new DescendingOrder(encoding, output_name, "binary.tmp", line_count, marker, adding_ID, crlf, language_notation);
+				DescendingOrder descending_order = new DescendingOrder(encoding, output_name, "binary.tmp", line_count, marker, adding_ID, crlf, reporting_ID);
 				switch (kind) {
 				case 0:
 					if (case_sensitive) {
@@ -744,7 +744,7 @@ namespace Sortk {
 					break;
 				}
 			} else {
-				AscendingOrder ascending_order = new AscendingOrder(encoding, output_name, "binary.tmp", line_count, marker, adding_ID, crlf, language_notation);
+				AscendingOrder ascending_order = new AscendingOrder(encoding, output_name, "binary.tmp", line_count, marker, adding_ID, crlf, reporting_ID);
 				switch (kind) {
 				case 0:
 					if (case_sensitive) {
