@@ -133,7 +133,7 @@ class PutText {
    /// write shifts every later setting.
    /// </summary>
    public void producingText (string parameters_text, string new_name, string xml_name, int encoding, int joint_type, int line_count,
-        int manager, char joint, bool add_ID, bool brackets, bool carriage_return,bool case_sensitive,
+        int kind, char joint, bool add_ID, bool brackets, bool carriage_return,bool case_sensitive,
         bool descending, bool insert_both_bytes_and_nibbles, bool loud, bool replace_ampersand, bool report_ID, bool strictly_check) {
       // The joint character is stored as its numeric code, for example '_' is written as 95, and
       // is read back as a number.
@@ -164,7 +164,7 @@ class PutText {
          swriter.WriteLine ("\t\t-s");
          swriter.Write (boolLine (10,carriage_return));
          swriter.WriteLine ("\t\t-CRLF");
-         swriter.Write (manager);
+         swriter.Write (kind);
          swriter.WriteLine ("\t\tdecimals");
          swriter.Write (boolLine (12,brackets));
          swriter.WriteLine ("\t\t-B");

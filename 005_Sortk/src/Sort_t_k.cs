@@ -256,10 +256,10 @@ namespace Sortk {
 		}
 
 		/// <summary>
-		/// manager selects the key type: 2 decimal, 1 integer, anything else text. Returns 0 on
+		/// kind selects the key type: 2 decimal, 1 integer, anything else text. Returns 0 on
 		/// success, ERROR_CODE on an I/O failure.
 		/// </summary>
-		public int reading(string f, int manager, bool ticktock) { 
+		public int reading(string f, int kind, bool ticktock) { 
 			bool ok_bool = true;
 
 			fileName = f;
@@ -269,7 +269,7 @@ namespace Sortk {
 			if (ticktock) {
 				Stopwatch sw=Stopwatch.StartNew();
 
-				switch (manager) {
+				switch (kind) {
 					case FLOATING_POINT:
 						ok_bool=reading_double();
 						break;
@@ -289,7 +289,7 @@ namespace Sortk {
 				Console.Write(sw.ElapsedTicks);
 				Console.WriteLine(" ticks");
 			} else {
-				switch (manager) {
+				switch (kind) {
 					case FLOATING_POINT:
 						ok_bool=reading_double();
 						break;

@@ -210,17 +210,17 @@ namespace Sortk {
 		}
 
 		/// <summary>
-		/// Returns 0 on success and ERROR_CODE if an IOException was caught; any manager other than
+		/// Returns 0 on success and ERROR_CODE if an IOException was caught; any kind other than
 		/// 1 or 2 sorts as text.
 		/// </summary>
-		public int reading(int manager, bool ticktock) { 
+		public int reading(int kind, bool ticktock) { 
 			bool ok_bool = true;
 
 			// The tick count is printed after the sorted records, on the same standard output.
 			if (ticktock) {
 				Stopwatch sw=Stopwatch.StartNew();
 
-				switch (manager) {
+				switch (kind) {
 					case FLOATING_POINT:
 						ok_bool=reading_double();
 						break;
@@ -239,7 +239,7 @@ namespace Sortk {
 				Console.Write(sw.ElapsedTicks);
 				Console.WriteLine(" ticks");
 			} else {
-				switch (manager) {
+				switch (kind) {
 					case FLOATING_POINT:
 						ok_bool=reading_double();
 						break;
