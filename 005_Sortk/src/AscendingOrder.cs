@@ -382,7 +382,7 @@ class AscendingOrder {
 		int endingIndex;
 		int postBeginningIndex;
 		int postEndingIndex;
-      int summarySize;
+      int idNumber;
       int arraySize;
       int length;
       int k;
@@ -447,8 +447,8 @@ class AscendingOrder {
                            temp = unique_id.Substring (beginningIndex, endingIndex - beginningIndex);
                            // In the ID branch, the unique_id text is parsed as an integer and
                            // passed to DoubleBlock as its fourth argument.
-                           summarySize = sequence_to_integer (temp);
-                           d = new DoubleBlock (checked_id, details, arraySize, summarySize);
+                           idNumber = sequence_to_integer (temp);
+                           d = new DoubleBlock (checked_id, details, arraySize, idNumber);
                            // The values are attached after construction. The block is created with
                            // arraySize but holds no data until setting is called.
                            d.setting (a);
@@ -592,7 +592,7 @@ class AscendingOrder {
 		int endingIndex;
 		int postBeginningIndex;
 		int postEndingIndex;
-      int summarySize;
+      int idNumber;
       int arraySize;
       int length;
       int k;
@@ -650,8 +650,8 @@ class AscendingOrder {
                            temp = unique_id.Substring (beginningIndex, endingIndex - beginningIndex);
                            // The unique_id text is parsed as an integer and passed as
                            // IntegerBlock's fourth argument.
-                           summarySize = sequence_to_integer (temp);
-                           d = new IntegerBlock (checked_id, details, arraySize, summarySize);
+                           idNumber = sequence_to_integer (temp);
+                           d = new IntegerBlock (checked_id, details, arraySize, idNumber);
                            d.setting (a);
                            list.Add (d);
                            // At most line_count + 1 records are kept.
