@@ -157,7 +157,7 @@ namespace Sortk
     {
       byte b;
       int m, n;
-      int m_n_difference = 0;
+      int line_count = 0;
 
       try
       {
@@ -181,7 +181,7 @@ namespace Sortk
           }
 
           // The reference line counts toward upper_limit too.
-          m_n_difference++;
+          line_count++;
           segmented_summary = new SegmentedSummary(separator, b, remove_separators);
           segmented_summary.setting(joint, quote);
           segmented_summary.segmented_summary(line);
@@ -196,8 +196,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -225,7 +225,7 @@ namespace Sortk
             return ERROR_CODE;
           }
 
-          m_n_difference++;
+          line_count++;
           segmented_summary = new SegmentedSummary(pattern, field_count, separator, remove_separators);
           segmented_summary.setting(joint, quote);
           segmented_summary.segmented_summary(line);
@@ -237,8 +237,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -256,15 +256,15 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Writes sutai.xml with one record for each line that uniqueCombo accepts, so the first line
@@ -278,7 +278,7 @@ namespace Sortk
       // A single set serves the whole call and is handed to every line's uniqueCombo. What an
       // earlier line records there decides whether a later line is kept.
       HashSet<string> unique_summary = new HashSet<string>();
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -311,8 +311,8 @@ namespace Sortk
               // Counted before the check, so the return value ends one above upper_limit when the
               // limit cuts input off. With upper_limit 0 or less, no line becomes a record, and 1
               // is returned as soon as any line exists.
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -339,8 +339,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -365,8 +365,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -387,17 +387,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Like line_for_each_summary, but each line is parsed for doubles into its own FieldsList and
@@ -409,7 +409,7 @@ namespace Sortk
       // Shared by every line of this call, like the set in line_for_each_summary.
       HashSet<string> unique_summary = new HashSet<string>();
       FieldsList the_fields;
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -433,8 +433,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -462,8 +462,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -489,8 +489,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -512,17 +512,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Like line_for_each_double_summary, but integers are extracted and the kept lines become
@@ -533,7 +533,7 @@ namespace Sortk
       byte b;
       HashSet<string> unique_summary = new HashSet<string>();
       FieldsList the_fields;
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -557,8 +557,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -584,8 +584,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -611,8 +611,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -634,17 +634,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Writes every line within the limit to sutai.xml as a phraseElement record, with no duplicate
@@ -653,7 +653,7 @@ namespace Sortk
     public int selecting()
     {
       byte b;
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -679,8 +679,8 @@ namespace Sortk
               }
               // Counted before the check, so a limit of 3 gives three records and a return value
               // of 4 when more input follows.
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -701,8 +701,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -724,8 +724,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -743,17 +743,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Like selecting, but each line is parsed for doubles and written as a doubleElement record.
@@ -763,7 +763,7 @@ namespace Sortk
     {
       byte b;
       FieldsList the_fields;
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -787,8 +787,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -811,8 +811,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -835,8 +835,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -855,17 +855,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Like selecting_doubles, with integers and integerElement records.
@@ -874,7 +874,7 @@ namespace Sortk
     {
       byte b;
       FieldsList the_fields;
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -898,8 +898,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -921,8 +921,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -945,8 +945,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -965,17 +965,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Like selecting, but each record also gets the running line count as its ID. Every line
@@ -984,7 +984,7 @@ namespace Sortk
     public int selecting_adding_ID()
     {
       byte b;
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -1008,16 +1008,16 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
               segmented_summary = new SegmentedSummary(separator, b, remove_separators);
               segmented_summary.setting(joint, quote);
               segmented_summary.segmented_summary(line);
-              // m_n_difference has already been raised for this line, so the first record gets 1.
-              record = segmented_summary.phraseElement(x, line, m_n_difference);
+              // line_count has already been raised for this line, so the first record gets 1.
+              record = segmented_summary.phraseElement(x, line, line_count);
               sutai.AppendChild(record);
             }
             sw.Write(x.OuterXml);
@@ -1031,15 +1031,15 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
               segmented_summary = new SegmentedSummary(pattern, separator, b, remove_separators);
               segmented_summary.setting(joint, quote);
               segmented_summary.segmented_summary(line);
-              record = segmented_summary.phraseElement(x, line, m_n_difference);
+              record = segmented_summary.phraseElement(x, line, line_count);
               sutai.AppendChild(record);
             }
             sw.Write(x.OuterXml);
@@ -1054,15 +1054,15 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
             segmented_summary = new SegmentedSummary(pattern, field_count, separator, remove_separators);
             segmented_summary.setting(joint, quote);
             segmented_summary.segmented_summary(line);
-            record = segmented_summary.phraseElement(x, line, m_n_difference);
+            record = segmented_summary.phraseElement(x, line, line_count);
             sutai.AppendChild(record);
           }
           sw.Write(x.OuterXml);
@@ -1073,17 +1073,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Like selecting_doubles, with the 1-based line number passed to doubleElement as the ID.
@@ -1092,7 +1092,7 @@ namespace Sortk
     {
       byte b;
       FieldsList the_fields;
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -1116,8 +1116,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -1126,7 +1126,7 @@ namespace Sortk
               segmented_summary.setting(joint, quote);
               segmented_summary.extracting_double_from_field(line);
               // The ID equals the input line number, because no line is skipped before this point.
-              record = segmented_summary.doubleElement(x, line, m_n_difference);
+              record = segmented_summary.doubleElement(x, line, line_count);
               sutai.AppendChild(record);
             }
             sw.Write(x.OuterXml);
@@ -1140,8 +1140,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -1149,7 +1149,7 @@ namespace Sortk
               segmented_summary = new SegmentedSummary(the_fields, pattern, separator, b, remove_separators);
               segmented_summary.setting(joint, quote);
               segmented_summary.extracting_double_from_field(line);
-              record = segmented_summary.doubleElement(x, line, m_n_difference);
+              record = segmented_summary.doubleElement(x, line, line_count);
               sutai.AppendChild(record);
             }
             sw.Write(x.OuterXml);
@@ -1164,8 +1164,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -1173,7 +1173,7 @@ namespace Sortk
             segmented_summary = new SegmentedSummary(the_fields, pattern, field_count, separator, remove_separators);
             segmented_summary.setting(joint, quote);
             segmented_summary.extracting_double_from_field(line);
-            record = segmented_summary.doubleElement(x, line, m_n_difference);
+            record = segmented_summary.doubleElement(x, line, line_count);
             sutai.AppendChild(record);
           }
           sw.Write(x.OuterXml);
@@ -1184,17 +1184,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Like selecting_integers, with the 1-based line number passed to integerElement as the ID.
@@ -1203,7 +1203,7 @@ namespace Sortk
     {
       byte b;
       FieldsList the_fields;
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -1227,8 +1227,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -1237,7 +1237,7 @@ namespace Sortk
               segmented_summary.setting(joint, quote);
               segmented_summary.extracting_integer_from_field(line);
               // The first line gets ID 1, and IDs have no gaps.
-              record = segmented_summary.integerElement(x, line, m_n_difference);
+              record = segmented_summary.integerElement(x, line, line_count);
               sutai.AppendChild(record);
             }
             sw.Write(x.OuterXml);
@@ -1251,8 +1251,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -1260,7 +1260,7 @@ namespace Sortk
               segmented_summary = new SegmentedSummary(the_fields, pattern, separator, b, remove_separators);
               segmented_summary.setting(joint, quote);
               segmented_summary.extracting_integer_from_field(line);
-              record = segmented_summary.integerElement(x, line, m_n_difference);
+              record = segmented_summary.integerElement(x, line, line_count);
               sutai.AppendChild(record);
             }
             sw.Write(x.OuterXml);
@@ -1275,8 +1275,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -1284,7 +1284,7 @@ namespace Sortk
             segmented_summary = new SegmentedSummary(the_fields, pattern, field_count, separator, remove_separators);
             segmented_summary.setting(joint, quote);
             segmented_summary.extracting_integer_from_field(line);
-            record = segmented_summary.integerElement(x, line, m_n_difference);
+            record = segmented_summary.integerElement(x, line, line_count);
             sutai.AppendChild(record);
           }
           sw.Write(x.OuterXml);
@@ -1295,17 +1295,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Like selecting, but JOINT is passed to phraseElement with each line.
@@ -1313,7 +1313,7 @@ namespace Sortk
     public int skipping()
     {
       byte b;
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -1337,8 +1337,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -1360,8 +1360,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -1383,8 +1383,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -1402,17 +1402,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Combines skipping and selecting_adding_ID: JOINT and the 1-based line number are both passed
@@ -1421,7 +1421,7 @@ namespace Sortk
     public int skipping_adding_ID()
     {
       byte b;
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -1445,8 +1445,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -1454,7 +1454,7 @@ namespace Sortk
               segmented_summary.setting(joint, quote);
               segmented_summary.segmented_summary(line);
               // The ID comes before JOINT in the argument list.
-              record = segmented_summary.phraseElement(x, line, m_n_difference, JOINT);
+              record = segmented_summary.phraseElement(x, line, line_count, JOINT);
               sutai.AppendChild(record);
             }
             sw.Write(x.OuterXml);
@@ -1468,15 +1468,15 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
               segmented_summary = new SegmentedSummary(pattern, separator, b, remove_separators);
               segmented_summary.setting(joint, quote);
               segmented_summary.segmented_summary(line);
-              record = segmented_summary.phraseElement(x, line, m_n_difference, JOINT);
+              record = segmented_summary.phraseElement(x, line, line_count, JOINT);
               sutai.AppendChild(record);
             }
             sw.Write(x.OuterXml);
@@ -1491,15 +1491,15 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
             segmented_summary = new SegmentedSummary(pattern, field_count, separator, remove_separators);
             segmented_summary.setting(joint, quote);
             segmented_summary.segmented_summary(line);
-            record = segmented_summary.phraseElement(x, line, m_n_difference, JOINT);
+            record = segmented_summary.phraseElement(x, line, line_count, JOINT);
             sutai.AppendChild(record);
           }
           sw.Write(x.OuterXml);
@@ -1510,17 +1510,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Like line_for_each_summary, except that compactCombo(JOINT) runs on each line's combination
@@ -1531,7 +1531,7 @@ namespace Sortk
       byte b;
       // One set for the whole call, so a line is written only if its compacted combination is new.
       HashSet<string> unique_summary = new HashSet<string>();
-      int m_n_difference = 0;
+      int line_count = 0;
       StreamWriter sw = null;
 
       try
@@ -1555,8 +1555,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -1583,8 +1583,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference++;
-              if (m_n_difference > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -1610,8 +1610,8 @@ namespace Sortk
             {
               break;
             }
-            m_n_difference++;
-            if (m_n_difference > upper_limit)
+            line_count++;
+            if (line_count > upper_limit)
             {
               break;
             }
@@ -1633,17 +1633,17 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        line_count = ERROR_CODE;
         if (sw != null) sw.Close();
       }
 
-      return m_n_difference;
+      return line_count;
     }
     /// <summary>
     /// Reads every line within the limit and builds a sort key from each one with RemoveControl and
@@ -1657,10 +1657,10 @@ namespace Sortk
       byte b;
       CheckID check_ID = new CheckID();
       FieldsList the_fields;
-      int m_n_difference = 0;
-      // Counts lines for the limit and for the IDs. m_n_difference stays 0 unless an exception
+      int error_code = 0;
+      // Counts lines for the limit and for the IDs. error_code stays 0 unless an exception
       // sets it to -1, so a successful run returns 0 whatever the line count.
-      int m_n_difference_ID = 0;
+      int line_count = 0;
       List<Block> block_List = new List<Block>();
       List<string> string_List = new List<string>();
       RemoveControl remove_control;
@@ -1690,9 +1690,9 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
+                line_count++;
                 // The line read past the limit is consumed but never stored.
-                if (m_n_difference_ID > upper_limit)
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -1704,7 +1704,7 @@ namespace Sortk
                 // and '!' trade places. The result is the Block's production.
                 production = postediting(remove_control.unite());
                 // The ID is the line count as text, so the first line gets "1".
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -1717,8 +1717,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -1727,7 +1727,7 @@ namespace Sortk
                 remove_control.setting(joint, quote);
                 remove_control.editing(line);
                 production = postediting(remove_control.unite());
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -1741,8 +1741,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -1751,7 +1751,7 @@ namespace Sortk
               remove_control.setting(joint, quote);
               remove_control.editing(line);
               production = postediting(remove_control.unite());
-              block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+              block = new Block(check_ID, line, production, line_count.ToString());
               block_List.Add(block);
             }
           }
@@ -1771,8 +1771,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -1795,8 +1795,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -1819,8 +1819,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -1838,12 +1838,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // Sorting and printing sit outside the try. Lines read before a failure are still sorted and
@@ -1894,7 +1894,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
     /// <summary>
     /// Same flow as shift_jis_selecting, but the key is built by ExceptDakuten from the two voicing
@@ -1908,8 +1908,8 @@ namespace Sortk
       char dakuten = DAKUTEN;
       char hanDakuten = HAN_DAKUTEN;
       FieldsList the_fields;
-      int m_n_difference = 0;
-      int m_n_difference_ID = 0;
+      int error_code = 0;
+      int line_count = 0;
       List<Block> block_List = new List<Block>();
       List<string> string_List = new List<string>();
       ExceptDakuten except_dakuten;
@@ -1943,8 +1943,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -1956,7 +1956,7 @@ namespace Sortk
                 // Same postediting step as in shift_jis_selecting, applied to the ExceptDakuten
                 // output.
                 production = postediting(except_dakuten.unite());
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -1969,8 +1969,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -1979,7 +1979,7 @@ namespace Sortk
                 except_dakuten.setting(joint, quote);
                 except_dakuten.editing(line);
                 production = postediting(except_dakuten.unite());
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -1993,8 +1993,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -2003,7 +2003,7 @@ namespace Sortk
               except_dakuten.setting(joint, quote);
               except_dakuten.editing(line);
               production = postediting(except_dakuten.unite());
-              block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+              block = new Block(check_ID, line, production, line_count.ToString());
               block_List.Add(block);
             }
           }
@@ -2023,8 +2023,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2046,8 +2046,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2070,8 +2070,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -2089,12 +2089,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // Outside the try: lines read before an exception are still sorted and printed.
@@ -2139,7 +2139,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
     /// <summary>
     /// Same flow as shift_jis_selecting, but the keys go into UpperCaseBlock, whose ordering
@@ -2150,8 +2150,8 @@ namespace Sortk
       byte b;
       CheckID check_ID = new CheckID();
       FieldsList the_fields;
-      int m_n_difference = 0;
-      int m_n_difference_ID = 0;
+      int error_code = 0;
+      int line_count = 0;
       List<UpperCaseBlock> upper_case_block_List = new List<UpperCaseBlock>();
       List<string> string_List = new List<string>();
       RemoveControl remove_control;
@@ -2178,8 +2178,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2189,7 +2189,7 @@ namespace Sortk
                 remove_control.editing(line);
                 production = postediting(remove_control.unite());
                 // The ID and check_ID are passed only in the add_ID half.
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -2202,8 +2202,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2212,7 +2212,7 @@ namespace Sortk
                 remove_control.setting(joint, quote);
                 remove_control.editing(line);
                 production = postediting(remove_control.unite());
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -2226,8 +2226,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -2236,7 +2236,7 @@ namespace Sortk
               remove_control.setting(joint, quote);
               remove_control.editing(line);
               production = postediting(remove_control.unite());
-              upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+              upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
               upper_case_block_List.Add(upper_case_block);
             }
           }
@@ -2256,8 +2256,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2279,8 +2279,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2303,8 +2303,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -2322,12 +2322,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // Sorted after reading ends, even when reading failed part way.
@@ -2371,7 +2371,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
     /// <summary>
     /// Combines the two previous modes: ExceptDakuten builds the key, and UpperCaseBlock orders it.
@@ -2382,8 +2382,8 @@ namespace Sortk
       CheckID check_ID = new CheckID();
       char dakuten = DAKUTEN;
       char hanDakuten = HAN_DAKUTEN;
-      int m_n_difference = 0;
-      int m_n_difference_ID = 0;
+      int error_code = 0;
+      int line_count = 0;
       FieldsList the_fields;
       List<UpperCaseBlock> upper_case_block_List = new List<UpperCaseBlock>();
       ExceptDakuten except_dakuten;
@@ -2418,8 +2418,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2428,7 +2428,7 @@ namespace Sortk
                 except_dakuten.setting(joint, quote);
                 except_dakuten.editing(line);
                 production = postediting(except_dakuten.unite());
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -2441,8 +2441,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2451,7 +2451,7 @@ namespace Sortk
                 except_dakuten.setting(joint, quote);
                 except_dakuten.editing(line);
                 production = postediting(except_dakuten.unite());
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -2465,8 +2465,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -2475,7 +2475,7 @@ namespace Sortk
               except_dakuten.setting(joint, quote);
               except_dakuten.editing(line);
               production = postediting(except_dakuten.unite());
-              upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+              upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
               upper_case_block_List.Add(upper_case_block);
             }
           }
@@ -2495,8 +2495,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2518,8 +2518,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2542,8 +2542,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -2561,12 +2561,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // As in the other sorting modes, lines read before a failure still reach the output.
@@ -2608,7 +2608,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
     /// <summary>
     /// Same flow as shift_jis_selecting, but unite is given JOINT. Because of postediting, the
@@ -2620,8 +2620,8 @@ namespace Sortk
       byte b;
       CheckID check_ID = new CheckID();
       FieldsList the_fields;
-      int m_n_difference = 0;
-      int m_n_difference_ID = 0;
+      int error_code = 0;
+      int line_count = 0;
       List<Block> block_List = new List<Block>();
       List<string> string_List = new List<string>();
       RemoveControl remove_control;
@@ -2647,8 +2647,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2660,7 +2660,7 @@ namespace Sortk
                 // JOINT and GAP are the same character, so postediting turns every space in the
                 // united text into '!' before it becomes the production.
                 production = postediting(remove_control.unite(JOINT));
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -2673,8 +2673,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2683,7 +2683,7 @@ namespace Sortk
                 remove_control.setting(joint, quote);
                 remove_control.editing(line);
                 production = postediting(remove_control.unite(JOINT));
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -2697,8 +2697,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -2707,7 +2707,7 @@ namespace Sortk
               remove_control.setting(joint, quote);
               remove_control.editing(line);
               production = postediting(remove_control.unite(JOINT));
-              block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+              block = new Block(check_ID, line, production, line_count.ToString());
               block_List.Add(block);
             }
           }
@@ -2727,8 +2727,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2750,8 +2750,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2774,8 +2774,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -2793,12 +2793,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // Runs whether or not reading threw.
@@ -2841,7 +2841,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
     /// <summary>
     /// Like shift_jis_skipping, with ExceptDakuten building the key from the two voicing marks.
@@ -2854,8 +2854,8 @@ namespace Sortk
       char dakuten = DAKUTEN;
       char hanDakuten = HAN_DAKUTEN;
       FieldsList the_fields;
-      int m_n_difference = 0;
-      int m_n_difference_ID = 0;
+      int error_code = 0;
+      int line_count = 0;
       List<Block> block_List = new List<Block>();
       List<string> string_List = new List<string>();
       ExceptDakuten except_dakuten;
@@ -2888,8 +2888,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2899,7 +2899,7 @@ namespace Sortk
                 except_dakuten.editing(line);
                 // JOINT goes to unite, and postediting then turns its spaces into '!'.
                 production = postediting(except_dakuten.unite(JOINT));
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -2912,8 +2912,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2922,7 +2922,7 @@ namespace Sortk
                 except_dakuten.setting(joint, quote);
                 except_dakuten.editing(line);
                 production = postediting(except_dakuten.unite(JOINT));
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -2936,8 +2936,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -2946,7 +2946,7 @@ namespace Sortk
               except_dakuten.setting(joint, quote);
               except_dakuten.editing(line);
               production = postediting(except_dakuten.unite(JOINT));
-              block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+              block = new Block(check_ID, line, production, line_count.ToString());
               block_List.Add(block);
             }
           }
@@ -2966,8 +2966,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -2989,8 +2989,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3013,8 +3013,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -3032,12 +3032,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // Lines read before an exception are still sorted and printed.
@@ -3079,7 +3079,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
     /// <summary>
     /// Like shift_jis_skipping, but keys go into UpperCaseBlock, whose ordering decides the sort.
@@ -3089,8 +3089,8 @@ namespace Sortk
       byte b;
       CheckID check_ID = new CheckID();
       FieldsList the_fields;
-      int m_n_difference = 0;
-      int m_n_difference_ID = 0;
+      int error_code = 0;
+      int line_count = 0;
       List<UpperCaseBlock> upper_case_block_List = new List<UpperCaseBlock>();
       List<string> string_List = new List<string>();
       RemoveControl remove_control;
@@ -3117,8 +3117,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3128,7 +3128,7 @@ namespace Sortk
                 remove_control.editing(line);
                 // Same unite(JOINT) and postediting pairing as in shift_jis_skipping.
                 production = postediting(remove_control.unite(JOINT));
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -3141,8 +3141,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3151,7 +3151,7 @@ namespace Sortk
                 remove_control.setting(joint, quote);
                 remove_control.editing(line);
                 production = postediting(remove_control.unite(JOINT));
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -3165,8 +3165,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -3175,7 +3175,7 @@ namespace Sortk
               remove_control.setting(joint, quote);
               remove_control.editing(line);
               production = postediting(remove_control.unite(JOINT));
-              upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+              upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
               upper_case_block_List.Add(upper_case_block);
             }
           }
@@ -3195,8 +3195,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3218,8 +3218,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3242,8 +3242,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -3261,12 +3261,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // Outside the try, like the other sorting modes.
@@ -3308,7 +3308,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
     /// <summary>
     /// Combines shift_jis_skipping_except_dakuten with UpperCaseBlock ordering.
@@ -3319,8 +3319,8 @@ namespace Sortk
       CheckID check_ID = new CheckID();
       char dakuten = DAKUTEN;
       char hanDakuten = HAN_DAKUTEN;
-      int m_n_difference = 0;
-      int m_n_difference_ID = 0;
+      int error_code = 0;
+      int line_count = 0;
       FieldsList the_fields;
       List<UpperCaseBlock> upper_case_block_List = new List<UpperCaseBlock>();
       ExceptDakuten except_dakuten;
@@ -3355,8 +3355,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3366,7 +3366,7 @@ namespace Sortk
                 except_dakuten.editing(line);
                 // unite(JOINT) output passes through postediting, so its spaces become '!'.
                 production = postediting(except_dakuten.unite(JOINT));
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -3379,8 +3379,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3389,7 +3389,7 @@ namespace Sortk
                 except_dakuten.setting(joint, quote);
                 except_dakuten.editing(line);
                 production = postediting(except_dakuten.unite(JOINT));
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -3403,8 +3403,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -3413,7 +3413,7 @@ namespace Sortk
               except_dakuten.setting(joint, quote);
               except_dakuten.editing(line);
               production = postediting(except_dakuten.unite(JOINT));
-              upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+              upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
               upper_case_block_List.Add(upper_case_block);
             }
           }
@@ -3433,8 +3433,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3456,8 +3456,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3480,8 +3480,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -3499,12 +3499,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // Sorted after all input is read; nothing is printed before this point.
@@ -3546,7 +3546,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
     /// <summary>
     /// Same flow as shift_jis_selecting_except_dakuten, but ExceptDakutenEUC edits the fields.
@@ -3559,8 +3559,8 @@ namespace Sortk
       char dakuten = DAKUTEN;
       char hanDakuten = HAN_DAKUTEN;
       FieldsList the_fields;
-      int m_n_difference = 0;
-      int m_n_difference_ID = 0;
+      int error_code = 0;
+      int line_count = 0;
       List<Block> block_List = new List<Block>();
       List<string> string_List = new List<string>();
       ExceptDakutenEUC except_dakuten_euc;
@@ -3593,8 +3593,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3604,7 +3604,7 @@ namespace Sortk
                 except_dakuten_euc.editing(line);
                 // unite is called without JOINT, as in the other selecting modes.
                 production = postediting(except_dakuten_euc.unite());
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -3617,8 +3617,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3627,7 +3627,7 @@ namespace Sortk
                 except_dakuten_euc.setting(joint, quote);
                 except_dakuten_euc.editing(line);
                 production = postediting(except_dakuten_euc.unite());
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -3641,8 +3641,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -3651,7 +3651,7 @@ namespace Sortk
               except_dakuten_euc.setting(joint, quote);
               except_dakuten_euc.editing(line);
               production = postediting(except_dakuten_euc.unite());
-              block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+              block = new Block(check_ID, line, production, line_count.ToString());
               block_List.Add(block);
             }
           }
@@ -3671,8 +3671,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3694,8 +3694,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3718,8 +3718,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -3737,12 +3737,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // Sorting and output still run after a failed read, and the method then returns -1.
@@ -3785,7 +3785,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
     /// <summary>
     /// EUC counterpart of shift_jis_selecting_for_case_insensitive_search_except_dakuten:
@@ -3797,8 +3797,8 @@ namespace Sortk
       CheckID check_ID = new CheckID();
       char dakuten = DAKUTEN;
       char hanDakuten = HAN_DAKUTEN;
-      int m_n_difference = 0;
-      int m_n_difference_ID = 0;
+      int error_code = 0;
+      int line_count = 0;
       FieldsList the_fields;
       List<UpperCaseBlock> upper_case_block_List = new List<UpperCaseBlock>();
       ExceptDakutenEUC except_dakuten_euc;
@@ -3832,8 +3832,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3843,7 +3843,7 @@ namespace Sortk
                 except_dakuten_euc.editing(line);
                 // No JOINT here; this is a selecting mode.
                 production = postediting(except_dakuten_euc.unite());
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -3856,8 +3856,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3866,7 +3866,7 @@ namespace Sortk
                 except_dakuten_euc.setting(joint, quote);
                 except_dakuten_euc.editing(line);
                 production = postediting(except_dakuten_euc.unite());
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -3880,8 +3880,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -3890,7 +3890,7 @@ namespace Sortk
               except_dakuten_euc.setting(joint, quote);
               except_dakuten_euc.editing(line);
               production = postediting(except_dakuten_euc.unite());
-              upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+              upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
               upper_case_block_List.Add(upper_case_block);
             }
           }
@@ -3910,8 +3910,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3933,8 +3933,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -3957,8 +3957,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -3976,12 +3976,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // Outside the try, like the other sorting modes.
@@ -4023,7 +4023,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
     /// <summary>
     /// EUC counterpart of shift_jis_skipping_except_dakuten: ExceptDakutenEUC with unite(JOINT).
@@ -4036,8 +4036,8 @@ namespace Sortk
       char dakuten = DAKUTEN;
       char hanDakuten = HAN_DAKUTEN;
       FieldsList the_fields;
-      int m_n_difference = 0;
-      int m_n_difference_ID = 0;
+      int error_code = 0;
+      int line_count = 0;
       List<Block> block_List = new List<Block>();
       List<string> string_List = new List<string>();
       ExceptDakutenEUC except_dakuten_euc;
@@ -4070,8 +4070,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -4081,7 +4081,7 @@ namespace Sortk
                 except_dakuten_euc.editing(line);
                 // The spaces JOINT adds become '!' in postediting.
                 production = postediting(except_dakuten_euc.unite(JOINT));
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -4094,8 +4094,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -4104,7 +4104,7 @@ namespace Sortk
                 except_dakuten_euc.setting(joint, quote);
                 except_dakuten_euc.editing(line);
                 production = postediting(except_dakuten_euc.unite(JOINT));
-                block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+                block = new Block(check_ID, line, production, line_count.ToString());
                 block_List.Add(block);
               }
             }
@@ -4118,8 +4118,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -4128,7 +4128,7 @@ namespace Sortk
               except_dakuten_euc.setting(joint, quote);
               except_dakuten_euc.editing(line);
               production = postediting(except_dakuten_euc.unite(JOINT));
-              block = new Block(check_ID, line, production, m_n_difference_ID.ToString());
+              block = new Block(check_ID, line, production, line_count.ToString());
               block_List.Add(block);
             }
           }
@@ -4148,8 +4148,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -4171,8 +4171,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -4195,8 +4195,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -4214,12 +4214,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // Lines read before an exception still reach the output.
@@ -4261,7 +4261,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
     /// <summary>
     /// EUC counterpart of shift_jis_skipping_for_case_insensitive_search_except_dakuten:
@@ -4273,8 +4273,8 @@ namespace Sortk
       CheckID check_ID = new CheckID();
       char dakuten = DAKUTEN;
       char hanDakuten = HAN_DAKUTEN;
-      int m_n_difference = 0;
-      int m_n_difference_ID = 0;
+      int error_code = 0;
+      int line_count = 0;
       FieldsList the_fields;
       List<UpperCaseBlock> upper_case_block_List = new List<UpperCaseBlock>();
       ExceptDakutenEUC except_dakuten_euc;
@@ -4309,8 +4309,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -4320,7 +4320,7 @@ namespace Sortk
                 except_dakuten_euc.editing(line);
                 // unite(JOINT), then postediting turns its spaces into '!'.
                 production = postediting(except_dakuten_euc.unite(JOINT));
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -4333,8 +4333,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -4343,7 +4343,7 @@ namespace Sortk
                 except_dakuten_euc.setting(joint, quote);
                 except_dakuten_euc.editing(line);
                 production = postediting(except_dakuten_euc.unite(JOINT));
-                upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+                upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
                 upper_case_block_List.Add(upper_case_block);
               }
             }
@@ -4357,8 +4357,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -4367,7 +4367,7 @@ namespace Sortk
               except_dakuten_euc.setting(joint, quote);
               except_dakuten_euc.editing(line);
               production = postediting(except_dakuten_euc.unite(JOINT));
-              upper_case_block = new UpperCaseBlock(check_ID, line, production, m_n_difference_ID.ToString());
+              upper_case_block = new UpperCaseBlock(check_ID, line, production, line_count.ToString());
               upper_case_block_List.Add(upper_case_block);
             }
           }
@@ -4387,8 +4387,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -4410,8 +4410,8 @@ namespace Sortk
                 {
                   break;
                 }
-                m_n_difference_ID++;
-                if (m_n_difference_ID > upper_limit)
+                line_count++;
+                if (line_count > upper_limit)
                 {
                   break;
                 }
@@ -4434,8 +4434,8 @@ namespace Sortk
               {
                 break;
               }
-              m_n_difference_ID++;
-              if (m_n_difference_ID > upper_limit)
+              line_count++;
+              if (line_count > upper_limit)
               {
                 break;
               }
@@ -4453,12 +4453,12 @@ namespace Sortk
       catch (IOException ioe)
       {
         Error.handler(ioe.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
       catch (Exception e)
       {
         Error.handler(e.ToString());
-        m_n_difference = ERROR_CODE;
+        error_code = ERROR_CODE;
       }
 
       // Runs even when reading failed, so partial input is printed before -1 is returned.
@@ -4502,7 +4502,7 @@ namespace Sortk
         }
       }
 
-      return m_n_difference;
+      return error_code;
     }
   }
 }
