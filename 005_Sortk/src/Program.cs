@@ -420,7 +420,7 @@ namespace Sortk {
 			}
 			// An accepted -k range replaces any bits built from -h.
 			if (key_range) {
-				bits = segments.surge_of_set_bits(bit_count, first_key, last_key);
+				bits = segments.range_of_set_bits(bit_count, first_key, last_key);
 			}
 			// In pic mode with EUC-JP, dakuten handling turns off the EUC-JP path. Without
 			// dakuten, a named output turns it back on.

@@ -65,7 +65,7 @@ namespace Sortk {
 		/// <summary>
 		/// A pattern of count characters in which fields first to last (from 1) are set.
 		/// </summary>
-		public string surge_of_set_bits(int count, int first, int last) {
+		public string range_of_set_bits(int count, int first, int last) {
 			StringBuilder sb = new StringBuilder();
 			for (int k = 1; k <= count; k++) {
 				sb.Append(k >= first && k <= last ? SET : UNSET);
