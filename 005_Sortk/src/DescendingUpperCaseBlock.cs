@@ -46,19 +46,19 @@ namespace Sortk
 		{
 			// Negating String.Compare reverses the culture-sensitive order, so "B" sorts before
 			// "A".
-			int c = - 1 * String.Compare (summary, b.summary);
+			int result = - 1 * String.Compare (summary, b.summary);
 			// Only this entry's add_ID is tested, so b may lack a checker.
-			if (c == 0 && add_ID && unique_ID != b.unique_ID) {
+			if (result == 0 && add_ID && unique_ID != b.unique_ID) {
 				this.c.check (unique_ID);
 				// Appending identifiers temporarily breaks the tie; both summaries are restored
 				// right after comparing.
 				uniqueSummary ();
 				b.uniqueSummary ();
-				c = - 1 * String.Compare (summary, b.summary);
+				result = - 1 * String.Compare (summary, b.summary);
 				anonymousSummary ();
 				b.anonymousSummary ();
 			}
-			return c;            
+			return result;            
 		}
 		
 		public override string ToString ()
