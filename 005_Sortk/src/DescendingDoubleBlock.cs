@@ -172,7 +172,7 @@ namespace Sortk
       double_count = t;
       unique_line = u;
       // The ID is kept both as a double, for the array arithmetic, and as an int, for c.check.
-      unique_ID = (double) u;
+      unique_ID = u;
       add_ID = true;
     }
     /// <summary>
