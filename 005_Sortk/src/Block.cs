@@ -20,8 +20,7 @@ namespace Sortk
     }
     void uniqueSummary()
     {
-      string word = anonymous+unique_ID;
-      summary = word;
+      summary = anonymous+unique_ID;
     }
     public Block( string d, string s )
     {

@@ -155,8 +155,7 @@ namespace Sortk
     {
       // Adding the ID to slot 19 makes a tie-break descending too, so the higher ID comes first;
       // with slot 19 at 0.5, IDs 2 and 4 give 2.5 and 4.5.
-      double word = anonymous[19] + unique_ID;
-      summary[19] = word;
+      summary[19] = anonymous[19] + unique_ID;
     }
     public DescendingDoubleBlock( String d, int t )
     {

@@ -19,8 +19,7 @@ namespace Sortk
 
 		void uniqueSummary ()
 		{
-			string s = anonymous + unique_ID;
-			summary = s;
+			summary = anonymous + unique_ID;
 		}
 		
 		public DescendingUpperCaseBlock (string d, string s)

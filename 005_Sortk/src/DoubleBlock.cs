@@ -211,8 +211,7 @@ namespace Sortk {
 		/// becomes 9.5.
 		/// </summary>
 		private void uniqueSummary() {
-         double temp = anonymous[LINE_ID - 1] + unique_ID;
-         summary[LINE_ID - 1] = temp;
+         summary[LINE_ID - 1] = anonymous[LINE_ID - 1] + unique_ID;
       }
 
 		/// <summary>

@@ -155,8 +155,7 @@ namespace Sortk
     {
       // On a tie, the line ID is added to slot 19 so that equal keys order by ID. With slot 19 at
       // 5 and IDs 3 and 7, the values are 8 and 12.
-      int word = anonymous[19] + unique_ID;
-      summary[19] = word;
+      summary[19] = anonymous[19] + unique_ID;
     }
     public IntegerBlock( String d, int t )
     {

@@ -137,8 +137,7 @@ namespace Sortk
 
       // full_house is true only when the pattern contains no '0'. When it is false, the byte-range
       // branches pass the pattern to the splitter.
-      int i = pattern.IndexOf(CLEAR);
-      full_house = i >= 0? false : true;
+      full_house = pattern.IndexOf(CLEAR) >= 0? false : true;
 
       // One document and one root per instance. Every report method appends to this same root and
       // never clears it, so a second report call on the same instance also writes the records of

@@ -130,8 +130,7 @@ namespace Sortk {
 
 			// Decided once here. Every mode reads full_house instead of scanning the pattern
 			// again.
-			int a = pattern.IndexOf(CLEAR);
-			full_house = (a < 0) ? true : false;
+			full_house = (pattern.IndexOf(CLEAR) < 0) ? true : false;
 
 			x = new System.Xml.XmlDocument();
 			sutai = x.CreateElement("sutai_xml");

@@ -23,8 +23,7 @@ namespace Sortk
     {
       // The ID is appended to the already upper-cased summary, and anonymous is left unchanged for
       // the restore.
-      String word = anonymous+unique_ID;
-      summary = word;
+      summary = anonymous+unique_ID;
     }
     public UpperCaseBlock( String d, String s )
     {
