@@ -27,7 +27,7 @@ namespace Sortk {
 			StringBuilder sb = new StringBuilder();
 
 			for (int k = 0; k < fieldCount; k++) {
-				sb.Append('1');
+				sb.Append(SET);
 			}
 
 			return sb.ToString();
@@ -62,7 +62,7 @@ namespace Sortk {
 			string b = supplyingBits(fieldCount);
 			for (int j = 0; j < fieldCount; j++) {
 				c = b[j];
-				selected[j + 1] = c == '1' ? true : false;
+				selected[j + 1] = c == SET ? true : false;
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace Sortk {
 			string b = supplyingBits(fieldCount);
 			for (int j = 0; j < fieldCount; j++) {
 				c = b[j];
-				selected[j + 1] = c == '1' ? true : false;
+				selected[j + 1] = c == SET ? true : false;
 			}
 		}
 
@@ -92,7 +92,7 @@ namespace Sortk {
 			string d = supplyingBits(fieldCount);
 			for (int k = 0; k < fieldCount; k++) {
 				c = d[k];
-				selected[k + 1] = c == '1' ? true : false;
+				selected[k + 1] = c == SET ? true : false;
 			}
 		}
 
@@ -107,7 +107,7 @@ namespace Sortk {
 			string d = supplyingBits(fieldCount);
 			for (int k = 0; k < fieldCount; k++) {
 				c = d[k];
-				selected[k + 1] = c == '1' ? true : false;
+				selected[k + 1] = c == SET ? true : false;
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace Sortk {
 			char c;
 			for (int k = 0; k < fieldCount; k++) {
 				c = bits[k];
-				selected[k + 1] = c=='1' ? true : false;
+				selected[k + 1] = c==SET ? true : false;
 			}
 		}
 
@@ -135,7 +135,7 @@ namespace Sortk {
 			char c;
 			for (int k = 0; k < fieldCount; k++) {
 				c = bits[k];
-				selected[k + 1] = c=='1' ? true : false;
+				selected[k + 1] = c==SET ? true : false;
 			}
 		}
 
