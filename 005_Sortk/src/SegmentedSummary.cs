@@ -27,7 +27,7 @@ namespace Sortk {
 		private char quote = '"';
 		private char separator;
 		private int fieldCount_found;
-		private int keyCount;
+		private int fieldLimit;
 		private string pattern;
 		/// <summary>
 		/// The selected fields, from index 0, in line order.
@@ -38,7 +38,7 @@ namespace Sortk {
 		public SegmentedSummary(FieldsList fl, string p, int c, char s, bool r) {
 			fields = fl;
 			pattern = p;
-			keyCount = c;
+			fieldLimit = c;
 			separator = s;
 			removeSeparators = r;
 		}
@@ -83,7 +83,7 @@ namespace Sortk {
 		/// fields.
 		/// </summary>
 		public void segmented_summary(string line) {
-			Dividing d = new Dividing(line, keyCount, separator, removeSeparators);
+			Dividing d = new Dividing(line, fieldLimit, separator, removeSeparators);
 			d.QUOTE = quote;
 			fieldCount_found = d.smashed_to_pieces();
 			List<string> pieces = d.pieces();
