@@ -20,7 +20,7 @@ namespace Sortk {
 		/// The size of the file in bytes. When it cannot be read, the failure goes to error.txt
 		/// and, with throwing, on to the caller; otherwise ERROR_CODE is returned.
 		/// </summary>
-		public long checkBufferSize(bool throwing) {
+		public long checkFileSize(bool throwing) {
 			try {
 				using (FileStream fs = new FileStream(name, FileMode.Open, FileAccess.Read)) {
 					return fs.Length;
@@ -33,7 +33,7 @@ namespace Sortk {
 		}
 
 		/// <summary>
-		/// The number of lines in the file, read in its encoding; failures as in checkBufferSize.
+		/// The number of lines in the file, read in its encoding; failures as in checkFileSize.
 		/// </summary>
 		public int checkLineCount(bool throwing) {
 			int count = 0;

@@ -548,10 +548,10 @@ namespace Sortk {
 				}
 			} else {
 				Line line = new Line(encoding, input_name);
-				// A failure in the buffer or line-count check prints the exception and exits with
+				// A failure in the file-size or line-count check prints the exception and exits with
 				// 1 before any summary is built.
 				try {
-					line.checkBufferSize(true);
+					line.checkFileSize(true);
 					line_count = line.checkLineCount(true);
 				} catch (Exception exception) {
 					Console.WriteLine(exception.ToString());
