@@ -16,8 +16,8 @@ namespace Sortk {
 		private bool removeSeparators;
 		private bool[] selected;
 		private byte[] buffer;
-		private byte[] om;
-		private byte[] os;
+		private byte[] pieceBytes;
+		private byte[] fieldBytes;
 		private char separator;
 		private int fieldCount;
 		private string line;
@@ -151,7 +151,7 @@ namespace Sortk {
 
 			buffer = sjis.GetBytes(line);
 			// Sized to the whole line, which is the most one field can hold.
-			os = new byte[l];
+			fieldBytes = new byte[l];
 			pieces_list.Clear();
 
 			char ch;
@@ -161,7 +161,7 @@ namespace Sortk {
 				// A double-byte character is copied whole, so its second byte is never taken for a
 				// separator or a quote.
 				if ((ch >= 0x81 && ch <= 0x9F) || (ch >= 0xE0 && ch <= 0xFC)) {
-					if (selected[index]) { os[filter++] = buffer[i]; os[filter++] = buffer[i + 1]; }
+					if (selected[index]) { fieldBytes[filter++] = buffer[i]; fieldBytes[filter++] = buffer[i + 1]; }
 					i++;
 					continue;
 				}
@@ -169,16 +169,16 @@ namespace Sortk {
 				if (quoting) {
 					if (ch == QUOTE) {
 						quoting = false;
-						if (selected[index]) { os[filter++] = buffer[i]; }
+						if (selected[index]) { fieldBytes[filter++] = buffer[i]; }
 						continue;
 					}
 					// Inside quotes a separator stays part of the field, unless removeSeparators
 					// drops it.
 					if (ch == separator) {
-						if (!removeSeparators && selected[index]) { os[filter++] = buffer[i]; }
+						if (!removeSeparators && selected[index]) { fieldBytes[filter++] = buffer[i]; }
 						continue;
 					}
-					if (selected[index]) { os[filter++] = buffer[i]; }
+					if (selected[index]) { fieldBytes[filter++] = buffer[i]; }
 					continue;
 				}
 
@@ -186,16 +186,16 @@ namespace Sortk {
 				if (ch == QUOTE) {
 					quoting = true;
 					// The quote characters themselves are kept in the field text.
-					if (selected[index]) { os[filter++] = buffer[i]; }
+					if (selected[index]) { fieldBytes[filter++] = buffer[i]; }
 					continue;
 				}
 
 				// フィールド区切りの認識
 				if (ch == separator) {
 					if (selected[index]) {
-						om = new byte[filter];
-						for (int k = 0; k < filter; k++) { om[k] = os[k]; }
-						pieces_list.Add(sjis.GetString(om));
+						pieceBytes = new byte[filter];
+						for (int k = 0; k < filter; k++) { pieceBytes[k] = fieldBytes[k]; }
+						pieces_list.Add(sjis.GetString(pieceBytes));
 					}
 					filter = 0; index++;
 					// Stops after the constructor's field count; anything beyond that is discarded.
@@ -203,16 +203,16 @@ namespace Sortk {
 					continue;
 				}
 
-				if (selected[index]) { os[filter++] = buffer[i]; }
+				if (selected[index]) { fieldBytes[filter++] = buffer[i]; }
 			}
 
 			// The last field is added only when non-empty, so "a," would give one piece; the
 			// trailing-separator strip in the callers relies on this too.
 			if (filter > 0) {
 				if (selected[index]) {
-					om = new byte[filter];
-					for (int k = 0; k < filter; k++) { om[k] = os[k]; }
-					pieces_list.Add(sjis.GetString(om));
+					pieceBytes = new byte[filter];
+					for (int k = 0; k < filter; k++) { pieceBytes[k] = fieldBytes[k]; }
+					pieces_list.Add(sjis.GetString(pieceBytes));
 				}
 			}
 
