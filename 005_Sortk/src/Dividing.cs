@@ -144,7 +144,7 @@ namespace Sortk {
 			// Scans Shift_JIS (code page 932) bytes, so the separator and quote are compared
 			// against single bytes; the separator must be a one-byte character for a match.
 			Encoding sjis = Encoding.GetEncoding(932);
-			int filter = 0;
+			int fieldLength = 0;
 			int i = 0;
 			int index = 1;
 			int l = sjis.GetByteCount(line);
@@ -161,7 +161,7 @@ namespace Sortk {
 				// A double-byte character is copied whole, so its second byte is never taken for a
 				// separator or a quote.
 				if ((ch >= 0x81 && ch <= 0x9F) || (ch >= 0xE0 && ch <= 0xFC)) {
-					if (selected[index]) { fieldBytes[filter++] = buffer[i]; fieldBytes[filter++] = buffer[i + 1]; }
+					if (selected[index]) { fieldBytes[fieldLength++] = buffer[i]; fieldBytes[fieldLength++] = buffer[i + 1]; }
 					i++;
 					continue;
 				}
@@ -169,16 +169,16 @@ namespace Sortk {
 				if (quoting) {
 					if (ch == QUOTE) {
 						quoting = false;
-						if (selected[index]) { fieldBytes[filter++] = buffer[i]; }
+						if (selected[index]) { fieldBytes[fieldLength++] = buffer[i]; }
 						continue;
 					}
 					// Inside quotes a separator stays part of the field, unless removeSeparators
 					// drops it.
 					if (ch == separator) {
-						if (!removeSeparators && selected[index]) { fieldBytes[filter++] = buffer[i]; }
+						if (!removeSeparators && selected[index]) { fieldBytes[fieldLength++] = buffer[i]; }
 						continue;
 					}
-					if (selected[index]) { fieldBytes[filter++] = buffer[i]; }
+					if (selected[index]) { fieldBytes[fieldLength++] = buffer[i]; }
 					continue;
 				}
 
@@ -186,32 +186,32 @@ namespace Sortk {
 				if (ch == QUOTE) {
 					quoting = true;
 					// The quote characters themselves are kept in the field text.
-					if (selected[index]) { fieldBytes[filter++] = buffer[i]; }
+					if (selected[index]) { fieldBytes[fieldLength++] = buffer[i]; }
 					continue;
 				}
 
 				// フィールド区切りの認識
 				if (ch == separator) {
 					if (selected[index]) {
-						pieceBytes = new byte[filter];
-						for (int k = 0; k < filter; k++) { pieceBytes[k] = fieldBytes[k]; }
+						pieceBytes = new byte[fieldLength];
+						for (int k = 0; k < fieldLength; k++) { pieceBytes[k] = fieldBytes[k]; }
 						pieces_list.Add(sjis.GetString(pieceBytes));
 					}
-					filter = 0; index++;
+					fieldLength = 0; index++;
 					// Stops after the constructor's field count; anything beyond that is discarded.
 					if (index>=selected.Length) { break; }
 					continue;
 				}
 
-				if (selected[index]) { fieldBytes[filter++] = buffer[i]; }
+				if (selected[index]) { fieldBytes[fieldLength++] = buffer[i]; }
 			}
 
 			// The last field is added only when non-empty, so "a," would give one piece; the
 			// trailing-separator strip in the callers relies on this too.
-			if (filter > 0) {
+			if (fieldLength > 0) {
 				if (selected[index]) {
-					pieceBytes = new byte[filter];
-					for (int k = 0; k < filter; k++) { pieceBytes[k] = fieldBytes[k]; }
+					pieceBytes = new byte[fieldLength];
+					for (int k = 0; k < fieldLength; k++) { pieceBytes[k] = fieldBytes[k]; }
 					pieces_list.Add(sjis.GetString(pieceBytes));
 				}
 			}
