@@ -16,8 +16,8 @@ namespace Sortk {
 		private bool removeSeparators;
 		private bool[] selected;
 		private byte[] buffer;
-		private byte[] om;
-		private byte[] os;
+		private byte[] pieceBytes;
+		private byte[] fieldBytes;
 		private char separator;
 		private int fieldCount;
 		private string line;
@@ -27,7 +27,7 @@ namespace Sortk {
 			StringBuilder sb = new StringBuilder();
 
 			for (int k = 0; k < fieldCount; k++) {
-				sb.Append('1');
+				sb.Append(SET);
 			}
 
 			return sb.ToString();
@@ -62,7 +62,7 @@ namespace Sortk {
 			string b = supplyingBits(fieldCount);
 			for (int j = 0; j < fieldCount; j++) {
 				c = b[j];
-				selected[j + 1] = c == '1' ? true : false;
+				selected[j + 1] = c == SET ? true : false;
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace Sortk {
 			string b = supplyingBits(fieldCount);
 			for (int j = 0; j < fieldCount; j++) {
 				c = b[j];
-				selected[j + 1] = c == '1' ? true : false;
+				selected[j + 1] = c == SET ? true : false;
 			}
 		}
 
@@ -92,7 +92,7 @@ namespace Sortk {
 			string d = supplyingBits(fieldCount);
 			for (int k = 0; k < fieldCount; k++) {
 				c = d[k];
-				selected[k + 1] = c == '1' ? true : false;
+				selected[k + 1] = c == SET ? true : false;
 			}
 		}
 
@@ -107,7 +107,7 @@ namespace Sortk {
 			string d = supplyingBits(fieldCount);
 			for (int k = 0; k < fieldCount; k++) {
 				c = d[k];
-				selected[k + 1] = c == '1' ? true : false;
+				selected[k + 1] = c == SET ? true : false;
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace Sortk {
 			char c;
 			for (int k = 0; k < fieldCount; k++) {
 				c = bits[k];
-				selected[k + 1] = c=='1' ? true : false;
+				selected[k + 1] = c==SET ? true : false;
 			}
 		}
 
@@ -135,7 +135,7 @@ namespace Sortk {
 			char c;
 			for (int k = 0; k < fieldCount; k++) {
 				c = bits[k];
-				selected[k + 1] = c=='1' ? true : false;
+				selected[k + 1] = c==SET ? true : false;
 			}
 		}
 
@@ -144,14 +144,14 @@ namespace Sortk {
 			// Scans Shift_JIS (code page 932) bytes, so the separator and quote are compared
 			// against single bytes; the separator must be a one-byte character for a match.
 			Encoding sjis = Encoding.GetEncoding(932);
-			int filter = 0;
+			int fieldLength = 0;
 			int i = 0;
 			int index = 1;
 			int l = sjis.GetByteCount(line);
 
 			buffer = sjis.GetBytes(line);
 			// Sized to the whole line, which is the most one field can hold.
-			os = new byte[l];
+			fieldBytes = new byte[l];
 			pieces_list.Clear();
 
 			char ch;
@@ -161,7 +161,7 @@ namespace Sortk {
 				// A double-byte character is copied whole, so its second byte is never taken for a
 				// separator or a quote.
 				if ((ch >= 0x81 && ch <= 0x9F) || (ch >= 0xE0 && ch <= 0xFC)) {
-					if (selected[index]) { os[filter++] = buffer[i]; os[filter++] = buffer[i + 1]; }
+					if (selected[index]) { fieldBytes[fieldLength++] = buffer[i]; fieldBytes[fieldLength++] = buffer[i + 1]; }
 					i++;
 					continue;
 				}
@@ -169,16 +169,16 @@ namespace Sortk {
 				if (quoting) {
 					if (ch == QUOTE) {
 						quoting = false;
-						if (selected[index]) { os[filter++] = buffer[i]; }
+						if (selected[index]) { fieldBytes[fieldLength++] = buffer[i]; }
 						continue;
 					}
 					// Inside quotes a separator stays part of the field, unless removeSeparators
 					// drops it.
 					if (ch == separator) {
-						if (!removeSeparators && selected[index]) { os[filter++] = buffer[i]; }
+						if (!removeSeparators && selected[index]) { fieldBytes[fieldLength++] = buffer[i]; }
 						continue;
 					}
-					if (selected[index]) { os[filter++] = buffer[i]; }
+					if (selected[index]) { fieldBytes[fieldLength++] = buffer[i]; }
 					continue;
 				}
 
@@ -186,33 +186,33 @@ namespace Sortk {
 				if (ch == QUOTE) {
 					quoting = true;
 					// The quote characters themselves are kept in the field text.
-					if (selected[index]) { os[filter++] = buffer[i]; }
+					if (selected[index]) { fieldBytes[fieldLength++] = buffer[i]; }
 					continue;
 				}
 
 				// フィールド区切りの認識
 				if (ch == separator) {
 					if (selected[index]) {
-						om = new byte[filter];
-						for (int k = 0; k < filter; k++) { om[k] = os[k]; }
-						pieces_list.Add(sjis.GetString(om));
+						pieceBytes = new byte[fieldLength];
+						for (int k = 0; k < fieldLength; k++) { pieceBytes[k] = fieldBytes[k]; }
+						pieces_list.Add(sjis.GetString(pieceBytes));
 					}
-					filter = 0; index++;
+					fieldLength = 0; index++;
 					// Stops after the constructor's field count; anything beyond that is discarded.
 					if (index>=selected.Length) { break; }
 					continue;
 				}
 
-				if (selected[index]) { os[filter++] = buffer[i]; }
+				if (selected[index]) { fieldBytes[fieldLength++] = buffer[i]; }
 			}
 
 			// The last field is added only when non-empty, so "a," would give one piece; the
 			// trailing-separator strip in the callers relies on this too.
-			if (filter > 0) {
+			if (fieldLength > 0) {
 				if (selected[index]) {
-					om = new byte[filter];
-					for (int k = 0; k < filter; k++) { om[k] = os[k]; }
-					pieces_list.Add(sjis.GetString(om));
+					pieceBytes = new byte[fieldLength];
+					for (int k = 0; k < fieldLength; k++) { pieceBytes[k] = fieldBytes[k]; }
+					pieces_list.Add(sjis.GetString(pieceBytes));
 				}
 			}
 

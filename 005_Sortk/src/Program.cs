@@ -100,14 +100,14 @@ namespace Sortk {
 			bool csv = false;
 			bool descending = false;
 			bool nibbles = false;
-			bool detailed = true;
+			bool loud = true;
 			bool expecting_output = false;
 			bool output_named = false;
 			bool producing_manager = false;
-			bool quiet = false;
+			bool removing_separators = false;
 			bool deleting_temporary = true;
 			bool ampersand = true;
-			bool language_notation = false;
+			bool reporting_ID = false;
 			bool skipping = false;
 			bool strict_LF = false;
 			bool pic = false;
@@ -139,7 +139,7 @@ namespace Sortk {
 			int line_count = 0;
 			int kind = 0;
 			int position = -1;
-			int buffer_size = 16384;
+			int upper_limit = 16384;
 			Numbered numbered;
 			Stopwatch stopwatch = Stopwatch.StartNew();
 			String default_bits = segments.supplying_bits(bit_count);
@@ -210,7 +210,7 @@ namespace Sortk {
 				case "-VC":
 					// The version call ends the process here, so arguments after it are never
 					// read.
-					exit_code = guide.versionGuide(1.03, true, detailed);
+					exit_code = guide.versionGuide(1.03, true, loud);
 					Environment.Exit(exit_code);
 					continue;
 				case "-i":
@@ -250,13 +250,13 @@ namespace Sortk {
 					producing_manager = true;
 					continue;
 				case "-q":
-					quiet = true;
+					removing_separators = true;
 					continue;
 				case "-!":
-					language_notation = true;
+					reporting_ID = true;
 					continue;
 				case "-s":
-					detailed = false;
+					loud = false;
 					continue;
 				case "-b":
 					skipping = true;
@@ -274,7 +274,7 @@ namespace Sortk {
 					encoding_type = 3;
 					continue;
 				case "-V":
-					exit_code = guide.versionGuide(1.03, false, detailed);
+					exit_code = guide.versionGuide(1.03, false, loud);
 					Environment.Exit(exit_code);
 					continue;
 				}
@@ -366,14 +366,14 @@ namespace Sortk {
 				position = argument.IndexOf("-U");
 				if (position == 0) {
 					numbered = new Numbered(argument);
-					buffer_size = numbered.number();
+					upper_limit = numbered.number();
 					if ("-U".CompareTo(numbered.parameter()) == 0) {
-						if (buffer_size == -1) {
-							buffer_size = 16384;
+						if (upper_limit == -1) {
+							upper_limit = 16384;
 						}
 						continue;
 					}
-					buffer_size = 16384;
+					upper_limit = 16384;
 				}
 
 				position = argument.IndexOf("-t");
@@ -420,7 +420,7 @@ namespace Sortk {
 			}
 			// An accepted -k range replaces any bits built from -h.
 			if (key_range) {
-				bits = segments.surge_of_set_bits(bit_count, first_key, last_key);
+				bits = segments.range_of_set_bits(bit_count, first_key, last_key);
 			}
 			// In pic mode with EUC-JP, dakuten handling turns off the EUC-JP path. Without
 			// dakuten, a named output turns it back on.
@@ -437,32 +437,32 @@ namespace Sortk {
 			name_length = input_name.Length;
 			// With no input name, lines are read from standard input.
 			if (name_length == 0) {
-				StandardInput standard_input = new StandardInput(encoding, bits, marker, quotation, delimiter, bit_count, buffer_size, quiet);
+				StandardInput standard_input = new StandardInput(encoding, bits, marker, quotation, delimiter, bit_count, upper_limit, removing_separators);
 				// The Shift_JIS and EUC-JP branches handle their whole run and exit. Only the
 				// generic paths go on to the manager, intermediate and ordering steps below.
 				if (shift_jis) {
 					if (dakuten) {
 						if (case_sensitive) {
 							if (skipping) {
-								exit_code = standard_input.shift_jis_skipping(adding_ID, descending, language_notation, line_for_each);
+								exit_code = standard_input.shift_jis_skipping(adding_ID, descending, reporting_ID, line_for_each);
 							} else {
-								exit_code = standard_input.shift_jis_selecting(adding_ID, descending, language_notation, line_for_each);
+								exit_code = standard_input.shift_jis_selecting(adding_ID, descending, reporting_ID, line_for_each);
 							}
 						} else if (skipping) {
-							exit_code = standard_input.shift_jis_skipping_for_case_insensitive_search(adding_ID, descending, language_notation, line_for_each);
+							exit_code = standard_input.shift_jis_skipping_for_case_insensitive_search(adding_ID, descending, reporting_ID, line_for_each);
 						} else {
-							exit_code = standard_input.shift_jis_selecting_for_case_insensitive_search(adding_ID, descending, language_notation, line_for_each);
+							exit_code = standard_input.shift_jis_selecting_for_case_insensitive_search(adding_ID, descending, reporting_ID, line_for_each);
 						}
 					} else if (case_sensitive) {
 						if (skipping) {
-							exit_code = standard_input.shift_jis_skipping_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = standard_input.shift_jis_skipping_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 						} else {
-							exit_code = standard_input.shift_jis_selecting_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = standard_input.shift_jis_selecting_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 						}
 					} else if (skipping) {
-						exit_code = standard_input.shift_jis_skipping_for_case_insensitive_search_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = standard_input.shift_jis_skipping_for_case_insensitive_search_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 					} else {
-						exit_code = standard_input.shift_jis_selecting_for_case_insensitive_search_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = standard_input.shift_jis_selecting_for_case_insensitive_search_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 					}
 					if (ticks) {
 						stopwatch.Stop();
@@ -473,14 +473,14 @@ namespace Sortk {
 				} else if (euc_jp) {
 					if (case_sensitive) {
 						if (skipping) {
-							exit_code = standard_input.euc_jp_skipping_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = standard_input.euc_jp_skipping_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 						} else {
-							exit_code = standard_input.euc_jp_selecting_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = standard_input.euc_jp_selecting_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 						}
 					} else if (skipping) {
-						exit_code = standard_input.euc_jp_skipping_for_case_insensitive_search_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = standard_input.euc_jp_skipping_for_case_insensitive_search_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 					} else {
-						exit_code = standard_input.euc_jp_selecting_for_case_insensitive_search_except_dakuten(adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = standard_input.euc_jp_selecting_for_case_insensitive_search_except_dakuten(adding_ID, descending, reporting_ID, pic, line_for_each);
 					}
 					if (ticks) {
 						stopwatch.Stop();
@@ -548,10 +548,10 @@ namespace Sortk {
 				}
 			} else {
 				Line line = new Line(encoding, input_name);
-				// A failure in the buffer or line-count check prints the exception and exits with
+				// A failure in the file-size or line-count check prints the exception and exits with
 				// 1 before any summary is built.
 				try {
-					line.checkBufferSize(true);
+					line.checkFileSize(true);
 					line_count = line.checkLineCount(true);
 				} catch (Exception exception) {
 					Console.WriteLine(exception.ToString());
@@ -570,30 +570,30 @@ namespace Sortk {
 						delimiter = ',';
 					}
 				}
-				SummaryDetails summary_details = new SummaryDetails(encoding, bits, input_name, marker, quotation, delimiter, bit_count, buffer_size, quiet);
+				SummaryDetails summary_details = new SummaryDetails(encoding, bits, input_name, marker, quotation, delimiter, bit_count, upper_limit, removing_separators);
 				if (shift_jis) {
 					if (dakuten) {
 						if (case_sensitive) {
 							if (skipping) {
-								exit_code = summary_details.shift_jis_skipping(output_name, adding_ID, descending, language_notation, line_for_each);
+								exit_code = summary_details.shift_jis_skipping(output_name, adding_ID, descending, reporting_ID, line_for_each);
 							} else {
-								exit_code = summary_details.shift_jis_selecting(output_name, adding_ID, descending, language_notation, line_for_each);
+								exit_code = summary_details.shift_jis_selecting(output_name, adding_ID, descending, reporting_ID, line_for_each);
 							}
 						} else if (skipping) {
-							exit_code = summary_details.shift_jis_skipping_for_case_insensitive_search(output_name, adding_ID, descending, language_notation, line_for_each);
+							exit_code = summary_details.shift_jis_skipping_for_case_insensitive_search(output_name, adding_ID, descending, reporting_ID, line_for_each);
 						} else {
-							exit_code = summary_details.shift_jis_selecting_for_case_insensitive_search(output_name, adding_ID, descending, language_notation, line_for_each);
+							exit_code = summary_details.shift_jis_selecting_for_case_insensitive_search(output_name, adding_ID, descending, reporting_ID, line_for_each);
 						}
 					} else if (case_sensitive) {
 						if (skipping) {
-							exit_code = summary_details.shift_jis_skipping_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = summary_details.shift_jis_skipping_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 						} else {
-							exit_code = summary_details.shift_jis_selecting_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = summary_details.shift_jis_selecting_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 						}
 					} else if (skipping) {
-						exit_code = summary_details.shift_jis_skipping_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = summary_details.shift_jis_skipping_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 					} else {
-						exit_code = summary_details.shift_jis_selecting_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = summary_details.shift_jis_selecting_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 					}
 					stopwatch.Stop();
 					if (ticks) {
@@ -604,14 +604,14 @@ namespace Sortk {
 				} else if (euc_jp) {
 					if (case_sensitive) {
 						if (skipping) {
-							exit_code = summary_details.euc_jp_skipping_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = summary_details.euc_jp_skipping_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 						} else {
-							exit_code = summary_details.euc_jp_selecting_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+							exit_code = summary_details.euc_jp_selecting_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 						}
 					} else if (skipping) {
-						exit_code = summary_details.euc_jp_skipping_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = summary_details.euc_jp_skipping_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 					} else {
-						exit_code = summary_details.euc_jp_selecting_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, language_notation, pic, line_for_each);
+						exit_code = summary_details.euc_jp_selecting_for_case_insensitive_search_except_dakuten(output_name, adding_ID, descending, reporting_ID, pic, line_for_each);
 					}
 					if (ticks) {
 						stopwatch.Stop();
@@ -680,7 +680,7 @@ namespace Sortk {
 
 			if (producing_manager) {
 				PutText put_text = new PutText();
-				put_text.producingText("manager.txt", output_name, "sutai.xml", encoding_type, notation, line_count, kind, marker, adding_ID, escaping_brackets, crlf, case_sensitive, descending, nibbles, detailed, ampersand, language_notation, strict_LF);
+				put_text.producingText("manager.txt", output_name, "sutai.xml", encoding_type, notation, line_count, kind, marker, adding_ID, escaping_brackets, crlf, case_sensitive, descending, nibbles, loud, ampersand, reporting_ID, strict_LF);
 			}
 
 			// These steps change sutai.xml in a fixed order: line feeds, then ampersands, then
@@ -724,7 +724,7 @@ namespace Sortk {
 			}
 
 			if (descending) {
-				DescendingOrder descending_order = new DescendingOrder(encoding, output_name, "binary.tmp", line_count, marker, adding_ID, crlf, language_notation);
+				DescendingOrder descending_order = new DescendingOrder(encoding, output_name, "binary.tmp", line_count, marker, adding_ID, crlf, reporting_ID);
 				switch (kind) {
 				case 0:
 					if (case_sensitive) {
@@ -744,7 +744,7 @@ namespace Sortk {
 					break;
 				}
 			} else {
-				AscendingOrder ascending_order = new AscendingOrder(encoding, output_name, "binary.tmp", line_count, marker, adding_ID, crlf, language_notation);
+				AscendingOrder ascending_order = new AscendingOrder(encoding, output_name, "binary.tmp", line_count, marker, adding_ID, crlf, reporting_ID);
 				switch (kind) {
 				case 0:
 					if (case_sensitive) {

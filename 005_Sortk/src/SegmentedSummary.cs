@@ -27,7 +27,7 @@ namespace Sortk {
 		private char quote = '"';
 		private char separator;
 		private int fieldCount_found;
-		private int keyCount;
+		private int fieldLimit;
 		private string pattern;
 		/// <summary>
 		/// The selected fields, from index 0, in line order.
@@ -38,7 +38,7 @@ namespace Sortk {
 		public SegmentedSummary(FieldsList fl, string p, int c, char s, bool r) {
 			fields = fl;
 			pattern = p;
-			keyCount = c;
+			fieldLimit = c;
 			separator = s;
 			removeSeparators = r;
 		}
@@ -65,7 +65,7 @@ namespace Sortk {
 		/// <summary>
 		/// A pattern of count characters in which fields first to last (from 1) are set.
 		/// </summary>
-		public string surge_of_set_bits(int count, int first, int last) {
+		public string range_of_set_bits(int count, int first, int last) {
 			StringBuilder sb = new StringBuilder();
 			for (int k = 1; k <= count; k++) {
 				sb.Append(k >= first && k <= last ? SET : UNSET);
@@ -83,7 +83,7 @@ namespace Sortk {
 		/// fields.
 		/// </summary>
 		public void segmented_summary(string line) {
-			Dividing d = new Dividing(line, keyCount, separator, removeSeparators);
+			Dividing d = new Dividing(line, fieldLimit, separator, removeSeparators);
 			d.QUOTE = quote;
 			fieldCount_found = d.smashed_to_pieces();
 			List<string> pieces = d.pieces();
