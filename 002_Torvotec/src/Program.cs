@@ -21,10 +21,10 @@ namespace Torvotec {
             bool subtitudeReport = false; // -! flag
             bool syaries = false; // -S flag
             char cr = '!';
-            System.Text.Encoding sce = System.Text.Encoding.GetEncoding(932);
-            System.Text.Encoding encoding = sce;
+            System.Text.Encoding ms932 = System.Text.Encoding.GetEncoding(932);
+            System.Text.Encoding encoding = ms932;
             System.Text.Encoding euc = System.Text.Encoding.GetEncoding("euc-jp");
-            System.Text.Encoding europe = System.Text.Encoding.UTF8;
+            System.Text.Encoding utf8 = System.Text.Encoding.UTF8;
             Guide helping = new Guide();
             int codes = 2;
             int else_error = 0;
@@ -68,10 +68,10 @@ namespace Torvotec {
                     encoding = euc;
                     break;
                 case 2:
-                    encoding = sce;
+                    encoding = ms932;
                     break;
                 case 3:
-                    encoding = europe;
+                    encoding = utf8;
                     break;
             }
             // Main
@@ -158,7 +158,7 @@ namespace Torvotec {
                         erasingTemporaryFiles = false;
                         break;
                     case "-8":
-                        encoding = europe;
+                        encoding = utf8;
                         break;
                     case "-N":
                         optionNothing = true;
