@@ -20,7 +20,7 @@ namespace Torvotec {
             bool substituteAmpersand = true; // -A flag
             bool subtitudeReport = false; // -! flag
             bool syaries = false; // -S flag
-            char cr = '!';
+            char jointCharacter = '!';
             System.Text.Encoding ms932 = System.Text.Encoding.GetEncoding(932);
             System.Text.Encoding encoding = ms932;
             System.Text.Encoding euc = System.Text.Encoding.GetEncoding("euc-jp");
@@ -39,7 +39,7 @@ namespace Torvotec {
             // getters below. The command-line loop runs afterwards, so any option given on the
             // command line overrides the settings file.
             AcquireFromText fromText = new AcquireFromText("manager.txt", targetName,
-                  sourceName, codes, joint, lines, managementMode, cr, IDadding, lessThanGreaterThan, carriage,
+                  sourceName, codes, joint, lines, managementMode, jointCharacter, IDadding, lessThanGreaterThan, carriage,
                   case_sensitively, descending, optionNothing, nomalmodeOnly, substituteAmpersand, subtitudeReport,
                   syaries);
             fromText.acquiring();
@@ -50,7 +50,7 @@ namespace Torvotec {
             descending = fromText.descendingOrder();
             codes = fromText.encodingMethod();
             optionNothing = fromText.bytesNibbles();
-            cr = fromText.jointValue();
+            jointCharacter = fromText.jointValue();
             joint = fromText.jointType();
             lines = fromText.lineCount();
             nomalmodeOnly = fromText.notSilent();
@@ -240,7 +240,7 @@ namespace Torvotec {
                                 // only the direction of the sort differs between them.
                                 if (descending) {
                                     DescendingOrder sort_d = new DescendingOrder(encoding, targetName,
-                                        "binary.tmp", lines, cr, IDadding, carriage, subtitudeReport);
+                                        "binary.tmp", lines, jointCharacter, IDadding, carriage, subtitudeReport);
                                     // A management mode of 0 sorts as text, honouring -f for case.
                                     // Mode 1 sorts as integers and mode 2 as decimals. Any other
                                     // mode sorts nothing and leaves else_error unchanged.
@@ -264,7 +264,7 @@ namespace Torvotec {
                                 }
                                 else {
                                     AscendingOrder sortA = new AscendingOrder(encoding, targetName,
-                                        "binary.tmp", lines, cr, IDadding, carriage, subtitudeReport);
+                                        "binary.tmp", lines, jointCharacter, IDadding, carriage, subtitudeReport);
                                     switch (managementMode) {
                                         case 0:
                                             if (case_sensitively) {
