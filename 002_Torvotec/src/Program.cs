@@ -12,14 +12,14 @@ namespace Torvotec {
             bool carriage = true;
             bool case_sensitively = true;
             bool descending = false;
-            bool disblingBeEcho = false;
+            bool countingTicks = false;
             bool erasingTemporaryFiles = true;
             bool hidden_options = false; // -o flag
             bool nomalmodeOnly = true;
             bool optionNothing = false; // -N flag
             bool substituteAmpersand = true; // -A flag
             bool subtitudeReport = false; // -! flag
-            bool syaries = false; // -S flag
+            bool strictCheck = false; // -S flag
             char jointCharacter = '!';
             System.Text.Encoding ms932 = System.Text.Encoding.GetEncoding(932);
             System.Text.Encoding encoding = ms932;
@@ -41,7 +41,7 @@ namespace Torvotec {
             AcquireFromText fromText = new AcquireFromText("manager.txt", targetName,
                   sourceName, codes, joint, lines, managementMode, jointCharacter, IDadding, lessThanGreaterThan, carriage,
                   case_sensitively, descending, optionNothing, nomalmodeOnly, substituteAmpersand, subtitudeReport,
-                  syaries);
+                  strictCheck);
             fromText.acquiring();
             IDadding = fromText.addID();
             lessThanGreaterThan = fromText.lessThanGreaterThan();
@@ -58,7 +58,7 @@ namespace Torvotec {
             targetName = fromText.newName();
             substituteAmpersand = fromText.substituteForAmpersand();
             subtitudeReport = fromText.reportID();
-            syaries = fromText.strictFunction();
+            strictCheck = fromText.strictFunction();
             sourceName = fromText.XML();
 
             // A code other than 1, 2 or 3 leaves the encoding at code page 932. The -e and -8
@@ -140,19 +140,19 @@ namespace Torvotec {
                         targetName = "";
                         break;
                     case "-S":
-                        syaries = true;
+                        strictCheck = true;
                         break;
                     case "-S-":
-                        syaries = false;
+                        strictCheck = false;
                         break;
                     case "-T":
-                        disblingBeEcho = true;
+                        countingTicks = true;
                         break;
                     case "-T-":
-                        disblingBeEcho = false;
+                        countingTicks = false;
                         break;
                     case "--tick":
-                        disblingBeEcho = true;
+                        countingTicks = true;
                         break;
                     case "-y":
                         erasingTemporaryFiles = false;
@@ -184,7 +184,7 @@ namespace Torvotec {
             // With timing off, the stopwatch stops here and its value is never printed. With
             // timing on, it keeps running through preparation and sorting until the second Stop.
             // Calling Stop on a stopped stopwatch has no effect.
-            if (!disblingBeEcho) {
+            if (!countingTicks) {
                 sw.Stop();
             }
             {
@@ -194,7 +194,7 @@ namespace Torvotec {
                         {
                             try {
                                 // Insert LF
-                                if (syaries) {
+                                if (strictCheck) {
                                     mediary.insert_LF_strictly();
                                 }
                                 else {
@@ -289,7 +289,7 @@ namespace Torvotec {
                             // Stopwatch.Frequency, and not 100-nanosecond TimeSpan ticks. The
                             // printed number therefore varies in meaning from one machine to
                             // another.
-                            if (disblingBeEcho) {
+                            if (countingTicks) {
                                 Console.Write(sw.ElapsedTicks);
                                 Console.WriteLine(" ticks");
                             }
