@@ -14,11 +14,11 @@ namespace Torvotec {
             bool descending = false;
             bool countingTicks = false;
             bool erasingTemporaryFiles = true;
-            bool hidden_options = false; // -o flag
-            bool nomalmodeOnly = true;
-            bool optionNothing = false; // -N flag
+            bool outputNameFollows = false; // -o flag
+            bool loud = true;
+            bool bytesAndNibbles = false; // -N flag
             bool substituteAmpersand = true; // -A flag
-            bool subtitudeReport = false; // -! flag
+            bool reportIDs = false; // -! flag
             bool strictCheck = false; // -S flag
             char jointCharacter = '!';
             System.Text.Encoding ms932 = System.Text.Encoding.GetEncoding(932);
@@ -40,7 +40,7 @@ namespace Torvotec {
             // command line overrides the settings file.
             AcquireFromText fromText = new AcquireFromText("manager.txt", targetName,
                   sourceName, codes, joint, lines, managementMode, jointCharacter, IDadding, lessThanGreaterThan, carriage,
-                  case_sensitively, descending, optionNothing, nomalmodeOnly, substituteAmpersand, subtitudeReport,
+                  case_sensitively, descending, bytesAndNibbles, loud, substituteAmpersand, reportIDs,
                   strictCheck);
             fromText.acquiring();
             IDadding = fromText.addID();
@@ -49,15 +49,15 @@ namespace Torvotec {
             case_sensitively = fromText.caseSensitive();
             descending = fromText.descendingOrder();
             codes = fromText.encodingMethod();
-            optionNothing = fromText.bytesNibbles();
+            bytesAndNibbles = fromText.bytesNibbles();
             jointCharacter = fromText.jointValue();
             joint = fromText.jointType();
             lines = fromText.lineCount();
-            nomalmodeOnly = fromText.notSilent();
+            loud = fromText.notSilent();
             managementMode = fromText.management();
             targetName = fromText.newName();
             substituteAmpersand = fromText.substituteForAmpersand();
-            subtitudeReport = fromText.reportID();
+            reportIDs = fromText.reportID();
             strictCheck = fromText.strictFunction();
             sourceName = fromText.XML();
 
@@ -98,7 +98,7 @@ namespace Torvotec {
                     // The help, -VC and -V options print their guide and end the process at once.
                     // Options after them are never read, and nothing is sorted.
                     case "--help":
-                        else_error = helping.versionGuide(1.01, true, nomalmodeOnly);
+                        else_error = helping.versionGuide(1.01, true, loud);
                         Environment.Exit(else_error);
                         break;
                     case "-LF":
@@ -114,7 +114,7 @@ namespace Torvotec {
                     // becomes the target name instead of the source name. The flag is then
                     // cleared, so a later stray argument goes back to the source name.
                     case "-o":
-                        hidden_options = true;
+                        outputNameFollows = true;
                         break;
                     case "-f":
                         case_sensitively = false;
@@ -129,10 +129,10 @@ namespace Torvotec {
                         descending = false;
                         break;
                     case "-!":
-                        subtitudeReport = true;
+                        reportIDs = true;
                         break;
                     case "-s":
-                        nomalmodeOnly = false;
+                        loud = false;
                         break;
                     // The -o- option clears a target name taken from the settings file or from an
                     // earlier -o.
@@ -161,20 +161,20 @@ namespace Torvotec {
                         encoding = utf8;
                         break;
                     case "-N":
-                        optionNothing = true;
+                        bytesAndNibbles = true;
                         break;
                     case "-VC":
-                        else_error = helping.versionGuide(1.01, true, nomalmodeOnly);
+                        else_error = helping.versionGuide(1.01, true, loud);
                         Environment.Exit(else_error);
                         break;
                     case "-V":
-                        else_error = helping.versionGuide(1.01, false, nomalmodeOnly);
+                        else_error = helping.versionGuide(1.01, false, loud);
                         Environment.Exit(else_error);
                         break;
                     default:
-                        if (hidden_options) {
+                        if (outputNameFollows) {
                             targetName = option;
-                            hidden_options = false;
+                            outputNameFollows = false;
                             break;
                         }
                         sourceName = option;
@@ -224,7 +224,7 @@ namespace Torvotec {
                                         mediary.produceBinaryFile("intermediate-3.tmp", true);
                                         break;
                                     default:
-                                        if (optionNothing) {
+                                        if (bytesAndNibbles) {
                                             mediary.hexadecimal();
                                             mediary.inserting_nibbles_to_produce_binary_file();
                                         }
@@ -240,7 +240,7 @@ namespace Torvotec {
                                 // only the direction of the sort differs between them.
                                 if (descending) {
                                     DescendingOrder sort_d = new DescendingOrder(encoding, targetName,
-                                        "binary.tmp", lines, jointCharacter, IDadding, carriage, subtitudeReport);
+                                        "binary.tmp", lines, jointCharacter, IDadding, carriage, reportIDs);
                                     // A management mode of 0 sorts as text, honouring -f for case.
                                     // Mode 1 sorts as integers and mode 2 as decimals. Any other
                                     // mode sorts nothing and leaves else_error unchanged.
@@ -264,7 +264,7 @@ namespace Torvotec {
                                 }
                                 else {
                                     AscendingOrder sortA = new AscendingOrder(encoding, targetName,
-                                        "binary.tmp", lines, jointCharacter, IDadding, carriage, subtitudeReport);
+                                        "binary.tmp", lines, jointCharacter, IDadding, carriage, reportIDs);
                                     switch (managementMode) {
                                         case 0:
                                             if (case_sensitively) {
@@ -309,7 +309,7 @@ namespace Torvotec {
                                     File.Delete("intermediate-3.tmp");
                                 }
                                 else {
-                                    if (optionNothing) {
+                                    if (bytesAndNibbles) {
                                         File.Delete("intermediate-3.tmp");
                                     }
                                 }
