@@ -27,7 +27,7 @@ namespace Torvotec {
             System.Text.Encoding utf8 = System.Text.Encoding.UTF8;
             Guide helping = new Guide();
             int codes = 2;
-            int else_error = 0;
+            int exitCode = 0;
             int joint = 0;
             int lines = 0;
             int managementMode = 0;
@@ -98,8 +98,8 @@ namespace Torvotec {
                     // The help, -VC and -V options print their guide and end the process at once.
                     // Options after them are never read, and nothing is sorted.
                     case "--help":
-                        else_error = helping.versionGuide(1.01, true, loud);
-                        Environment.Exit(else_error);
+                        exitCode = helping.versionGuide(1.01, true, loud);
+                        Environment.Exit(exitCode);
                         break;
                     case "-LF":
                         carriage = false;
@@ -164,12 +164,12 @@ namespace Torvotec {
                         bytesAndNibbles = true;
                         break;
                     case "-VC":
-                        else_error = helping.versionGuide(1.01, true, loud);
-                        Environment.Exit(else_error);
+                        exitCode = helping.versionGuide(1.01, true, loud);
+                        Environment.Exit(exitCode);
                         break;
                     case "-V":
-                        else_error = helping.versionGuide(1.01, false, loud);
-                        Environment.Exit(else_error);
+                        exitCode = helping.versionGuide(1.01, false, loud);
+                        Environment.Exit(exitCode);
                         break;
                     default:
                         if (outputNameFollows) {
@@ -232,8 +232,8 @@ namespace Torvotec {
                                 }
                             } catch (Exception ex) {
                                 Error.handler(ex.ToString());
-                                else_error = 1;
-                                Environment.Exit(else_error);
+                                exitCode = 1;
+                                Environment.Exit(exitCode);
                             }
                             {
                                 // Both sorters take the same arguments and read binary.tmp, so
@@ -243,20 +243,20 @@ namespace Torvotec {
                                         "binary.tmp", lines, jointCharacter, IDadding, carriage, reportIDs);
                                     // A management mode of 0 sorts as text, honouring -f for case.
                                     // Mode 1 sorts as integers and mode 2 as decimals. Any other
-                                    // mode sorts nothing and leaves else_error unchanged.
+                                    // mode sorts nothing and leaves exitCode unchanged.
                                     switch (managementMode) {
                                         case 0:
                                             if (case_sensitively) {
-                                                else_error = sort_d.arranging_to_produce_text();
+                                                exitCode = sort_d.arranging_to_produce_text();
                                                 break;
                                             }
-                                            else_error = sort_d.case_insensitive_arranging_to_produce_text();
+                                            exitCode = sort_d.case_insensitive_arranging_to_produce_text();
                                             break;
                                         case 1:
-                                            else_error = sort_d.arranging_integers_to_produce_text();
+                                            exitCode = sort_d.arranging_integers_to_produce_text();
                                             break;
                                         case 2:
-                                            else_error = sort_d.arranging_doubles_to_produce_text();
+                                            exitCode = sort_d.arranging_doubles_to_produce_text();
                                             break;
                                         default:
                                             break;
@@ -268,17 +268,17 @@ namespace Torvotec {
                                     switch (managementMode) {
                                         case 0:
                                             if (case_sensitively) {
-                                                else_error = sortA.arranging_to_produce_text();
+                                                exitCode = sortA.arranging_to_produce_text();
                                             }
                                             else {
-                                                else_error = sortA.case_insensitive_arranging_to_produce_text();
+                                                exitCode = sortA.case_insensitive_arranging_to_produce_text();
                                             }
                                             break;
                                         case 1:
-                                            else_error = sortA.arranging_integers_to_produce_text();
+                                            exitCode = sortA.arranging_integers_to_produce_text();
                                             break;
                                         case 2:
-                                            else_error = sortA.arranging_doubles_to_produce_text();
+                                            exitCode = sortA.arranging_doubles_to_produce_text();
                                             break;
                                     }
                                 }
@@ -315,7 +315,7 @@ namespace Torvotec {
                                 }
                             }
                             // The exit code is the result returned by the sorter that ran.
-                            Environment.Exit(else_error);
+                            Environment.Exit(exitCode);
                         }
                     }
                 }
