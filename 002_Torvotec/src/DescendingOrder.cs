@@ -193,7 +193,7 @@ class DescendingOrder{
 	  CheckID cid = new CheckID();
 	  int size, tempI, phrase_begin, phrase_end, word_begin, index;
 	  int errend = 0;
-	  string phrase, phrase1, prephrase, woman;
+	  string phrase, phrase1, prephrase, unique_ID;
 	  List<DescendingBlock> organize = new List<DescendingBlock>();
 	  
 	  // Any failure while reading is caught. The entries gathered up to the failing line are still
@@ -229,10 +229,10 @@ class DescendingOrder{
 				  word_begin = phrase.IndexOf(UNIQUE_ID_BEGINNING );
 				  if(word_begin >= 0){					
 					word_begin += UNIQUE_ID_BEGINNING_SIZE;
-					woman = phrase.Substring(word_begin, phrase_begin - word_begin);
+					unique_ID = phrase.Substring(word_begin, phrase_begin - word_begin);
 					// The id text is passed through as a string here. The integer and double sorts
 					// parse it with sequence_to_integer instead.
-					once = new DescendingBlock(cid, prephrase, phrase1, woman);
+					once = new DescendingBlock(cid, prephrase, phrase1, unique_ID);
 					organize.Add(once);
 				  }
 				}
@@ -713,7 +713,7 @@ class DescendingOrder{
 	  CheckID cid = new CheckID();
 	  int size, tempI, phrase_begin, phrase_end, word_begin, index;
 	  int errend = 0;
-	  string phrase, phrase1, prephrase, woman;
+	  string phrase, phrase1, prephrase, unique_ID;
 	  List<DescendingUpperCaseBlock> organize = new List<DescendingUpperCaseBlock>();
 
 	  StreamReader read_file = null;
@@ -739,10 +739,10 @@ class DescendingOrder{
 				  word_begin = phrase.IndexOf(UNIQUE_ID_BEGINNING );
 				  if(word_begin >= 0){					
 					word_begin += UNIQUE_ID_BEGINNING_SIZE;
-					woman = phrase.Substring(word_begin, phrase_begin - word_begin);
+					unique_ID = phrase.Substring(word_begin, phrase_begin - word_begin);
 					// Lines without a unique ID are skipped when add_ID is set, as in the plain
 					// text sort.
-					once = new DescendingUpperCaseBlock(cid, prephrase, phrase1, woman);
+					once = new DescendingUpperCaseBlock(cid, prephrase, phrase1, unique_ID);
 					organize.Add(once);
 				  }
 				}
