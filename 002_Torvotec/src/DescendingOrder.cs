@@ -307,12 +307,12 @@ class DescendingOrder{
 			// output would leave the old file's trailing bytes in place. Delete does not throw
 			// when the file is absent.
 			File.Delete(new_name); 
-			Stream write_name = File.OpenWrite(new_name);
+			Stream output = File.OpenWrite(new_name);
 			// The whole text is encoded in one call and written as raw bytes. Unlike the
 			// StreamWriter branch, no encoding preamble is written.
 			byte[] temp = encoded.GetBytes(ca.built());
-			write_name.Write(temp, 0, temp.Length);
-			write_name.Close();
+			output.Write(temp, 0, temp.Length);
+			output.Close();
 		  }
 		}
 		catch(IOException e){
@@ -501,10 +501,10 @@ class DescendingOrder{
 						ca.separatorFollows(oneOfPath.ToString());
 					  });
 			File.Delete(new_name); 
-			Stream write_name = File.OpenWrite(new_name);
+			Stream output = File.OpenWrite(new_name);
 			byte[] bytes = encoded.GetBytes(ca.built());
-			write_name.Write(bytes, 0, bytes.Length);
-			write_name.Close();
+			output.Write(bytes, 0, bytes.Length);
+			output.Close();
 		  }
 		}
 		catch(IOException e){
@@ -684,10 +684,10 @@ class DescendingOrder{
 						ca.separatorFollows(oneOfPath.ToString());
 					  });
 			File.Delete(new_name); 
-			Stream write_name = File.OpenWrite(new_name);
+			Stream output = File.OpenWrite(new_name);
 			byte[] bytes = encoded.GetBytes(ca.built());
-			write_name.Write(bytes, 0, bytes.Length);
-			write_name.Close();
+			output.Write(bytes, 0, bytes.Length);
+			output.Close();
 		  }
 		}
 		catch(IOException e){
@@ -814,10 +814,10 @@ class DescendingOrder{
 					  });
 			// OpenWrite keeps old bytes past the new length, so the file is removed first.
 			File.Delete(new_name); 
-			Stream write_name = File.OpenWrite(new_name);
+			Stream output = File.OpenWrite(new_name);
 			byte[] temp = encoded.GetBytes(ca.built());
-			write_name.Write(temp, 0, temp.Length);
-			write_name.Close();
+			output.Write(temp, 0, temp.Length);
+			output.Close();
 		  }
 		}
 		catch(IOException e){
