@@ -243,7 +243,7 @@ namespace Torvotec {
       details = d ;
       double_count = t ;
       unique_line = u ;
-      unique_ID = (double) u ;
+      unique_ID = u ;
       add_ID = true ;
       }
 

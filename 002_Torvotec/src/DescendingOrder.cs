@@ -63,7 +63,7 @@ class DescendingOrder{
 	/**************************************************************/
 	
 	double sequence_to_double(string phrase){
-	  double value = (double) NOT_CONVERTED;
+	  double value = NOT_CONVERTED;
 	  int index = NOT_CONVERTED;
 
 	  // Identify all the consecutive numerical values in phrase
