@@ -98,8 +98,8 @@ namespace Torvotec {
     /// <summary>
     /// Index 20 holds the ordinal number. Only indices 0 to 19 take part in compare_doubles.
     /// </summary>
-    double[] anonymous = new double[21] ;
-    double[] summary = new double[21] ;
+    double[] anonymous = new double[LINE_ID_1] ;
+    double[] summary = new double[LINE_ID_1] ;
 
     // Details needed for every record sorted using these DescendingDoubleBlock methods:
     string details ;  // For output details in input order
@@ -298,8 +298,8 @@ namespace Torvotec {
     /// <summary>
     /// Index 20 holds the ordinal number. Only indices 0 to 19 take part in compare_integers.
     /// </summary>
-    int[] anonymous = new int[21] ;
-    int[] summary = new int[21] ;
+    int[] anonymous = new int[LINE_ID_1] ;
+    int[] summary = new int[LINE_ID_1] ;
 
     // Details needed for every record sorted using these DescendingIntegerBlock methods:
     string details ;

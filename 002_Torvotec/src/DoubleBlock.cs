@@ -191,7 +191,7 @@ namespace Torvotec {
 		/// </summary>
 		public int CompareTo(DoubleBlock b) {
 			int i = compare_doubles(summary, b.summary);
-			if (i == 0 && add_ID) {
+			if (i == EQUAL && add_ID) {
 				if (unique_ID != b.unique_ID) {
 					// Reports this row's unique_line to the checker whenever two rows differ only
 					// by ID.
