@@ -25,8 +25,7 @@ namespace Torvotec {
     }
 
     void uniqueSummary() {
-      var unique_rank = anonymous + unique_ID ;
-      summary = unique_rank ;
+      summary = anonymous + unique_ID ;
     }
 
     public Block(string d, string s) {  // Constructor no unique ordinal number field
@@ -227,8 +226,7 @@ namespace Torvotec {
       }
 
     void uniqueSummary() {
-      var unique_rank = anonymous[19] + unique_ID ;
-      summary[19] = unique_rank ;
+      summary[19] = anonymous[19] + unique_ID ;
       }
 
     public DescendingDoubleBlock(string d, int t) {  // Constructor no unique ordinal number field
@@ -426,8 +424,7 @@ namespace Torvotec {
       }
 
     void uniqueSummary() {
-      var unique_rank = anonymous[19] + unique_ID ;
-      summary[19] = unique_rank ;
+      summary[19] = anonymous[19] + unique_ID ;
       }
 
     public DescendingIntegerBlock(string d, int t) {  // Constructor no unique ordinal number field
@@ -509,8 +506,7 @@ namespace Torvotec {
     }
 
     void uniqueSummary() {
-      var unique_rank = anonymous + unique_ID ;
-      summary = unique_rank ;
+      summary = anonymous + unique_ID ;
     }
 
     public UpperCaseBlock(string d, string s) {  // Constructor no unique ordinal number field

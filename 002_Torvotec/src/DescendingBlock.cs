@@ -17,8 +17,7 @@ namespace Torvotec
     }
     private void uniqueSummary()
     {
-      string again = anonymous + unique_ID;
-      summary = again;
+      summary = anonymous + unique_ID;
     }
     public DescendingBlock(string d, string s)
     {

@@ -35,8 +35,7 @@ namespace Torvotec {
     /// 無名の配列とサマリー配列との関係構築の第2段階
     /// </summary>
     private void uniqueSummary() {
-      string it = anonymous + unique_ID;
-      summary = it;
+      summary = anonymous + unique_ID;
     }
 
     /// <summary>

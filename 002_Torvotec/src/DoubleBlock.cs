@@ -160,8 +160,7 @@ namespace Torvotec {
 		}
 
 		private void uniqueSummary() {
-			double d = anonymous[19] + unique_ID;
-			summary[19] = d;
+			summary[19] = anonymous[19] + unique_ID;
 		}
 
 		public DoubleBlock(string d, int t) {

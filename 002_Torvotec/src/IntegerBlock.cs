@@ -141,8 +141,7 @@ namespace Torvotec {
     private void uniqueSummary() {
       // Adds the ID to element 19 so that lines that compare equal can be ordered by ID. For
       // example, 5 + ID 3 gives 8.
-      int it = anonymous[19] + unique_ID;
-      summary[19] = it;
+      summary[19] = anonymous[19] + unique_ID;
     }
     /// <summary>
     /// コンストラクタ
