@@ -51,10 +51,10 @@ namespace Torvotec {
     public int CompareTo(Block b) {
       // string.Compare uses the current culture, so the ordering of summaries follows culture
       // rules and not ordinal character codes.
-      var c = string.Compare(summary, b.summary) ;
+      var result = string.Compare(summary, b.summary) ;
       // The ordinal is used only when summaries tie and this record was built with one. If the
       // other record was built without one, its EMPTY ordinal is still appended.
-      if (c == 0 && add_ID && unique_ID != b.unique_ID) {  // Add unique ordinal number(s)
+      if (result == 0 && add_ID && unique_ID != b.unique_ID) {  // Add unique ordinal number(s)
         // Overflow checking is run only on this record's ordinal, and only when a tie actually
         // needs it.
         this.c.check(unique_ID) ;  // Unique ordinal number counter overflow checking
@@ -64,14 +64,14 @@ namespace Torvotec {
         uniqueSummary() ;  // Unique summary available just to sort records with duplicate summaries
         b.uniqueSummary() ;
 
-        c = string.Compare(summary, b.summary) ;
+        result = string.Compare(summary, b.summary) ;
 
         // Both summaries are put back to their plain form so that the tie-break never alters the
         // key seen by later comparisons.
         anonymousSummary() ;
         b.anonymousSummary() ;
         }
-      return c ;
+      return result ;
       }
 
     // Second method to make Block sortable
@@ -247,26 +247,26 @@ namespace Torvotec {
 
     // First method to make DescendingDoubleBlock sortable
     public int CompareTo(DescendingDoubleBlock b) {
-      var c = compare_doubles(summary, b.summary) ;
+      var result = compare_doubles(summary, b.summary) ;
       // When two records tie on all twenty compared positions, the ordinal number is folded into
       // position 19 to break the tie, and larger values still come first. For example, position 19
       // equal to 5 with ordinals 3 and 7 gives 8 against 12, so the record with ordinal 7 sorts
       // ahead.
-      if (c == 0 && add_ID && unique_ID != b.unique_ID) {  // last double add-on for DESCENDING order
+      if (result == 0 && add_ID && unique_ID != b.unique_ID) {  // last double add-on for DESCENDING order
         // The check is given the integer ordinal from the constructor, and not its double copy.
         this.c.check(unique_line) ;
 
         uniqueSummary() ;  // Unique summary available just to sort records with duplicate summaries
         b.uniqueSummary() ;
 
-        c = compare_doubles(summary, b.summary) ;
+        result = compare_doubles(summary, b.summary) ;
 
         // The summary is restored right after the tie-break, so later comparisons of either record
         // start again from the key set by setting.
         anonymousSummary() ;
         b.anonymousSummary() ;
         }
-      return c ;
+      return result ;
       }
 
     // Second method to make DescendingDoubleBlock sortable
@@ -444,11 +444,11 @@ namespace Torvotec {
 
     // First method to make DescendingIntegerBlock sortable
     public int CompareTo(DescendingIntegerBlock b) {
-      var c = compare_integers(summary, b.summary) ;
+      var result = compare_integers(summary, b.summary) ;
       // When two records tie on all twenty compared positions, the ordinal number is folded into
       // position 19 to break the tie, and larger values still come first. For example, 5 with
       // ordinals 3 and 7 gives 8 against 12, so the record with ordinal 7 sorts ahead.
-      if (c == 0 && add_ID && unique_ID != b.unique_ID) {  // last integer add-on for DESCENDING order
+      if (result == 0 && add_ID && unique_ID != b.unique_ID) {  // last integer add-on for DESCENDING order
         // Overflow checking is run only on this record's ordinal, and only when a tie actually
         // needs it.
         this.c.check(unique_ID) ;
@@ -456,14 +456,14 @@ namespace Torvotec {
         uniqueSummary() ;  // Unique summary available just to sort records with duplicate summaries
         b.uniqueSummary() ;
 
-        c = compare_integers(summary, b.summary) ;
+        result = compare_integers(summary, b.summary) ;
 
         // The summary is restored right after the tie-break, so later comparisons of either record
         // start again from the key set by setting.
         anonymousSummary() ;
         b.anonymousSummary() ;
         }
-      return c ;
+      return result ;
       }
 
     // Second method to make DescendingIntegerBlock sortable
@@ -530,10 +530,10 @@ namespace Torvotec {
 
     // First method to make UpperCaseBlock sortable
     public int CompareTo(UpperCaseBlock b) {
-      var c = string.Compare(summary, b.summary) ;
+      var result = string.Compare(summary, b.summary) ;
       // The ordinal is used only when the upper-cased summaries tie and this record was built with
       // one.
-      if (c == 0 && add_ID && unique_ID != b.unique_ID) {  // Add duplicate summary line resolution decisions
+      if (result == 0 && add_ID && unique_ID != b.unique_ID) {  // Add duplicate summary line resolution decisions
         this.c.check(unique_ID) ;  // Unique ordinal number counter overflow checking
 
         // The ordinal is appended as text, so equal-width ordinals are needed for numeric order.
@@ -541,14 +541,14 @@ namespace Torvotec {
         uniqueSummary() ;  // Unique summary available just to sort records with duplicate summaries
         b.uniqueSummary() ;
 
-        c = string.Compare(summary, b.summary) ;
+        result = string.Compare(summary, b.summary) ;
 
         // The plain upper-cased summary is restored so later comparisons are unaffected by this
         // tie-break.
         anonymousSummary() ;
         b.anonymousSummary() ;
         }
-      return c ;
+      return result ;
       }
 
     // Second method to make UpperCaseBlock sortable

@@ -34,20 +34,20 @@ namespace Torvotec
     public int CompareTo(DescendingBlock b)
     {
       // Negating reverses the culture-sensitive order. Equal summaries give 0.
-      int namu = -1 * string.Compare(summary, b.summary);
+      int result = -1 * string.Compare(summary, b.summary);
       // Ties are broken by appending each unique ID to the summary and comparing again. Both
       // summaries are restored afterwards so that later comparisons start from the plain text. A
       // tie only reaches CheckID when IDs are enabled and differ.
-      if (namu == 0 && add_ID && !(unique_ID == b.unique_ID)) {
+      if (result == 0 && add_ID && !(unique_ID == b.unique_ID)) {
         // c is set only by the four-argument constructor, which is the only one that sets add_ID.
         c.check(unique_ID);
         uniqueSummary();
         b.uniqueSummary();
-        namu = -1 * string.Compare(summary, b.summary);
+        result = -1 * string.Compare(summary, b.summary);
         anonymousSummary();
         b.anonymousSummary();
       }
-      return namu;
+      return result;
     }
     public override string ToString()
     {

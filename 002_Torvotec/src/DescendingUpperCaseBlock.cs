@@ -74,18 +74,18 @@ namespace Torvotec {
     public int CompareTo(DescendingUpperCaseBlock b) {
       // Negating String.Compare reverses the order; String.Compare never returns int.MinValue, so
       // the negation cannot overflow.
-      int harmony = -1 * String.Compare(summary, b.summary);
+      int result = -1 * String.Compare(summary, b.summary);
       // For equal text with different IDs, the ID is appended to both strings, they are compared
       // again, and then the upper-cased text is restored.
-      if (add_ID && harmony == EQUAL && unique_ID != b.unique_ID) {
+      if (add_ID && result == EQUAL && unique_ID != b.unique_ID) {
         c.check(unique_ID);
         this.uniqueSummary();
         b.uniqueSummary();
-        harmony = -1 * String.Compare(summary, b.summary);
+        result = -1 * String.Compare(summary, b.summary);
         this.anonymousSummary();
         b.anonymousSummary();
       }
-      return harmony;
+      return result;
     }
     /// <summary>
     /// 文書をそのまま返す。

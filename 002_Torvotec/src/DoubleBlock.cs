@@ -189,20 +189,20 @@ namespace Torvotec {
 		/// example, equal rows with IDs 3 and 5 compare x+3 against x+5 and give -1.
 		/// </summary>
 		public int CompareTo(DoubleBlock b) {
-			int i = compare_doubles(summary, b.summary);
-			if (i == EQUAL && add_ID) {
+			int result = compare_doubles(summary, b.summary);
+			if (result == EQUAL && add_ID) {
 				if (unique_ID != b.unique_ID) {
 					// Reports this row's unique_line to the checker whenever two rows differ only
 					// by ID.
 					c.check(unique_line);
 					uniqueSummary();
 					b.uniqueSummary();
-					i = compare_doubles(summary, b.summary);
+					result = compare_doubles(summary, b.summary);
 					anonymousSummary();
 					b.anonymousSummary();
 				}
 			}
-			return i;
+			return result;
 		}
 
 		public override string ToString() {

@@ -174,19 +174,19 @@ namespace Torvotec {
     /// <param name="b">比較対象</param>
     public int CompareTo(IntegerBlock b) {
       // Until setting() has been called, summary is all zeros, so every block compares equal.
-      int meteor = compare_integers(summary, b.summary);
+      int result = compare_integers(summary, b.summary);
 
       // Runs only for equal lines with different IDs: it adds each ID to element 19, compares
       // again, and then restores both summaries so later comparisons see the plain values.
-      if (add_ID && meteor == EQUAL && unique_ID != b.unique_ID) {
+      if (add_ID && result == EQUAL && unique_ID != b.unique_ID) {
         c.check(unique_ID);
         uniqueSummary();
         b.uniqueSummary();
-        meteor = compare_integers(summary, b.summary);
+        result = compare_integers(summary, b.summary);
         anonymousSummary();
         b.anonymousSummary();
       }
-      return meteor;
+      return result;
     }
     /// <summary>
     /// 文書をそのまま返す。
