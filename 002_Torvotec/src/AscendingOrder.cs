@@ -50,9 +50,9 @@ namespace Torvotec
     private double sequence_to_double(string phrase)
     {
       char c;
-      double namae = NOT_CONVERTED;
+      double value = NOT_CONVERTED;
       int mark = NOT_CONVERTED;
-      StringBuilder twirling = new StringBuilder();
+      StringBuilder number_only = new StringBuilder();
       for (int i = 0; i < phrase.Length; i++) {
         c = phrase[i];
         mark = N_0TO9_DOT_MINUS_QUOTE.IndexOf(c);
@@ -63,20 +63,20 @@ namespace Torvotec
         case QUOTE:
           break;
         default:
-          twirling.Append(c);
+          number_only.Append(c);
           break;
         }
       }
-      phrase = twirling.ToString();
+      phrase = number_only.ToString();
       try {
         // An empty or malformed run raises FormatException, which is reported; the method then
         // returns -1, which is indistinguishable from a real -1. Overflow is not caught here.
-        namae = System.Convert.ToDouble(phrase, CultureInfo.InvariantCulture);
+        value = System.Convert.ToDouble(phrase, CultureInfo.InvariantCulture);
       }
       catch (System.FormatException e) {
         Error.handler(e.ToString());
       }
-      return namae;
+      return value;
     }
     /// <summary>
     /// Like sequence_to_double, but commas are skipped as well as quotes, so "\"1,234\"" parses as
@@ -86,9 +86,9 @@ namespace Torvotec
     {
       const char COMMA = ',';
       char c;
-      int namae = NOT_CONVERTED;
+      int value = NOT_CONVERTED;
       int mark = NOT_CONVERTED;
-      System.Text.StringBuilder twirling = new System.Text.StringBuilder();
+      System.Text.StringBuilder number_only = new System.Text.StringBuilder();
       for (int i = 0; i < phrase.Length; i++) {
         c = phrase[i];
         mark = N_0TO9_COMMA_MINUS_QUOTE.IndexOf(c);
@@ -101,20 +101,20 @@ namespace Torvotec
         case COMMA:
           break;
         default:
-          twirling.Append(c);
+          number_only.Append(c);
           break;
         }
       }
-      phrase = twirling.ToString();
+      phrase = number_only.ToString();
       try {
         // A value outside the Int32 range throws OverflowException, which is not caught here and
         // reaches the caller's catch.
-        namae = System.Convert.ToInt32(phrase, CultureInfo.InvariantCulture);
+        value = System.Convert.ToInt32(phrase, CultureInfo.InvariantCulture);
       }
       catch (System.FormatException e) {
         Error.handler(e.ToString());
       }
-      return namae;
+      return value;
     }
     /// <summary>
     /// Swaps spaces and '!' and turns the joint character into a space. For "a b!c" this gives "a!b
