@@ -84,7 +84,6 @@ namespace Torvotec
     /// </summary>
     private int sequence_to_integer(string phrase)
     {
-      const char COMMA = ',';
       char c;
       int value = NOT_CONVERTED;
       int mark = NOT_CONVERTED;
