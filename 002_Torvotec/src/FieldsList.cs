@@ -32,14 +32,14 @@ namespace Torvotec {
     /// <param name="i">取り出そうとするフィールドの位置</param>
     /// <returns>取り出した文字列</returns>
     public string fieldsList(int i) {
-      string alpa = EMPTY;
+      string field = EMPTY;
       try {
         // Unset slots are null, so a caller can receive null as well as "" on a bad index.
-        alpa = fields_list[i];
+        field = fields_list[i];
       } catch (IndexOutOfRangeException e) {
         Error.handler(e.ToString());
       }
-      return alpa;
+      return field;
     }
     /// <summary>
     /// 引数（2）番目にフィールドを置き換える。
