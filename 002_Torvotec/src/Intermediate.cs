@@ -447,7 +447,7 @@ namespace Torvotec {
 			bool perfect_2 = false;
 
 			byte ring_alt = (byte) ' ';
-			byte[] alert = new byte[AMPERSAND_SIZE];
+			byte[] entity = new byte[AMPERSAND_SIZE];
 
 			int n = 0, k = 0, size;
 
@@ -503,12 +503,12 @@ namespace Torvotec {
 						combo[n++] = AMPERSAND;
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						// k is 5 after draining, so alert[1] and alert[2] must be 'a' and 'm',
+						// k is 5 after draining, so entity[1] and entity[2] must be 'a' and 'm',
 						// which completes "&amp;". Any other "&..p;" of this length throws.
-						if (alert[k-4] == (byte) 'a' &&
-							alert[k-3] == (byte) 'm') {
+						if (entity[k-4] == (byte) 'a' &&
+							entity[k-3] == (byte) 'm') {
 							perfect_2 = true;
 						}
 						if (perfect_2) {
@@ -554,7 +554,7 @@ namespace Torvotec {
 			bool perfect_2 = false;
 
 			byte ring_alt = (byte) ' ';
-			byte[] alert = new byte[AMPERSAND_SIZE];
+			byte[] entity = new byte[AMPERSAND_SIZE];
 
 			int n = 0, k = 0, size;
 
@@ -612,11 +612,11 @@ namespace Torvotec {
 						combo[n++] = LESS_THAN;
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						// k is 4 after draining, so alert[2] is the byte just before ';' and must
+						// k is 4 after draining, so entity[2] is the byte just before ';' and must
 						// be 't'.
-						if (alert[k-2] == (byte) 't') {
+						if (entity[k-2] == (byte) 't') {
 							perfect_2 = true;
 						}
 						if (perfect_2) {
@@ -662,7 +662,7 @@ namespace Torvotec {
 			bool perfect_2 = false;
 
 			byte ring_alt = (byte) ' ';
-			byte[] alert = new byte[AMPERSAND_SIZE];
+			byte[] entity = new byte[AMPERSAND_SIZE];
 
 			int n = 0, k = 0, size;
 
@@ -718,9 +718,9 @@ namespace Torvotec {
 						combo[n++] = GREATER_THAN;
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						if (alert[k-2] == (byte) 't') {
+						if (entity[k-2] == (byte) 't') {
 							perfect_2 = true;
 						}
 						if (perfect_2) {
@@ -759,14 +759,14 @@ namespace Torvotec {
 
 		/// <summary>
 		/// Turns each 6-byte "&amp;#xHH;" (HEXADECIMAL_SIZE) in binary.tmp into one byte and writes
-		/// it to intermediate-3.tmp. alert has 7 slots, so the last slot stays 0 and the string
+		/// it to intermediate-3.tmp. entity has 7 slots, so the last slot stays 0 and the string
 		/// decoded from it is 7 characters long.
 		/// </summary>
 		public bool hexadecimal() {
 			bool perfect_1 = false;
 			bool perfect_2 = false;
 
-			byte[] alert = new byte[XML_TAG_SIZE];
+			byte[] entity = new byte[XML_TAG_SIZE];
 
 			int n = 0, k = 0, size;
 
@@ -816,13 +816,13 @@ namespace Torvotec {
 					if (perfect_1) {
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						// k is 6, so alert[1] must be '#' and alert[2] must be 'x'. Any other
+						// k is 6, so entity[1] must be '#' and entity[2] must be 'x'. Any other
 						// 6-byte "&...;" throws.
-						if (alert[k-5] == (byte) '#' &&
-						    alert[k-4] == (byte) 'x') {
-							s = UTF_8.GetString(alert);
+						if (entity[k-5] == (byte) '#' &&
+						    entity[k-4] == (byte) 'x') {
+							s = UTF_8.GetString(entity);
 							// Characters 2 to 4 are "xHH". For example, "&#x41;" gives "x41" and
 							// then 65.
 							mm = hexadecimal_to_integer(s.Substring(2, 3));
@@ -871,7 +871,7 @@ namespace Torvotec {
 			bool perfect_1 = false;
 			bool perfect_2 = false;
 
-			byte[] alert = new byte[XML_TAG_SIZE];
+			byte[] entity = new byte[XML_TAG_SIZE];
 
 			int n = 0, k = 0, size;
 
@@ -921,13 +921,13 @@ namespace Torvotec {
 					if (perfect_1) {
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						// k is 5, so alert[1] must be '#' and alert[2] must be 'x'. Substring(2,
+						// k is 5, so entity[1] must be '#' and entity[2] must be 'x'. Substring(2,
 						// 2) then yields "xH".
-						if (alert[k-4] == (byte) '#' &&
-							alert[k-3] == (byte) 'x') {
-							s = UTF_8.GetString(alert);
+						if (entity[k-4] == (byte) '#' &&
+							entity[k-3] == (byte) 'x') {
+							s = UTF_8.GetString(entity);
 							mm = nibble_to_integer(s.Substring(2, 2));
 							combo[n++] = (byte) mm;
 							perfect_2 = true;
@@ -974,7 +974,7 @@ namespace Torvotec {
 			bool perfect_1 = false;
 			bool perfect_2 = false;
 
-			byte[] alert = new byte[XML_TAG_SIZE];
+			byte[] entity = new byte[XML_TAG_SIZE];
 
 			int n = 0, k = 0, size;
 
@@ -1024,11 +1024,11 @@ namespace Torvotec {
 					if (perfect_1) {
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						if (alert[k-4] == (byte) '#' &&
-							alert[k-3] == (byte) 'x') {
-							s = UTF_8.GetString(alert);
+						if (entity[k-4] == (byte) '#' &&
+							entity[k-3] == (byte) 'x') {
+							s = UTF_8.GetString(entity);
 							mm = nibble_to_integer(s.Substring(2, 2));
 							combo[n++] = (byte) mm;
 							perfect_2 = true;
