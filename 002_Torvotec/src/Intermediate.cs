@@ -770,7 +770,7 @@ namespace Torvotec {
 
 			int n = 0, k = 0, size;
 
-			int mm;
+			int value;
 
 			string s;
 
@@ -801,12 +801,12 @@ namespace Torvotec {
 
 				for (int m = 0; m < file_size; m++) {
 					n = nextBuffer(m, n, inputStream, outputStream);
-					mm = buffer[m % bufferSize];
+					value = buffer[m % bufferSize];
 
 					ring.Dequeue();
-					ring.Enqueue((byte) mm);
+					ring.Enqueue((byte) value);
 
-					if (mm == SEMICOLON) {
+					if (value == SEMICOLON) {
 						ring_peek = ring.Peek();
 						if (ring_peek == AMPERSAND) {
 							perfect_1 = true;
@@ -825,8 +825,8 @@ namespace Torvotec {
 							s = UTF_8.GetString(entity);
 							// Characters 2 to 4 are "xHH". For example, "&#x41;" gives "x41" and
 							// then 65.
-							mm = hexadecimal_to_integer(s.Substring(2, 3));
-							combo[n++] = (byte) mm;
+							value = hexadecimal_to_integer(s.Substring(2, 3));
+							combo[n++] = (byte) value;
 							perfect_2 = true;
 						}
 						if (perfect_2) {
@@ -875,7 +875,7 @@ namespace Torvotec {
 
 			int n = 0, k = 0, size;
 
-			int mm;
+			int value;
 
 			string s;
 
@@ -906,12 +906,12 @@ namespace Torvotec {
 
 				for (int m = 0; m < file_size; m++) {
 					n = nextBuffer(m, n, inputStream, outputStream);
-					mm = buffer[m % bufferSize];
+					value = buffer[m % bufferSize];
 
 					ring.Dequeue();
-					ring.Enqueue((byte) mm);
+					ring.Enqueue((byte) value);
 
-					if (mm == SEMICOLON) {
+					if (value == SEMICOLON) {
 						ring_peek = ring.Peek();
 						if (ring_peek == AMPERSAND) {
 							perfect_1 = true;
@@ -928,8 +928,8 @@ namespace Torvotec {
 						if (entity[k-4] == (byte) '#' &&
 							entity[k-3] == (byte) 'x') {
 							s = UTF_8.GetString(entity);
-							mm = nibble_to_integer(s.Substring(2, 2));
-							combo[n++] = (byte) mm;
+							value = nibble_to_integer(s.Substring(2, 2));
+							combo[n++] = (byte) value;
 							perfect_2 = true;
 						}
 						if (perfect_2) {
@@ -978,7 +978,7 @@ namespace Torvotec {
 
 			int n = 0, k = 0, size;
 
-			int mm;
+			int value;
 
 			string s;
 
@@ -1009,12 +1009,12 @@ namespace Torvotec {
 
 				for (int m = 0; m < file_size; m++) {
 					n = nextBuffer(m, n, inputStream, outputStream);
-					mm = buffer[m % bufferSize];
+					value = buffer[m % bufferSize];
 
 					ring.Dequeue();
-					ring.Enqueue((byte) mm);
+					ring.Enqueue((byte) value);
 
-					if (mm == SEMICOLON) {
+					if (value == SEMICOLON) {
 						ring_peek = ring.Peek();
 						if (ring_peek == AMPERSAND) {
 							perfect_1 = true;
@@ -1029,8 +1029,8 @@ namespace Torvotec {
 						if (entity[k-4] == (byte) '#' &&
 							entity[k-3] == (byte) 'x') {
 							s = UTF_8.GetString(entity);
-							mm = nibble_to_integer(s.Substring(2, 2));
-							combo[n++] = (byte) mm;
+							value = nibble_to_integer(s.Substring(2, 2));
+							combo[n++] = (byte) value;
 							perfect_2 = true;
 						}
 						if (perfect_2) {
