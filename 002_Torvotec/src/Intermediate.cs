@@ -98,9 +98,7 @@ namespace Torvotec {
 				"xD0xD1xD2xD3xD4xD5xD6xD7xD8xD9xDAxDBxDCxDDxDExDF" +
 				"xE0xE1xE2xE3xE4xE5xE6xE7xE8xE9xEAxEBxECxEDxEExEF" +
 				"xF0xF1xF2xF3xF4xF5xF6xF7xF8xF9xFAxFBxFCxFDxFExFF";
-			int x = ALPHABET.IndexOf(s);
-			int n = x / 3;
-			return n;
+			return ALPHABET.IndexOf(s) / 3;
 		}
 
 		/// <summary>
@@ -124,9 +122,7 @@ namespace Torvotec {
 									"xD" +
 									"xE" +
 									"xF";
-			int index = ALPHABET.IndexOf(s);
-			int n = index / 2;
-			return n;
+			return ALPHABET.IndexOf(s) / 2;
 		}
 
 		/// <summary>
