@@ -187,7 +187,7 @@ class DescendingOrder{
 	}
 	
 	public int arranging_to_produce_text(){
-	  DescendingBlock once;
+	  DescendingBlock block;
 	  // The checker is shared by every block built in this call. It only receives entries when
 	  // add_ID is set.
 	  CheckID cid = new CheckID();
@@ -232,8 +232,8 @@ class DescendingOrder{
 					unique_ID = phrase.Substring(word_begin, phrase_begin - word_begin);
 					// The id text is passed through as a string here. The integer and double sorts
 					// parse it with sequence_to_integer instead.
-					once = new DescendingBlock(cid, prephrase, phrase1, unique_ID);
-					organize.Add(once);
+					block = new DescendingBlock(cid, prephrase, phrase1, unique_ID);
+					organize.Add(block);
 				  }
 				}
 			  }
@@ -254,8 +254,8 @@ class DescendingOrder{
 				index += DETAILS_BEGINNING_SIZE;
 				prephrase = phrase.Substring(index);
 				// add a phrase followed by a path_component to the list
-				once = new DescendingBlock(prephrase, phrase1);
-				organize.Add(once);
+				block = new DescendingBlock(prephrase, phrase1);
+				organize.Add(block);
 			  }
 			}
 		  }
@@ -342,7 +342,7 @@ class DescendingOrder{
 	  int word_begin, size, id, tempI;
 	  int errend = 0;
 	  int[] temp;
-	  DescendingIntegerBlock once;
+	  DescendingIntegerBlock block;
 	  string phrase, precode, next;
 	  List<DescendingIntegerBlock> organize = new List<DescendingIntegerBlock>();
 	  
@@ -406,10 +406,10 @@ class DescendingOrder{
 					word_begin += UNIQUE_ID_BEGINNING_SIZE;
 					precode = phrase.Substring(word_begin, phrase_begin - word_begin);
 					id = sequence_to_integer(precode);
-					once = new DescendingIntegerBlock(cid, next, element_count, id);
+					block = new DescendingIntegerBlock(cid, next, element_count, id);
 					// Set the integer array
-					once.setting(temp);  
-					organize.Add(once);
+					block.setting(temp);  
+					organize.Add(block);
 				  }
 				}
 			  }
@@ -451,10 +451,10 @@ class DescendingOrder{
 				next = phrase.Substring(index);
 				
 				// store at the end of line
-				once = new DescendingIntegerBlock(next, element_count);
+				block = new DescendingIntegerBlock(next, element_count);
 				// Set the integer array
-				once.setting(temp);  
-				organize.Add(once); // done
+				block.setting(temp);  
+				organize.Add(block); // done
 			  }
 			}
 		  }
@@ -532,7 +532,7 @@ class DescendingOrder{
 	  int word_begin, size, id, tempI;
 	  int errend = 0;
 	  double[] temp;
-	  DescendingDoubleBlock once;
+	  DescendingDoubleBlock block;
 	  string phrase, precode, next;
 	  List<DescendingDoubleBlock> organize = new List<DescendingDoubleBlock>();
 	  
@@ -589,10 +589,10 @@ class DescendingOrder{
 					word_begin += UNIQUE_ID_BEGINNING_SIZE;
 					precode = phrase.Substring(word_begin, phrase_begin - word_begin);
 					id = sequence_to_integer(precode);
-					once = new DescendingDoubleBlock(cid, next, element_count, id);
+					block = new DescendingDoubleBlock(cid, next, element_count, id);
 					// Set the double array
-					once.setting(temp);  
-					organize.Add(once);
+					block.setting(temp);  
+					organize.Add(block);
 				  }
 				}
 			  }
@@ -634,10 +634,10 @@ class DescendingOrder{
 				next = phrase.Substring(index);
 				
 				// store at the end of line
-				once = new DescendingDoubleBlock(next, element_count);
+				block = new DescendingDoubleBlock(next, element_count);
 				// Set the double array
-				once.setting(temp);  
-				organize.Add(once); // done
+				block.setting(temp);  
+				organize.Add(block); // done
 			  }
 			}
 		  }
@@ -709,7 +709,7 @@ class DescendingOrder{
 
 	/**************************/
 	public int case_insensitive_arranging_to_produce_text(){
-	  DescendingUpperCaseBlock once;
+	  DescendingUpperCaseBlock block;
 	  CheckID cid = new CheckID();
 	  int size, tempI, phrase_begin, phrase_end, word_begin, index;
 	  int errend = 0;
@@ -742,8 +742,8 @@ class DescendingOrder{
 					unique_ID = phrase.Substring(word_begin, phrase_begin - word_begin);
 					// Lines without a unique ID are skipped when add_ID is set, as in the plain
 					// text sort.
-					once = new DescendingUpperCaseBlock(cid, prephrase, phrase1, unique_ID);
-					organize.Add(once);
+					block = new DescendingUpperCaseBlock(cid, prephrase, phrase1, unique_ID);
+					organize.Add(block);
 				  }
 				}
 			  }
@@ -764,8 +764,8 @@ class DescendingOrder{
 				index += DETAILS_BEGINNING_SIZE;
 				prephrase = phrase.Substring(index);
 				// add a phrase followed by a path_component to the list
-				once = new DescendingUpperCaseBlock(prephrase, phrase1);
-				organize.Add(once);
+				block = new DescendingUpperCaseBlock(prephrase, phrase1);
+				organize.Add(block);
 			  }
 			}
 		  }
