@@ -138,9 +138,9 @@ namespace Torvotec {
 				Error.handler("file_size == FILE_ERROR");
 				return;
 			}
-			int a = (int) file_size;
-			if (bufferSize > a) {
-				bufferSize = a;
+			int size = (int) file_size;
+			if (bufferSize > size) {
+				bufferSize = size;
 			}
 			buffer = new byte[bufferSize];
 			combo = new byte[bufferSize * FACTOR + 1];
