@@ -280,8 +280,8 @@ class DescendingOrder{
 	  // An empty output name sends the sorted entries to the console instead of a file.
 	  if(size == 0){
 		organize.Sort();
-		organize.ForEach(delegate(DescendingBlock oneOfPath){
-						Console.WriteLine(oneOfPath.ToString());	
+		organize.ForEach(delegate(DescendingBlock item){
+						Console.WriteLine(item.ToString());	
 					  });
 		
 	  }else{
@@ -291,8 +291,8 @@ class DescendingOrder{
 		  if(carriage_return){
 			StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 			organize.Sort();
-			organize.ForEach(delegate(DescendingBlock oneOfPath){
-						newFile.WriteLine(oneOfPath.ToString());	
+			organize.ForEach(delegate(DescendingBlock item){
+						newFile.WriteLine(item.ToString());	
 					  }); 
 			// Without closing, nothing would come out
 			newFile.Close(); 
@@ -300,8 +300,8 @@ class DescendingOrder{
 		  else{
 			ComboAppend ca = new ComboAppend('\n');
 			organize.Sort();
-			organize.ForEach(delegate(DescendingBlock oneOfPath){
-						ca.separatorFollows(oneOfPath.ToString());
+			organize.ForEach(delegate(DescendingBlock item){
+						ca.separatorFollows(item.ToString());
 					  });
 			// File.OpenWrite does not truncate an existing file. Without the delete, a shorter
 			// output would leave the old file's trailing bytes in place. Delete does not throw
@@ -479,8 +479,8 @@ class DescendingOrder{
 	  size = new_name.Length;
 	  if(size == 0){
 		organize.Sort();
-		organize.ForEach(delegate(DescendingIntegerBlock oneOfPath){
-						Console.WriteLine(oneOfPath.ToString());	
+		organize.ForEach(delegate(DescendingIntegerBlock item){
+						Console.WriteLine(item.ToString());	
 					  });
 		
 	  }else{
@@ -488,8 +488,8 @@ class DescendingOrder{
 		  if(carriage_return){
 			StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 			organize.Sort();
-			organize.ForEach(delegate(DescendingIntegerBlock oneOfPath){
-						newFile.WriteLine(oneOfPath.ToString());	
+			organize.ForEach(delegate(DescendingIntegerBlock item){
+						newFile.WriteLine(item.ToString());	
 					  }); 
 			// Without closing, nothing would come out
 			newFile.Close(); 
@@ -497,8 +497,8 @@ class DescendingOrder{
 		  else{
 			ComboAppend ca = new ComboAppend('\n');
 			organize.Sort();
-			organize.ForEach(delegate(DescendingIntegerBlock oneOfPath){
-						ca.separatorFollows(oneOfPath.ToString());
+			organize.ForEach(delegate(DescendingIntegerBlock item){
+						ca.separatorFollows(item.ToString());
 					  });
 			File.Delete(new_name); 
 			Stream output = File.OpenWrite(new_name);
@@ -662,8 +662,8 @@ class DescendingOrder{
 	  size = new_name.Length;
 	  if(size == 0){
 		organize.Sort();
-		organize.ForEach(delegate(DescendingDoubleBlock oneOfPath){
-						Console.WriteLine(oneOfPath.ToString());	
+		organize.ForEach(delegate(DescendingDoubleBlock item){
+						Console.WriteLine(item.ToString());	
 					  });
 		
 	  }else{
@@ -671,8 +671,8 @@ class DescendingOrder{
 		  if(carriage_return){
 			StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 			organize.Sort();
-			organize.ForEach(delegate(DescendingDoubleBlock oneOfPath){
-						newFile.WriteLine(oneOfPath.ToString());	
+			organize.ForEach(delegate(DescendingDoubleBlock item){
+						newFile.WriteLine(item.ToString());	
 					  }); 
 			// Without closing, nothing would come out
 			newFile.Close(); 
@@ -680,8 +680,8 @@ class DescendingOrder{
 		  else{
 			ComboAppend ca = new ComboAppend('\n');
 			organize.Sort();
-			organize.ForEach(delegate(DescendingDoubleBlock oneOfPath){
-						ca.separatorFollows(oneOfPath.ToString());
+			organize.ForEach(delegate(DescendingDoubleBlock item){
+						ca.separatorFollows(item.ToString());
 					  });
 			File.Delete(new_name); 
 			Stream output = File.OpenWrite(new_name);
@@ -789,8 +789,8 @@ class DescendingOrder{
 	  size = new_name.Length;
 	  if(size == 0){
 		organize.Sort();
-		organize.ForEach(delegate(DescendingUpperCaseBlock oneOfPath){
-						Console.WriteLine(oneOfPath.ToString());	
+		organize.ForEach(delegate(DescendingUpperCaseBlock item){
+						Console.WriteLine(item.ToString());	
 					  });
 		
 	  }else{
@@ -800,8 +800,8 @@ class DescendingOrder{
 			// extend it.
 			StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 			organize.Sort();
-			organize.ForEach(delegate(DescendingUpperCaseBlock oneOfPath){ 
-						newFile.WriteLine(oneOfPath.ToString());	
+			organize.ForEach(delegate(DescendingUpperCaseBlock item){ 
+						newFile.WriteLine(item.ToString());	
 					  }); 
 			// Without closing, nothing would come out
 			newFile.Close(); 
@@ -809,8 +809,8 @@ class DescendingOrder{
 		  else{
 			ComboAppend ca = new ComboAppend('\n');
 			organize.Sort();
-			organize.ForEach(delegate(DescendingUpperCaseBlock oneOfPath){
-						ca.separatorFollows(oneOfPath.ToString());
+			organize.ForEach(delegate(DescendingUpperCaseBlock item){
+						ca.separatorFollows(item.ToString());
 					  });
 			// OpenWrite keeps old bytes past the new length, so the file is removed first.
 			File.Delete(new_name); 
