@@ -63,7 +63,7 @@ class DescendingOrder{
 	/**************************************************************/
 	
 	double sequence_to_double(string phrase){
-	  double value = (double) NOT_CONVERTED;
+	  double value = NOT_CONVERTED;
 	  int index = NOT_CONVERTED;
 
 	  // Identify all the consecutive numerical values in phrase
@@ -187,13 +187,13 @@ class DescendingOrder{
 	}
 	
 	public int arranging_to_produce_text(){
-	  DescendingBlock once;
+	  DescendingBlock block;
 	  // The checker is shared by every block built in this call. It only receives entries when
 	  // add_ID is set.
 	  CheckID cid = new CheckID();
 	  int size, tempI, phrase_begin, phrase_end, word_begin, index;
 	  int errend = 0;
-	  string phrase, phrase1, prephrase, woman;
+	  string phrase, phrase1, prephrase, unique_ID;
 	  List<DescendingBlock> organize = new List<DescendingBlock>();
 	  
 	  // Any failure while reading is caught. The entries gathered up to the failing line are still
@@ -229,11 +229,11 @@ class DescendingOrder{
 				  word_begin = phrase.IndexOf(UNIQUE_ID_BEGINNING );
 				  if(word_begin >= 0){					
 					word_begin += UNIQUE_ID_BEGINNING_SIZE;
-					woman = phrase.Substring(word_begin, phrase_begin - word_begin);
+					unique_ID = phrase.Substring(word_begin, phrase_begin - word_begin);
 					// The id text is passed through as a string here. The integer and double sorts
 					// parse it with sequence_to_integer instead.
-					once = new DescendingBlock(cid, prephrase, phrase1, woman);
-					organize.Add(once);
+					block = new DescendingBlock(cid, prephrase, phrase1, unique_ID);
+					organize.Add(block);
 				  }
 				}
 			  }
@@ -254,8 +254,8 @@ class DescendingOrder{
 				index += DETAILS_BEGINNING_SIZE;
 				prephrase = phrase.Substring(index);
 				// add a phrase followed by a path_component to the list
-				once = new DescendingBlock(prephrase, phrase1);
-				organize.Add(once);
+				block = new DescendingBlock(prephrase, phrase1);
+				organize.Add(block);
 			  }
 			}
 		  }
@@ -280,8 +280,8 @@ class DescendingOrder{
 	  // An empty output name sends the sorted entries to the console instead of a file.
 	  if(size == 0){
 		organize.Sort();
-		organize.ForEach(delegate(DescendingBlock oneOfPath){
-						Console.WriteLine(oneOfPath.ToString());	
+		organize.ForEach(delegate(DescendingBlock item){
+						Console.WriteLine(item.ToString());	
 					  });
 		
 	  }else{
@@ -291,8 +291,8 @@ class DescendingOrder{
 		  if(carriage_return){
 			StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 			organize.Sort();
-			organize.ForEach(delegate(DescendingBlock oneOfPath){
-						newFile.WriteLine(oneOfPath.ToString());	
+			organize.ForEach(delegate(DescendingBlock item){
+						newFile.WriteLine(item.ToString());	
 					  }); 
 			// Without closing, nothing would come out
 			newFile.Close(); 
@@ -300,19 +300,19 @@ class DescendingOrder{
 		  else{
 			ComboAppend ca = new ComboAppend('\n');
 			organize.Sort();
-			organize.ForEach(delegate(DescendingBlock oneOfPath){
-						ca.separatorFollows(oneOfPath.ToString());
+			organize.ForEach(delegate(DescendingBlock item){
+						ca.separatorFollows(item.ToString());
 					  });
 			// File.OpenWrite does not truncate an existing file. Without the delete, a shorter
 			// output would leave the old file's trailing bytes in place. Delete does not throw
 			// when the file is absent.
 			File.Delete(new_name); 
-			Stream write_name = File.OpenWrite(new_name);
+			Stream output = File.OpenWrite(new_name);
 			// The whole text is encoded in one call and written as raw bytes. Unlike the
 			// StreamWriter branch, no encoding preamble is written.
 			byte[] temp = encoded.GetBytes(ca.built());
-			write_name.Write(temp, 0, temp.Length);
-			write_name.Close();
+			output.Write(temp, 0, temp.Length);
+			output.Close();
 		  }
 		}
 		catch(IOException e){
@@ -342,7 +342,7 @@ class DescendingOrder{
 	  int word_begin, size, id, tempI;
 	  int errend = 0;
 	  int[] temp;
-	  DescendingIntegerBlock once;
+	  DescendingIntegerBlock block;
 	  string phrase, precode, next;
 	  List<DescendingIntegerBlock> organize = new List<DescendingIntegerBlock>();
 	  
@@ -406,10 +406,10 @@ class DescendingOrder{
 					word_begin += UNIQUE_ID_BEGINNING_SIZE;
 					precode = phrase.Substring(word_begin, phrase_begin - word_begin);
 					id = sequence_to_integer(precode);
-					once = new DescendingIntegerBlock(cid, next, element_count, id);
+					block = new DescendingIntegerBlock(cid, next, element_count, id);
 					// Set the integer array
-					once.setting(temp);  
-					organize.Add(once);
+					block.setting(temp);  
+					organize.Add(block);
 				  }
 				}
 			  }
@@ -451,10 +451,10 @@ class DescendingOrder{
 				next = phrase.Substring(index);
 				
 				// store at the end of line
-				once = new DescendingIntegerBlock(next, element_count);
+				block = new DescendingIntegerBlock(next, element_count);
 				// Set the integer array
-				once.setting(temp);  
-				organize.Add(once); // done
+				block.setting(temp);  
+				organize.Add(block); // done
 			  }
 			}
 		  }
@@ -479,8 +479,8 @@ class DescendingOrder{
 	  size = new_name.Length;
 	  if(size == 0){
 		organize.Sort();
-		organize.ForEach(delegate(DescendingIntegerBlock oneOfPath){
-						Console.WriteLine(oneOfPath.ToString());	
+		organize.ForEach(delegate(DescendingIntegerBlock item){
+						Console.WriteLine(item.ToString());	
 					  });
 		
 	  }else{
@@ -488,8 +488,8 @@ class DescendingOrder{
 		  if(carriage_return){
 			StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 			organize.Sort();
-			organize.ForEach(delegate(DescendingIntegerBlock oneOfPath){
-						newFile.WriteLine(oneOfPath.ToString());	
+			organize.ForEach(delegate(DescendingIntegerBlock item){
+						newFile.WriteLine(item.ToString());	
 					  }); 
 			// Without closing, nothing would come out
 			newFile.Close(); 
@@ -497,14 +497,14 @@ class DescendingOrder{
 		  else{
 			ComboAppend ca = new ComboAppend('\n');
 			organize.Sort();
-			organize.ForEach(delegate(DescendingIntegerBlock oneOfPath){
-						ca.separatorFollows(oneOfPath.ToString());
+			organize.ForEach(delegate(DescendingIntegerBlock item){
+						ca.separatorFollows(item.ToString());
 					  });
 			File.Delete(new_name); 
-			Stream write_name = File.OpenWrite(new_name);
+			Stream output = File.OpenWrite(new_name);
 			byte[] bytes = encoded.GetBytes(ca.built());
-			write_name.Write(bytes, 0, bytes.Length);
-			write_name.Close();
+			output.Write(bytes, 0, bytes.Length);
+			output.Close();
 		  }
 		}
 		catch(IOException e){
@@ -532,7 +532,7 @@ class DescendingOrder{
 	  int word_begin, size, id, tempI;
 	  int errend = 0;
 	  double[] temp;
-	  DescendingDoubleBlock once;
+	  DescendingDoubleBlock block;
 	  string phrase, precode, next;
 	  List<DescendingDoubleBlock> organize = new List<DescendingDoubleBlock>();
 	  
@@ -589,10 +589,10 @@ class DescendingOrder{
 					word_begin += UNIQUE_ID_BEGINNING_SIZE;
 					precode = phrase.Substring(word_begin, phrase_begin - word_begin);
 					id = sequence_to_integer(precode);
-					once = new DescendingDoubleBlock(cid, next, element_count, id);
+					block = new DescendingDoubleBlock(cid, next, element_count, id);
 					// Set the double array
-					once.setting(temp);  
-					organize.Add(once);
+					block.setting(temp);  
+					organize.Add(block);
 				  }
 				}
 			  }
@@ -634,10 +634,10 @@ class DescendingOrder{
 				next = phrase.Substring(index);
 				
 				// store at the end of line
-				once = new DescendingDoubleBlock(next, element_count);
+				block = new DescendingDoubleBlock(next, element_count);
 				// Set the double array
-				once.setting(temp);  
-				organize.Add(once); // done
+				block.setting(temp);  
+				organize.Add(block); // done
 			  }
 			}
 		  }
@@ -662,8 +662,8 @@ class DescendingOrder{
 	  size = new_name.Length;
 	  if(size == 0){
 		organize.Sort();
-		organize.ForEach(delegate(DescendingDoubleBlock oneOfPath){
-						Console.WriteLine(oneOfPath.ToString());	
+		organize.ForEach(delegate(DescendingDoubleBlock item){
+						Console.WriteLine(item.ToString());	
 					  });
 		
 	  }else{
@@ -671,8 +671,8 @@ class DescendingOrder{
 		  if(carriage_return){
 			StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 			organize.Sort();
-			organize.ForEach(delegate(DescendingDoubleBlock oneOfPath){
-						newFile.WriteLine(oneOfPath.ToString());	
+			organize.ForEach(delegate(DescendingDoubleBlock item){
+						newFile.WriteLine(item.ToString());	
 					  }); 
 			// Without closing, nothing would come out
 			newFile.Close(); 
@@ -680,14 +680,14 @@ class DescendingOrder{
 		  else{
 			ComboAppend ca = new ComboAppend('\n');
 			organize.Sort();
-			organize.ForEach(delegate(DescendingDoubleBlock oneOfPath){
-						ca.separatorFollows(oneOfPath.ToString());
+			organize.ForEach(delegate(DescendingDoubleBlock item){
+						ca.separatorFollows(item.ToString());
 					  });
 			File.Delete(new_name); 
-			Stream write_name = File.OpenWrite(new_name);
+			Stream output = File.OpenWrite(new_name);
 			byte[] bytes = encoded.GetBytes(ca.built());
-			write_name.Write(bytes, 0, bytes.Length);
-			write_name.Close();
+			output.Write(bytes, 0, bytes.Length);
+			output.Close();
 		  }
 		}
 		catch(IOException e){
@@ -709,11 +709,11 @@ class DescendingOrder{
 
 	/**************************/
 	public int case_insensitive_arranging_to_produce_text(){
-	  DescendingUpperCaseBlock once;
+	  DescendingUpperCaseBlock block;
 	  CheckID cid = new CheckID();
 	  int size, tempI, phrase_begin, phrase_end, word_begin, index;
 	  int errend = 0;
-	  string phrase, phrase1, prephrase, woman;
+	  string phrase, phrase1, prephrase, unique_ID;
 	  List<DescendingUpperCaseBlock> organize = new List<DescendingUpperCaseBlock>();
 
 	  StreamReader read_file = null;
@@ -739,11 +739,11 @@ class DescendingOrder{
 				  word_begin = phrase.IndexOf(UNIQUE_ID_BEGINNING );
 				  if(word_begin >= 0){					
 					word_begin += UNIQUE_ID_BEGINNING_SIZE;
-					woman = phrase.Substring(word_begin, phrase_begin - word_begin);
+					unique_ID = phrase.Substring(word_begin, phrase_begin - word_begin);
 					// Lines without a unique ID are skipped when add_ID is set, as in the plain
 					// text sort.
-					once = new DescendingUpperCaseBlock(cid, prephrase, phrase1, woman);
-					organize.Add(once);
+					block = new DescendingUpperCaseBlock(cid, prephrase, phrase1, unique_ID);
+					organize.Add(block);
 				  }
 				}
 			  }
@@ -764,8 +764,8 @@ class DescendingOrder{
 				index += DETAILS_BEGINNING_SIZE;
 				prephrase = phrase.Substring(index);
 				// add a phrase followed by a path_component to the list
-				once = new DescendingUpperCaseBlock(prephrase, phrase1);
-				organize.Add(once);
+				block = new DescendingUpperCaseBlock(prephrase, phrase1);
+				organize.Add(block);
 			  }
 			}
 		  }
@@ -789,8 +789,8 @@ class DescendingOrder{
 	  size = new_name.Length;
 	  if(size == 0){
 		organize.Sort();
-		organize.ForEach(delegate(DescendingUpperCaseBlock oneOfPath){
-						Console.WriteLine(oneOfPath.ToString());	
+		organize.ForEach(delegate(DescendingUpperCaseBlock item){
+						Console.WriteLine(item.ToString());	
 					  });
 		
 	  }else{
@@ -800,8 +800,8 @@ class DescendingOrder{
 			// extend it.
 			StreamWriter newFile = new StreamWriter(new_name, NO_APPENDING, encoded);
 			organize.Sort();
-			organize.ForEach(delegate(DescendingUpperCaseBlock oneOfPath){ 
-						newFile.WriteLine(oneOfPath.ToString());	
+			organize.ForEach(delegate(DescendingUpperCaseBlock item){ 
+						newFile.WriteLine(item.ToString());	
 					  }); 
 			// Without closing, nothing would come out
 			newFile.Close(); 
@@ -809,15 +809,15 @@ class DescendingOrder{
 		  else{
 			ComboAppend ca = new ComboAppend('\n');
 			organize.Sort();
-			organize.ForEach(delegate(DescendingUpperCaseBlock oneOfPath){
-						ca.separatorFollows(oneOfPath.ToString());
+			organize.ForEach(delegate(DescendingUpperCaseBlock item){
+						ca.separatorFollows(item.ToString());
 					  });
 			// OpenWrite keeps old bytes past the new length, so the file is removed first.
 			File.Delete(new_name); 
-			Stream write_name = File.OpenWrite(new_name);
+			Stream output = File.OpenWrite(new_name);
 			byte[] temp = encoded.GetBytes(ca.built());
-			write_name.Write(temp, 0, temp.Length);
-			write_name.Close();
+			output.Write(temp, 0, temp.Length);
+			output.Close();
 		  }
 		}
 		catch(IOException e){

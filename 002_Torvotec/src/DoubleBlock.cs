@@ -160,8 +160,7 @@ namespace Torvotec {
 		}
 
 		private void uniqueSummary() {
-			double d = anonymous[19] + unique_ID;
-			summary[19] = d;
+			summary[19] = anonymous[19] + unique_ID;
 		}
 
 		public DoubleBlock(string d, int t) {
@@ -190,20 +189,20 @@ namespace Torvotec {
 		/// example, equal rows with IDs 3 and 5 compare x+3 against x+5 and give -1.
 		/// </summary>
 		public int CompareTo(DoubleBlock b) {
-			int i = compare_doubles(summary, b.summary);
-			if (i == 0 && add_ID) {
+			int result = compare_doubles(summary, b.summary);
+			if (result == EQUAL && add_ID) {
 				if (unique_ID != b.unique_ID) {
 					// Reports this row's unique_line to the checker whenever two rows differ only
 					// by ID.
 					c.check(unique_line);
 					uniqueSummary();
 					b.uniqueSummary();
-					i = compare_doubles(summary, b.summary);
+					result = compare_doubles(summary, b.summary);
 					anonymousSummary();
 					b.anonymousSummary();
 				}
 			}
-			return i;
+			return result;
 		}
 
 		public override string ToString() {

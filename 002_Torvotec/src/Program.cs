@@ -12,22 +12,22 @@ namespace Torvotec {
             bool carriage = true;
             bool case_sensitively = true;
             bool descending = false;
-            bool disblingBeEcho = false;
+            bool countingTicks = false;
             bool erasingTemporaryFiles = true;
-            bool hidden_options = false; // -o flag
-            bool nomalmodeOnly = true;
-            bool optionNothing = false; // -N flag
+            bool outputNameFollows = false; // -o flag
+            bool loud = true;
+            bool bytesAndNibbles = false; // -N flag
             bool substituteAmpersand = true; // -A flag
-            bool subtitudeReport = false; // -! flag
-            bool syaries = false; // -S flag
-            char cr = '!';
-            System.Text.Encoding sce = System.Text.Encoding.GetEncoding(932);
-            System.Text.Encoding encoding = sce;
+            bool reportIDs = false; // -! flag
+            bool strictCheck = false; // -S flag
+            char jointCharacter = '!';
+            System.Text.Encoding ms932 = System.Text.Encoding.GetEncoding(932);
+            System.Text.Encoding encoding = ms932;
             System.Text.Encoding euc = System.Text.Encoding.GetEncoding("euc-jp");
-            System.Text.Encoding europe = System.Text.Encoding.UTF8;
+            System.Text.Encoding utf8 = System.Text.Encoding.UTF8;
             Guide helping = new Guide();
             int codes = 2;
-            int else_error = 0;
+            int exitCode = 0;
             int joint = 0;
             int lines = 0;
             int managementMode = 0;
@@ -39,9 +39,9 @@ namespace Torvotec {
             // getters below. The command-line loop runs afterwards, so any option given on the
             // command line overrides the settings file.
             AcquireFromText fromText = new AcquireFromText("manager.txt", targetName,
-                  sourceName, codes, joint, lines, managementMode, cr, IDadding, lessThanGreaterThan, carriage,
-                  case_sensitively, descending, optionNothing, nomalmodeOnly, substituteAmpersand, subtitudeReport,
-                  syaries);
+                  sourceName, codes, joint, lines, managementMode, jointCharacter, IDadding, lessThanGreaterThan, carriage,
+                  case_sensitively, descending, bytesAndNibbles, loud, substituteAmpersand, reportIDs,
+                  strictCheck);
             fromText.acquiring();
             IDadding = fromText.addID();
             lessThanGreaterThan = fromText.lessThanGreaterThan();
@@ -49,16 +49,16 @@ namespace Torvotec {
             case_sensitively = fromText.caseSensitive();
             descending = fromText.descendingOrder();
             codes = fromText.encodingMethod();
-            optionNothing = fromText.bytesNibbles();
-            cr = fromText.jointValue();
+            bytesAndNibbles = fromText.bytesNibbles();
+            jointCharacter = fromText.jointValue();
             joint = fromText.jointType();
             lines = fromText.lineCount();
-            nomalmodeOnly = fromText.notSilent();
+            loud = fromText.notSilent();
             managementMode = fromText.management();
             targetName = fromText.newName();
             substituteAmpersand = fromText.substituteForAmpersand();
-            subtitudeReport = fromText.reportID();
-            syaries = fromText.strictFunction();
+            reportIDs = fromText.reportID();
+            strictCheck = fromText.strictFunction();
             sourceName = fromText.XML();
 
             // A code other than 1, 2 or 3 leaves the encoding at code page 932. The -e and -8
@@ -68,10 +68,10 @@ namespace Torvotec {
                     encoding = euc;
                     break;
                 case 2:
-                    encoding = sce;
+                    encoding = ms932;
                     break;
                 case 3:
-                    encoding = europe;
+                    encoding = utf8;
                     break;
             }
             // Main
@@ -98,8 +98,8 @@ namespace Torvotec {
                     // The help, -VC and -V options print their guide and end the process at once.
                     // Options after them are never read, and nothing is sorted.
                     case "--help":
-                        else_error = helping.versionGuide(1.01, true, nomalmodeOnly);
-                        Environment.Exit(else_error);
+                        exitCode = helping.versionGuide(1.01, true, loud);
+                        Environment.Exit(exitCode);
                         break;
                     case "-LF":
                         carriage = false;
@@ -114,7 +114,7 @@ namespace Torvotec {
                     // becomes the target name instead of the source name. The flag is then
                     // cleared, so a later stray argument goes back to the source name.
                     case "-o":
-                        hidden_options = true;
+                        outputNameFollows = true;
                         break;
                     case "-f":
                         case_sensitively = false;
@@ -129,10 +129,10 @@ namespace Torvotec {
                         descending = false;
                         break;
                     case "-!":
-                        subtitudeReport = true;
+                        reportIDs = true;
                         break;
                     case "-s":
-                        nomalmodeOnly = false;
+                        loud = false;
                         break;
                     // The -o- option clears a target name taken from the settings file or from an
                     // earlier -o.
@@ -140,41 +140,41 @@ namespace Torvotec {
                         targetName = "";
                         break;
                     case "-S":
-                        syaries = true;
+                        strictCheck = true;
                         break;
                     case "-S-":
-                        syaries = false;
+                        strictCheck = false;
                         break;
                     case "-T":
-                        disblingBeEcho = true;
+                        countingTicks = true;
                         break;
                     case "-T-":
-                        disblingBeEcho = false;
+                        countingTicks = false;
                         break;
                     case "--tick":
-                        disblingBeEcho = true;
+                        countingTicks = true;
                         break;
                     case "-y":
                         erasingTemporaryFiles = false;
                         break;
                     case "-8":
-                        encoding = europe;
+                        encoding = utf8;
                         break;
                     case "-N":
-                        optionNothing = true;
+                        bytesAndNibbles = true;
                         break;
                     case "-VC":
-                        else_error = helping.versionGuide(1.01, true, nomalmodeOnly);
-                        Environment.Exit(else_error);
+                        exitCode = helping.versionGuide(1.01, true, loud);
+                        Environment.Exit(exitCode);
                         break;
                     case "-V":
-                        else_error = helping.versionGuide(1.01, false, nomalmodeOnly);
-                        Environment.Exit(else_error);
+                        exitCode = helping.versionGuide(1.01, false, loud);
+                        Environment.Exit(exitCode);
                         break;
                     default:
-                        if (hidden_options) {
+                        if (outputNameFollows) {
                             targetName = option;
-                            hidden_options = false;
+                            outputNameFollows = false;
                             break;
                         }
                         sourceName = option;
@@ -184,7 +184,7 @@ namespace Torvotec {
             // With timing off, the stopwatch stops here and its value is never printed. With
             // timing on, it keeps running through preparation and sorting until the second Stop.
             // Calling Stop on a stopped stopwatch has no effect.
-            if (!disblingBeEcho) {
+            if (!countingTicks) {
                 sw.Stop();
             }
             {
@@ -194,7 +194,7 @@ namespace Torvotec {
                         {
                             try {
                                 // Insert LF
-                                if (syaries) {
+                                if (strictCheck) {
                                     mediary.insert_LF_strictly();
                                 }
                                 else {
@@ -224,7 +224,7 @@ namespace Torvotec {
                                         mediary.produceBinaryFile("intermediate-3.tmp", true);
                                         break;
                                     default:
-                                        if (optionNothing) {
+                                        if (bytesAndNibbles) {
                                             mediary.hexadecimal();
                                             mediary.inserting_nibbles_to_produce_binary_file();
                                         }
@@ -232,31 +232,31 @@ namespace Torvotec {
                                 }
                             } catch (Exception ex) {
                                 Error.handler(ex.ToString());
-                                else_error = 1;
-                                Environment.Exit(else_error);
+                                exitCode = 1;
+                                Environment.Exit(exitCode);
                             }
                             {
                                 // Both sorters take the same arguments and read binary.tmp, so
                                 // only the direction of the sort differs between them.
                                 if (descending) {
                                     DescendingOrder sort_d = new DescendingOrder(encoding, targetName,
-                                        "binary.tmp", lines, cr, IDadding, carriage, subtitudeReport);
+                                        "binary.tmp", lines, jointCharacter, IDadding, carriage, reportIDs);
                                     // A management mode of 0 sorts as text, honouring -f for case.
                                     // Mode 1 sorts as integers and mode 2 as decimals. Any other
-                                    // mode sorts nothing and leaves else_error unchanged.
+                                    // mode sorts nothing and leaves exitCode unchanged.
                                     switch (managementMode) {
                                         case 0:
                                             if (case_sensitively) {
-                                                else_error = sort_d.arranging_to_produce_text();
+                                                exitCode = sort_d.arranging_to_produce_text();
                                                 break;
                                             }
-                                            else_error = sort_d.case_insensitive_arranging_to_produce_text();
+                                            exitCode = sort_d.case_insensitive_arranging_to_produce_text();
                                             break;
                                         case 1:
-                                            else_error = sort_d.arranging_integers_to_produce_text();
+                                            exitCode = sort_d.arranging_integers_to_produce_text();
                                             break;
                                         case 2:
-                                            else_error = sort_d.arranging_doubles_to_produce_text();
+                                            exitCode = sort_d.arranging_doubles_to_produce_text();
                                             break;
                                         default:
                                             break;
@@ -264,21 +264,21 @@ namespace Torvotec {
                                 }
                                 else {
                                     AscendingOrder sortA = new AscendingOrder(encoding, targetName,
-                                        "binary.tmp", lines, cr, IDadding, carriage, subtitudeReport);
+                                        "binary.tmp", lines, jointCharacter, IDadding, carriage, reportIDs);
                                     switch (managementMode) {
                                         case 0:
                                             if (case_sensitively) {
-                                                else_error = sortA.arranging_to_produce_text();
+                                                exitCode = sortA.arranging_to_produce_text();
                                             }
                                             else {
-                                                else_error = sortA.case_insensitive_arranging_to_produce_text();
+                                                exitCode = sortA.case_insensitive_arranging_to_produce_text();
                                             }
                                             break;
                                         case 1:
-                                            else_error = sortA.arranging_integers_to_produce_text();
+                                            exitCode = sortA.arranging_integers_to_produce_text();
                                             break;
                                         case 2:
-                                            else_error = sortA.arranging_doubles_to_produce_text();
+                                            exitCode = sortA.arranging_doubles_to_produce_text();
                                             break;
                                     }
                                 }
@@ -289,7 +289,7 @@ namespace Torvotec {
                             // Stopwatch.Frequency, and not 100-nanosecond TimeSpan ticks. The
                             // printed number therefore varies in meaning from one machine to
                             // another.
-                            if (disblingBeEcho) {
+                            if (countingTicks) {
                                 Console.Write(sw.ElapsedTicks);
                                 Console.WriteLine(" ticks");
                             }
@@ -309,13 +309,13 @@ namespace Torvotec {
                                     File.Delete("intermediate-3.tmp");
                                 }
                                 else {
-                                    if (optionNothing) {
+                                    if (bytesAndNibbles) {
                                         File.Delete("intermediate-3.tmp");
                                     }
                                 }
                             }
                             // The exit code is the result returned by the sorter that ran.
-                            Environment.Exit(else_error);
+                            Environment.Exit(exitCode);
                         }
                     }
                 }

@@ -98,9 +98,7 @@ namespace Torvotec {
 				"xD0xD1xD2xD3xD4xD5xD6xD7xD8xD9xDAxDBxDCxDDxDExDF" +
 				"xE0xE1xE2xE3xE4xE5xE6xE7xE8xE9xEAxEBxECxEDxEExEF" +
 				"xF0xF1xF2xF3xF4xF5xF6xF7xF8xF9xFAxFBxFCxFDxFExFF";
-			int x = ALPHABET.IndexOf(s);
-			int n = x / 3;
-			return n;
+			return ALPHABET.IndexOf(s) / 3;
 		}
 
 		/// <summary>
@@ -124,9 +122,7 @@ namespace Torvotec {
 									"xD" +
 									"xE" +
 									"xF";
-			int index = ALPHABET.IndexOf(s);
-			int n = index / 2;
-			return n;
+			return ALPHABET.IndexOf(s) / 2;
 		}
 
 		/// <summary>
@@ -142,9 +138,9 @@ namespace Torvotec {
 				Error.handler("file_size == FILE_ERROR");
 				return;
 			}
-			int a = (int) file_size;
-			if (bufferSize > a) {
-				bufferSize = a;
+			int size = (int) file_size;
+			if (bufferSize > size) {
+				bufferSize = size;
 			}
 			buffer = new byte[bufferSize];
 			combo = new byte[bufferSize * FACTOR + 1];
@@ -447,7 +443,7 @@ namespace Torvotec {
 			bool perfect_2 = false;
 
 			byte ring_alt = (byte) ' ';
-			byte[] alert = new byte[AMPERSAND_SIZE];
+			byte[] entity = new byte[AMPERSAND_SIZE];
 
 			int n = 0, k = 0, size;
 
@@ -503,12 +499,12 @@ namespace Torvotec {
 						combo[n++] = AMPERSAND;
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						// k is 5 after draining, so alert[1] and alert[2] must be 'a' and 'm',
+						// k is 5 after draining, so entity[1] and entity[2] must be 'a' and 'm',
 						// which completes "&amp;". Any other "&..p;" of this length throws.
-						if (alert[k-4] == (byte) 'a' &&
-							alert[k-3] == (byte) 'm') {
+						if (entity[k-4] == (byte) 'a' &&
+							entity[k-3] == (byte) 'm') {
 							perfect_2 = true;
 						}
 						if (perfect_2) {
@@ -554,7 +550,7 @@ namespace Torvotec {
 			bool perfect_2 = false;
 
 			byte ring_alt = (byte) ' ';
-			byte[] alert = new byte[AMPERSAND_SIZE];
+			byte[] entity = new byte[AMPERSAND_SIZE];
 
 			int n = 0, k = 0, size;
 
@@ -612,11 +608,11 @@ namespace Torvotec {
 						combo[n++] = LESS_THAN;
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						// k is 4 after draining, so alert[2] is the byte just before ';' and must
+						// k is 4 after draining, so entity[2] is the byte just before ';' and must
 						// be 't'.
-						if (alert[k-2] == (byte) 't') {
+						if (entity[k-2] == (byte) 't') {
 							perfect_2 = true;
 						}
 						if (perfect_2) {
@@ -662,7 +658,7 @@ namespace Torvotec {
 			bool perfect_2 = false;
 
 			byte ring_alt = (byte) ' ';
-			byte[] alert = new byte[AMPERSAND_SIZE];
+			byte[] entity = new byte[AMPERSAND_SIZE];
 
 			int n = 0, k = 0, size;
 
@@ -718,9 +714,9 @@ namespace Torvotec {
 						combo[n++] = GREATER_THAN;
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						if (alert[k-2] == (byte) 't') {
+						if (entity[k-2] == (byte) 't') {
 							perfect_2 = true;
 						}
 						if (perfect_2) {
@@ -759,18 +755,18 @@ namespace Torvotec {
 
 		/// <summary>
 		/// Turns each 6-byte "&amp;#xHH;" (HEXADECIMAL_SIZE) in binary.tmp into one byte and writes
-		/// it to intermediate-3.tmp. alert has 7 slots, so the last slot stays 0 and the string
+		/// it to intermediate-3.tmp. entity has 7 slots, so the last slot stays 0 and the string
 		/// decoded from it is 7 characters long.
 		/// </summary>
 		public bool hexadecimal() {
 			bool perfect_1 = false;
 			bool perfect_2 = false;
 
-			byte[] alert = new byte[XML_TAG_SIZE];
+			byte[] entity = new byte[XML_TAG_SIZE];
 
 			int n = 0, k = 0, size;
 
-			int mm;
+			int value;
 
 			string s;
 
@@ -801,12 +797,12 @@ namespace Torvotec {
 
 				for (int m = 0; m < file_size; m++) {
 					n = nextBuffer(m, n, inputStream, outputStream);
-					mm = buffer[m % bufferSize];
+					value = buffer[m % bufferSize];
 
 					ring.Dequeue();
-					ring.Enqueue((byte) mm);
+					ring.Enqueue((byte) value);
 
-					if (mm == SEMICOLON) {
+					if (value == SEMICOLON) {
 						ring_peek = ring.Peek();
 						if (ring_peek == AMPERSAND) {
 							perfect_1 = true;
@@ -816,17 +812,17 @@ namespace Torvotec {
 					if (perfect_1) {
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						// k is 6, so alert[1] must be '#' and alert[2] must be 'x'. Any other
+						// k is 6, so entity[1] must be '#' and entity[2] must be 'x'. Any other
 						// 6-byte "&...;" throws.
-						if (alert[k-5] == (byte) '#' &&
-						    alert[k-4] == (byte) 'x') {
-							s = UTF_8.GetString(alert);
+						if (entity[k-5] == (byte) '#' &&
+						    entity[k-4] == (byte) 'x') {
+							s = UTF_8.GetString(entity);
 							// Characters 2 to 4 are "xHH". For example, "&#x41;" gives "x41" and
 							// then 65.
-							mm = hexadecimal_to_integer(s.Substring(2, 3));
-							combo[n++] = (byte) mm;
+							value = hexadecimal_to_integer(s.Substring(2, 3));
+							combo[n++] = (byte) value;
 							perfect_2 = true;
 						}
 						if (perfect_2) {
@@ -871,11 +867,11 @@ namespace Torvotec {
 			bool perfect_1 = false;
 			bool perfect_2 = false;
 
-			byte[] alert = new byte[XML_TAG_SIZE];
+			byte[] entity = new byte[XML_TAG_SIZE];
 
 			int n = 0, k = 0, size;
 
-			int mm;
+			int value;
 
 			string s;
 
@@ -906,12 +902,12 @@ namespace Torvotec {
 
 				for (int m = 0; m < file_size; m++) {
 					n = nextBuffer(m, n, inputStream, outputStream);
-					mm = buffer[m % bufferSize];
+					value = buffer[m % bufferSize];
 
 					ring.Dequeue();
-					ring.Enqueue((byte) mm);
+					ring.Enqueue((byte) value);
 
-					if (mm == SEMICOLON) {
+					if (value == SEMICOLON) {
 						ring_peek = ring.Peek();
 						if (ring_peek == AMPERSAND) {
 							perfect_1 = true;
@@ -921,15 +917,15 @@ namespace Torvotec {
 					if (perfect_1) {
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						// k is 5, so alert[1] must be '#' and alert[2] must be 'x'. Substring(2,
+						// k is 5, so entity[1] must be '#' and entity[2] must be 'x'. Substring(2,
 						// 2) then yields "xH".
-						if (alert[k-4] == (byte) '#' &&
-							alert[k-3] == (byte) 'x') {
-							s = UTF_8.GetString(alert);
-							mm = nibble_to_integer(s.Substring(2, 2));
-							combo[n++] = (byte) mm;
+						if (entity[k-4] == (byte) '#' &&
+							entity[k-3] == (byte) 'x') {
+							s = UTF_8.GetString(entity);
+							value = nibble_to_integer(s.Substring(2, 2));
+							combo[n++] = (byte) value;
 							perfect_2 = true;
 						}
 						if (perfect_2) {
@@ -974,11 +970,11 @@ namespace Torvotec {
 			bool perfect_1 = false;
 			bool perfect_2 = false;
 
-			byte[] alert = new byte[XML_TAG_SIZE];
+			byte[] entity = new byte[XML_TAG_SIZE];
 
 			int n = 0, k = 0, size;
 
-			int mm;
+			int value;
 
 			string s;
 
@@ -1009,12 +1005,12 @@ namespace Torvotec {
 
 				for (int m = 0; m < file_size; m++) {
 					n = nextBuffer(m, n, inputStream, outputStream);
-					mm = buffer[m % bufferSize];
+					value = buffer[m % bufferSize];
 
 					ring.Dequeue();
-					ring.Enqueue((byte) mm);
+					ring.Enqueue((byte) value);
 
-					if (mm == SEMICOLON) {
+					if (value == SEMICOLON) {
 						ring_peek = ring.Peek();
 						if (ring_peek == AMPERSAND) {
 							perfect_1 = true;
@@ -1024,13 +1020,13 @@ namespace Torvotec {
 					if (perfect_1) {
 						k = 0;
 						do {
-							alert[k++] = ring.Dequeue();
+							entity[k++] = ring.Dequeue();
 						} while (ring.Count != 0);
-						if (alert[k-4] == (byte) '#' &&
-							alert[k-3] == (byte) 'x') {
-							s = UTF_8.GetString(alert);
-							mm = nibble_to_integer(s.Substring(2, 2));
-							combo[n++] = (byte) mm;
+						if (entity[k-4] == (byte) '#' &&
+							entity[k-3] == (byte) 'x') {
+							s = UTF_8.GetString(entity);
+							value = nibble_to_integer(s.Substring(2, 2));
+							combo[n++] = (byte) value;
 							perfect_2 = true;
 						}
 						if (perfect_2) {

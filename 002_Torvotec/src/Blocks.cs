@@ -25,8 +25,7 @@ namespace Torvotec {
     }
 
     void uniqueSummary() {
-      var unique_rank = anonymous + unique_ID ;
-      summary = unique_rank ;
+      summary = anonymous + unique_ID ;
     }
 
     public Block(string d, string s) {  // Constructor no unique ordinal number field
@@ -52,10 +51,10 @@ namespace Torvotec {
     public int CompareTo(Block b) {
       // string.Compare uses the current culture, so the ordering of summaries follows culture
       // rules and not ordinal character codes.
-      var c = string.Compare(summary, b.summary) ;
+      var result = string.Compare(summary, b.summary) ;
       // The ordinal is used only when summaries tie and this record was built with one. If the
       // other record was built without one, its EMPTY ordinal is still appended.
-      if (c == 0 && add_ID && unique_ID != b.unique_ID) {  // Add unique ordinal number(s)
+      if (result == 0 && add_ID && unique_ID != b.unique_ID) {  // Add unique ordinal number(s)
         // Overflow checking is run only on this record's ordinal, and only when a tie actually
         // needs it.
         this.c.check(unique_ID) ;  // Unique ordinal number counter overflow checking
@@ -65,14 +64,14 @@ namespace Torvotec {
         uniqueSummary() ;  // Unique summary available just to sort records with duplicate summaries
         b.uniqueSummary() ;
 
-        c = string.Compare(summary, b.summary) ;
+        result = string.Compare(summary, b.summary) ;
 
         // Both summaries are put back to their plain form so that the tie-break never alters the
         // key seen by later comparisons.
         anonymousSummary() ;
         b.anonymousSummary() ;
         }
-      return c ;
+      return result ;
       }
 
     // Second method to make Block sortable
@@ -98,8 +97,8 @@ namespace Torvotec {
     /// <summary>
     /// Index 20 holds the ordinal number. Only indices 0 to 19 take part in compare_doubles.
     /// </summary>
-    double[] anonymous = new double[21] ;
-    double[] summary = new double[21] ;
+    double[] anonymous = new double[LINE_ID_1] ;
+    double[] summary = new double[LINE_ID_1] ;
 
     // Details needed for every record sorted using these DescendingDoubleBlock methods:
     string details ;  // For output details in input order
@@ -227,8 +226,7 @@ namespace Torvotec {
       }
 
     void uniqueSummary() {
-      var unique_rank = anonymous[19] + unique_ID ;
-      summary[19] = unique_rank ;
+      summary[19] = anonymous[19] + unique_ID ;
       }
 
     public DescendingDoubleBlock(string d, int t) {  // Constructor no unique ordinal number field
@@ -243,32 +241,32 @@ namespace Torvotec {
       details = d ;
       double_count = t ;
       unique_line = u ;
-      unique_ID = (double) u ;
+      unique_ID = u ;
       add_ID = true ;
       }
 
     // First method to make DescendingDoubleBlock sortable
     public int CompareTo(DescendingDoubleBlock b) {
-      var c = compare_doubles(summary, b.summary) ;
+      var result = compare_doubles(summary, b.summary) ;
       // When two records tie on all twenty compared positions, the ordinal number is folded into
       // position 19 to break the tie, and larger values still come first. For example, position 19
       // equal to 5 with ordinals 3 and 7 gives 8 against 12, so the record with ordinal 7 sorts
       // ahead.
-      if (c == 0 && add_ID && unique_ID != b.unique_ID) {  // last double add-on for DESCENDING order
+      if (result == 0 && add_ID && unique_ID != b.unique_ID) {  // last double add-on for DESCENDING order
         // The check is given the integer ordinal from the constructor, and not its double copy.
         this.c.check(unique_line) ;
 
         uniqueSummary() ;  // Unique summary available just to sort records with duplicate summaries
         b.uniqueSummary() ;
 
-        c = compare_doubles(summary, b.summary) ;
+        result = compare_doubles(summary, b.summary) ;
 
         // The summary is restored right after the tie-break, so later comparisons of either record
         // start again from the key set by setting.
         anonymousSummary() ;
         b.anonymousSummary() ;
         }
-      return c ;
+      return result ;
       }
 
     // Second method to make DescendingDoubleBlock sortable
@@ -298,8 +296,8 @@ namespace Torvotec {
     /// <summary>
     /// Index 20 holds the ordinal number. Only indices 0 to 19 take part in compare_integers.
     /// </summary>
-    int[] anonymous = new int[21] ;
-    int[] summary = new int[21] ;
+    int[] anonymous = new int[LINE_ID_1] ;
+    int[] summary = new int[LINE_ID_1] ;
 
     // Details needed for every record sorted using these DescendingIntegerBlock methods:
     string details ;
@@ -426,8 +424,7 @@ namespace Torvotec {
       }
 
     void uniqueSummary() {
-      var unique_rank = anonymous[19] + unique_ID ;
-      summary[19] = unique_rank ;
+      summary[19] = anonymous[19] + unique_ID ;
       }
 
     public DescendingIntegerBlock(string d, int t) {  // Constructor no unique ordinal number field
@@ -447,11 +444,11 @@ namespace Torvotec {
 
     // First method to make DescendingIntegerBlock sortable
     public int CompareTo(DescendingIntegerBlock b) {
-      var c = compare_integers(summary, b.summary) ;
+      var result = compare_integers(summary, b.summary) ;
       // When two records tie on all twenty compared positions, the ordinal number is folded into
       // position 19 to break the tie, and larger values still come first. For example, 5 with
       // ordinals 3 and 7 gives 8 against 12, so the record with ordinal 7 sorts ahead.
-      if (c == 0 && add_ID && unique_ID != b.unique_ID) {  // last integer add-on for DESCENDING order
+      if (result == 0 && add_ID && unique_ID != b.unique_ID) {  // last integer add-on for DESCENDING order
         // Overflow checking is run only on this record's ordinal, and only when a tie actually
         // needs it.
         this.c.check(unique_ID) ;
@@ -459,14 +456,14 @@ namespace Torvotec {
         uniqueSummary() ;  // Unique summary available just to sort records with duplicate summaries
         b.uniqueSummary() ;
 
-        c = compare_integers(summary, b.summary) ;
+        result = compare_integers(summary, b.summary) ;
 
         // The summary is restored right after the tie-break, so later comparisons of either record
         // start again from the key set by setting.
         anonymousSummary() ;
         b.anonymousSummary() ;
         }
-      return c ;
+      return result ;
       }
 
     // Second method to make DescendingIntegerBlock sortable
@@ -509,8 +506,7 @@ namespace Torvotec {
     }
 
     void uniqueSummary() {
-      var unique_rank = anonymous + unique_ID ;
-      summary = unique_rank ;
+      summary = anonymous + unique_ID ;
     }
 
     public UpperCaseBlock(string d, string s) {  // Constructor no unique ordinal number field
@@ -534,10 +530,10 @@ namespace Torvotec {
 
     // First method to make UpperCaseBlock sortable
     public int CompareTo(UpperCaseBlock b) {
-      var c = string.Compare(summary, b.summary) ;
+      var result = string.Compare(summary, b.summary) ;
       // The ordinal is used only when the upper-cased summaries tie and this record was built with
       // one.
-      if (c == 0 && add_ID && unique_ID != b.unique_ID) {  // Add duplicate summary line resolution decisions
+      if (result == 0 && add_ID && unique_ID != b.unique_ID) {  // Add duplicate summary line resolution decisions
         this.c.check(unique_ID) ;  // Unique ordinal number counter overflow checking
 
         // The ordinal is appended as text, so equal-width ordinals are needed for numeric order.
@@ -545,14 +541,14 @@ namespace Torvotec {
         uniqueSummary() ;  // Unique summary available just to sort records with duplicate summaries
         b.uniqueSummary() ;
 
-        c = string.Compare(summary, b.summary) ;
+        result = string.Compare(summary, b.summary) ;
 
         // The plain upper-cased summary is restored so later comparisons are unaffected by this
         // tie-break.
         anonymousSummary() ;
         b.anonymousSummary() ;
         }
-      return c ;
+      return result ;
       }
 
     // Second method to make UpperCaseBlock sortable
